@@ -1,0 +1,8 @@
+namespace Brarorix.Concept.Round.AvaliableArea
+{
+	public enum InvisibleWallType
+	{
+		Empty,
+		Dark
+	}
+}

@@ -1,0 +1,11 @@
+using Brarorix.Concept.Round.Swarm;
+
+
+namespace Brarorix.Concept.Round.Pedestrians
+{
+    public class PedestrianHittable : Hittable
+    {
+        [UnityEngine.HideInInspector]
+        public int EnemyID;
+    }
+}

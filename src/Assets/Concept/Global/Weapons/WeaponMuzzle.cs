@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Brarorix.Concept.Global.Weapons
+{
+    public class WeaponMuzzle : MonoBehaviour
+    {
+
+    }
+}

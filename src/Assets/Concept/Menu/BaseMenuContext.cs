@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Brarorix.Concept.Menu
+{
+    public class BaseMenuContext : MonoBehaviour, IMenuContext
+    {
+
+    }
+}

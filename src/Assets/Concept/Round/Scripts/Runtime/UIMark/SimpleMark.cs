@@ -1,0 +1,7 @@
+namespace Brarorix.Concept.Round.UIMark
+{
+    public class SimpleMark : UIMarkBase
+    {
+    
+    }
+}

@@ -1,0 +1,6 @@
+namespace Brarorix.Injectro.Test
+{
+	public class InkoveOrderBean : InkoveOrderBeanBase
+	{
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Brarorix.Concept.Common;
+using Brarorix.Concept.Global.LoadScene;
+using Brarorix.Injectro.Core;
+using UnityEngine;
+
+namespace Brarorix.Concept.Global.MainThread
+{
+    [Singleton]
+    public class MainThreadExecutor: MonoBehaviour, IMainThreadExecutor, IPostResolved
+    {
+        [Inject]
+        private ILoadSceneManager loadSceneManager = null;
+
+        public int RunsPerFrame = 5;
+
+        private Queue<Action> globalRunnables = null;
+        private Queue<Action> sceneRunnables = null;
+
+        public void Run(Action runnable, EventContextType contextType = EventContextType.Scene)
+        {
+            switch (contextType)
+            {
+                case EventContextType.Scene:
+                    sceneRunnables.Enqueue(runnable);
+                    break;
+                case EventContextType.Global:
+                    globalRunnables.Enqueue(runnable);
+                    break;
+            }
+        }
+
+        public void PostResolved()
+        {
+            globalRunnables = new Queue<Action>();
+            sceneRunnables = new Queue<Action>();
+            loadSceneManager.AddListener(new UnloadSceneEvent(), OnSceneUnload, EventContextType.Global);
+        }
+
+        void Update()
+        {
+            for (int i = 0; i < RunsPerFrame; i++)
+            {
+                if (sceneRunnables.Count > 0)
+                {
+                    sceneRunnables.Dequeue()();
+                    continue;
+                }
+                if (globalRunnables.Count > 0)
+                {
+                    globalRunnables.Dequeue()();
+                    continue;
+                }
+                break;
+            }
+        }
+
+        private void OnSceneUnload(SceneEvent sceneEvent)
+        {
+            sceneRunnables.Clear();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Brarorix.Injectro.Test.Hack
+{
+    public class UnityTestAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Brarorix.Concept.Common;
+
+namespace Brarorix.Concept.Round.Boss
+{
+	public class BossHPChangedEvent : BaseEvent
+	{
+		
+	}
+}

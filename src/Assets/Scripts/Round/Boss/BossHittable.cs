@@ -1,0 +1,9 @@
+using Brarorix.Concept.Round.Swarm;
+
+namespace Brarorix.Concept.Round.Boss
+{
+	public class BossHittable : Hittable
+	{
+		
+	}
+}

@@ -1,0 +1,7 @@
+namespace Brarorix.Concept.Round.UIPanel.Displays
+{
+    interface IStringDisplay: IDisplay
+    {
+        void SetValue(string value);
+    }
+}

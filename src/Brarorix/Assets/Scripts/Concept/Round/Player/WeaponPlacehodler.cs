@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace Brarorix.Concept.Round.Player
+{
+	public class WeaponPlacehodler : MonoBehaviour 
+	{
+		
+	}
+	
+}

@@ -1,0 +1,10 @@
+using Brarorix.Injectro.Core;
+using UnityEngine;
+
+namespace Brarorix.Injectro.Example
+{
+    public interface ISectorManager : IBean
+    {
+        bool IsInActiveSector(GameObject gameObject);
+    }
+}

@@ -1,0 +1,10 @@
+using Brarorix.Injectro.Core;
+using UnityEngine;
+
+namespace Brarorix.Injectro.Test
+{
+    public interface ISingletonBean : IBean
+    {
+        string DoWork();
+    }
+}

@@ -1,0 +1,11 @@
+using Brarorix.Injectro.Core;
+
+namespace Brarorix.Injectro.Test.Integration.Hooks
+{
+    public interface IHookProcessor : IBean
+    {
+        void PreReturned();
+
+        void PostResolved();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Brarorix.Injectro.Test.Integration.InitGlobalContext
+{
+    public interface IInitiatorBean : Injectro.Core.IBean
+    {
+        bool ReadyToWork();
+    }
+}

@@ -1,0 +1,9 @@
+using Brarorix.Injectro.Core;
+
+namespace Brarorix.Injectro.Test.SingletonAnnotation
+{
+    public interface ISaBean : IBean
+    {
+        IInsideBean GetBean();
+    }
+}

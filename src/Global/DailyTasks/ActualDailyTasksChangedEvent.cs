@@ -1,0 +1,10 @@
+using Brarorix.Concept.Common;
+
+namespace Brarorix.Concept.Global.DailyTasks
+{
+    public class ActualDailyTasksChangedEvent: DailyTaskBaseEvent
+    {
+        
+    }
+
+}

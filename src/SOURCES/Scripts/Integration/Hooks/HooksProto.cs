@@ -1,0 +1,6 @@
+namespace Brarorix.Injectro.Test.Integration.Hooks
+{
+	public class HooksProto : HooksBean, IHooksProto
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using Brarorix.Concept.Global.MobsData;
+using UnityEngine;
+
+public class MobDataTestHelper : MonoBehaviour
+{
+    public MobDatabase databse;
+}

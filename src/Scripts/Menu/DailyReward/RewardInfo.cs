@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Brarorix.Concept.Menu.DailyReward
+{
+    public struct RewardInfo
+    {
+        public Sprite Image;
+        public int Count;
+    }
+}

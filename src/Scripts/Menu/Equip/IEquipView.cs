@@ -1,0 +1,20 @@
+using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Concept.Global.Goods;
+using Brarorix.Injectro.Core;
+using UnityEngine;
+
+namespace Brarorix.Concept.Menu.Equip
+{
+    public interface IEquipView : IView, IBean
+    {
+        void OpenWeaponEquipOffer(int weaponID);
+
+        void OpenItemEquipOffer(GoodsType itemType);
+
+        void ReapaintFirstItem(Sprite sprite);
+
+        void RepaintSecondItem(Sprite sprite);
+
+        void ChangeDescriptionText(bool isWeapon);
+    }
+}

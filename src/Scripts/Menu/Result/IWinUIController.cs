@@ -1,0 +1,10 @@
+using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Injectro.Core;
+
+namespace Brarorix.Concept.Menu.Result
+{
+    public interface IWinUIController : IUIController, IBean
+    {
+        void DoubleRewardsClicked();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Brarorix.Concept.Common.BaseUIClasses
+{
+    public interface IFocusHandler
+    {
+        void OnFocus();
+        void OnFocusLost();
+    }
+}

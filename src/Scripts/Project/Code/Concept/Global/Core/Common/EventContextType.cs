@@ -1,0 +1,9 @@
+namespace Brarorix.Concept.Common
+{
+    public enum EventContextType
+    {
+        Scene,
+        Global,
+    }
+    
+}

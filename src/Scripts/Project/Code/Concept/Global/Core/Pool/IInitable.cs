@@ -1,0 +1,9 @@
+namespace Brarorix.Concept.Common.Pool
+{
+    public interface IInitable
+    {
+        void Init();
+        void DeInit();
+    }
+    
+}

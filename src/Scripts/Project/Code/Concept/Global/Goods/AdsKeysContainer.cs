@@ -1,0 +1,7 @@
+namespace Brarorix.Concept.Global
+{
+    public static class AdsKeysContainer
+    {
+        public const string IsAdsFree = "IsAdsFree";
+    }
+}

@@ -1,0 +1,14 @@
+using Brarorix.Injectro.Core;
+using Brarorix.Concept.Common;
+
+namespace Brarorix.Concept.Global.Preference
+{
+    public interface IPreferenceManager: IBean
+    {
+        void SaveValue<T>(string key, T value);
+
+        T LoadValue<T>(string key, T defaultValue);
+
+        void EmergencySave();
+    }
+}

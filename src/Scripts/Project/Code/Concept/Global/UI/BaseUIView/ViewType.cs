@@ -1,0 +1,9 @@
+namespace Brarorix.Concept.Common.BaseUIClasses
+{
+    public enum ViewType
+    {
+        Content,
+        Toolbar,
+        PopUp,
+    }
+}

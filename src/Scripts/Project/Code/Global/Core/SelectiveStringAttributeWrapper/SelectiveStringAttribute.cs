@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SelectiveStringAttribute : PropertyAttribute
+{
+    public readonly string ValidTagsContainerName;
+    
+    public SelectiveStringAttribute(string tagsContainerName)
+    {
+        ValidTagsContainerName = tagsContainerName;
+    }
+}

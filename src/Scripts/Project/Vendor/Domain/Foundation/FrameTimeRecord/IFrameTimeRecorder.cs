@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Brarorix.Injectro.Core;
+
+namespace Brarorix.Concept.Global.Preference.Test
+{
+    public interface IFrameTimeRecorder: IBean
+    {
+        void StartRecord();
+        List<float> StopRecord();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Brarorix.Concept.Round.AvaliableArea
+{
+	public enum InvisibleWallType
+	{
+		Empty   = 000,
+		Dark    = 001
+	}
+}

@@ -1,0 +1,9 @@
+using Brarorix.Concept.Common;
+
+namespace Brarorix.Concept.Menu.Options
+{
+	public class OptionsChengedEvent : BaseEvent
+	{
+		public bool IsAutoAttack;
+	}
+}

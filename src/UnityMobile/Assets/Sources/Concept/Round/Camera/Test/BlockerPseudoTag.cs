@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Brarorix.Concept.Round.Camera.Test
+{
+    public class BlockerPseudoTag : MonoBehaviour
+    {
+    }
+}

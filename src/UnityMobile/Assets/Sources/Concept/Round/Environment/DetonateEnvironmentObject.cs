@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace Brarorix.Concept.Round.Environment
+{
+    public class DetonateEnvironmentObject : BreakingEnvironmentObject
+    {
+        public float ExplosionRadius;
+        public float ExplosionDamage;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Brarorix.Concept.Round.Scenario.Test
+{
+    public class ScenarioManagerTestStuff : MonoBehaviour
+    {
+        public Transform[] Scenarios;
+    }
+}
