@@ -2,12 +2,9 @@ using Brarorix.Injectro.Core;
 using Brarorix.Concept.Common.VisualEffects;
 using UnityEngine;
 using UnityEngine.UI;
-using Brarorix.Concept.Common.EffectSystem;
-using Brarorix.Concept.Round.Pool;
 using Brarorix.Concept.Common.Pool;
 using Brarorix.Concept.Round.Camera;
 using NSubstitute;
-using SelectiveStringAttribute = Brarorix.Concept.Common.SelectiveStringAttribute;
 
 namespace Brarorix.Concept.Common.VisualEffects.Test
 {

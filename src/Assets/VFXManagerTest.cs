@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.TestTools;
 using NUnit.Framework;
 using Brarorix.Injectro.Test.Integration;
-using SelectiveStringAttribute = Brarorix.Concept.Common.SelectiveStringAttribute;
 
 namespace Brarorix.Concept.Common.VisualEffects.Test
 {

@@ -73,7 +73,7 @@ namespace Brarorix.Injectro.Core {
 		/// <typeparam name="T">The desirable type that bean should be assignable from</typeparam>
 		public T FarBean<T>(IBean closestMasterBean = null) where T : IBean {
 			T resBean = default(T);
-			FindFarBeans (
+			FindFarBeans<T> (
 				bean => {
 					resBean = bean;
 				}, 
@@ -89,7 +89,7 @@ namespace Brarorix.Injectro.Core {
 		/// <typeparam name="T">The desirable type that beans should be assignable from</typeparam>
 		public ICollection<T> FarBeans<T>(IBean closestMasterBean = null) where T : IBean {
 			ICollection<T> resBeans = new List<T> ();
-			FindFarBeans (
+			FindFarBeans<T> (
 				bean => {
 					resBeans.Add (bean);
 				}, 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brarorix.Concept.Round.Path;
-using Brarorix.Injectro.Annotation;
 using Brarorix.Injectro.Core;
 using UnityEngine;
 

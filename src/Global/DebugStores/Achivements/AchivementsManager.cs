@@ -1,5 +1,4 @@
 using Brarorix.Injectro.Core;
-using Brarorix.Concept.Common.EffectSystem;
 using UnityEngine;
 
 namespace Brarorix.Concept.Global.Achivements

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Brarorix.Injectro.Core;
-using Brarorix.Concept.Common.EffectSystem;
 using Brarorix.Concept.Common;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.MainThread;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Brarorix.Injectro.Core;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Preference;
-using Brarorix.Concept.Global.NetworkReachability;
 using Brarorix.Concept.Global.TimeManager;
 using Brarorix.Concept.Global.InfoStash;
 

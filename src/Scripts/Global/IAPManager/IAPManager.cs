@@ -10,7 +10,6 @@ using Brarorix.Concept.Global.Ads;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.LoadScene;
 using Brarorix.Concept.Global.TimeManager;
-using Brarorix.Concept.Global.NetworkReachability;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Global.MainThread;
 

@@ -1,12 +1,10 @@
 using System;
 using Brarorix.Concept.Common;
 using Brarorix.Concept.Global.Goods;
-using Brarorix.Concept.Global.LevelCompleteSignals;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.LoadScene;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Menu.Energy;
-using Brarorix.Concept.Menu.Shop;
 using Brarorix.Injectro.Core;
 using UnityEngine;
 

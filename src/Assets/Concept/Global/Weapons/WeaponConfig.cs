@@ -1,14 +1,5 @@
-using Brarorix.Concept.Field.Weapons;
-using Brarorix.Concept.Global.KeysContainer;
-using Brarorix.Concept.Global.MuzzleFire;
-using Brarorix.Concept.Global.SoundManager;
-using Brarorix.Concept.Global.Tracers;
-using Brarorix.Concept.Menu.Weapon;
-using Brarorix.Concept.Mojo.Pool;
-using Brarorix.Concept.Round.Participants.Player.Images.PlayerWeaponImage;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Round.Player;
-using Brarorix.Concept.Round.Weapons;
-using Brarorix.Injectro.Pool;
 using UnityEngine;
 
 namespace Brarorix.Concept.Global.Weapons

@@ -1,6 +1,5 @@
 using System;
-using Brarorix.Concept.Field.Weapons;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using UnityEngine;
 
 namespace Brarorix.Concept.Global.Weapons

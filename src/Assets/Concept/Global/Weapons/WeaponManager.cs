@@ -1,6 +1,4 @@
-using Brarorix.Concept.Field.Weapons;
 using Brarorix.Concept.Global.NetworkResources;
-using Brarorix.Concept.Menu.Weapon;
 using Brarorix.Injectro.Core;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Brarorix.Concept.Common.BaseUIClasses;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.Tutorial;

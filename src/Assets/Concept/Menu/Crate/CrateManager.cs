@@ -1,5 +1,5 @@
 using Brarorix.Concept.Global.Goods;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Menu.Reward;
 using Brarorix.Injectro.Core;

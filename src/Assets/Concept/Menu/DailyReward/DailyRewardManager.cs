@@ -1,5 +1,5 @@
 using System;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.TimeManager;
 using Brarorix.Injectro.Core;

@@ -1,7 +1,7 @@
 using NSubstitute;
 using NUnit.Framework;
 using Brarorix.Concept.Common.TestHelpers;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Injectro.Test.Integration;
 using System.Collections;

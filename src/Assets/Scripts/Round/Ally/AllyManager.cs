@@ -1,6 +1,4 @@
-using Brarorix.Concept.Common.Input;
 using Brarorix.Concept.Common.TestHelpers;
-using Brarorix.Concept.Round.AlliesWaypoints;
 using Brarorix.Concept.Round.MovementAssistant;
 using Brarorix.Injectro.Test.Integration;
 using NSubstitute;

@@ -1,5 +1,4 @@
 using Brarorix.Concept.Common.BaseUIClasses;
-using Brarorix.Concept.Round.MainMenu.UIPanel;
 using Brarorix.Injectro.Core;
 
 namespace Brarorix.Concept.Round.PauseUI

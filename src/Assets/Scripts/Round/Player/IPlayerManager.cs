@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Brarorix.Concept.Common;
 using Brarorix.Concept.Round.MovementAssistant;
-using Brarorix.Concept.Global.Player;
 using Brarorix.Concept.Global.Weapons;
 using Brarorix.Concept.Round.Shoot;
 using Brarorix.Injectro.Core;

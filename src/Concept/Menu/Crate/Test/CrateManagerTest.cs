@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Goods.Test;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Injectro.Core;
 using Brarorix.Injectro.Test.Integration;

@@ -5,7 +5,6 @@ using Brarorix.Concept.Global.Goods.Test;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Global.LoadScene;
 using Brarorix.Concept.Global.MainThread;
-using Brarorix.Concept.Global.NetworkReachability;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.TimeManager;
 using Brarorix.Injectro.Test.Integration;

@@ -8,7 +8,6 @@ using Brarorix.Injectro.Test.Integration;
 using Brarorix.Injectro.Core;
 using UnityEngine.TestTools;
 using NSubstitute;
-using Brarorix.Concept.Global.LevelCompleteSignals;
 using Brarorix.Concept.Menu.Equip;
 using Brarorix.Concept.Menu.Energy;
 

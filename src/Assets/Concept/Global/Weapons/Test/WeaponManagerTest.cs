@@ -1,13 +1,9 @@
 using System.Collections;
 using Brarorix.Concept.Common.TestHelpers;
-using Brarorix.Concept.Field.Weapons;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.NetworkResources;
 using Brarorix.Concept.Global.Preference;
-using Brarorix.Concept.Menu.Weapon;
-using Brarorix.Concept.Round.Participants.Player.Images.PlayerWeaponImage;
 using Brarorix.Concept.Round.Player;
-using Brarorix.Concept.Round.Weapons;
 using Brarorix.Injectro.Test.Integration;
 using NSubstitute;
 using NUnit.Framework;

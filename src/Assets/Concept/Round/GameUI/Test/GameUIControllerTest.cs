@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Brarorix.Concept.Common.TestHelpers;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Round.Camera;
-using Brarorix.Concept.Round.EnemyBehavior;
 using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Injectro.Test.Integration;

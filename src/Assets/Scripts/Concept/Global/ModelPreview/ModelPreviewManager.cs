@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Brarorix.Concept.Common.Pool;
 using Brarorix.Concept.Round.Input;
-using Brarorix.Concept.Round.String;
 using Brarorix.Concept.Global.UICamera;
 using Brarorix.Injectro.Core;
 using UnityEngine;

@@ -7,7 +7,6 @@ using Brarorix.Concept.Global.Loading;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.LoadScene;
 using Brarorix.Concept.Global.Preference;
-using Brarorix.Concept.Global.UI;
 using Brarorix.Concept.Menu;
 using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.PrivacyPolicy;

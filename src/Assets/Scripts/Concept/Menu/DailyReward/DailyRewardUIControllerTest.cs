@@ -9,7 +9,6 @@ using Brarorix.Concept.Global.TimeManager;
 using Brarorix.Concept.Global.Weapons;
 using NSubstitute;
 using Brarorix.Injectro.Test.Integration;
-using Brarorix.Injectro.Test.Utils;
 using System;
 using UnityEngine.TestTools;
 using KeysContainer = Brarorix.Concept.Global.KeysContainer;

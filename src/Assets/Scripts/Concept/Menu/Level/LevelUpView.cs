@@ -1,5 +1,4 @@
 using Brarorix.Concept.Common.BaseUIClasses;
-using Brarorix.Concept.Common.UI;
 using Brarorix.Concept.Global.Ads;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Injectro.Core;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brarorix.Concept.Common.BaseUIClasses;
-using Brarorix.Concept.Common.UI;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.ModelPreview;
 using Brarorix.Concept.Global.Weapons;

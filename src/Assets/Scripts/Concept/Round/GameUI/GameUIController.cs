@@ -4,7 +4,6 @@ using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Common.BaseUIClasses;
 using Brarorix.Concept.Round.Camera;
 using Brarorix.Concept.Round.PauseUI;
-using Brarorix.Concept.Round.Tutoring;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Round.GameplayLog;
 using Brarorix.Injectro.Core;

@@ -6,7 +6,7 @@ using Brarorix.Injectro.Test.Integration;
 using Brarorix.Concept.Common.TestHelpers;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Round.Input;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.Localization;
 

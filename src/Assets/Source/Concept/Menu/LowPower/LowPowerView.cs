@@ -1,7 +1,7 @@
 using Brarorix.Concept.Common.BaseUIClasses;
 using Brarorix.Concept.Global.Ads;
 using Brarorix.Concept.Global.Goods;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Upgrade;

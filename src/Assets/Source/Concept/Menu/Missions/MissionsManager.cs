@@ -5,7 +5,7 @@ using Brarorix.Concept.Global.Ads;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.InfoStash;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.TimeManager;
 using Brarorix.Concept.Menu.Level;

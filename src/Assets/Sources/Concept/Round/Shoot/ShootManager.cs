@@ -18,7 +18,6 @@ using Brarorix.Concept.Round.Pedestrians;
 using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Concept.Round.GameUI;
-using Brarorix.Const;
 using Brarorix.Injectro.Core;
 
 using Brarorix.Concept.Common.VisualEffects;

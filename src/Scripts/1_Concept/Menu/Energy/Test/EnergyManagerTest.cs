@@ -1,13 +1,12 @@
 using System;
 using System.Collections;
 using Brarorix.Concept.Common.TestHelpers;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.TimeManager;
 using NSubstitute;
 using NUnit.Framework;
 using Brarorix.Injectro.Test.Integration;
-using Brarorix.Injectro.Test.Mock;
 using UnityEngine;
 using UnityEngine.TestTools;
 

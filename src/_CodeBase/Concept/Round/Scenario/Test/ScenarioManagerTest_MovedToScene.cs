@@ -18,7 +18,6 @@ using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.Scenario.Tasks;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Injectro.Core;
-using Brarorix.Injectro.Factory;
 using Brarorix.Injectro.Test.Integration;
 using UnityEngine;
 using UnityEngine.SceneManagement;

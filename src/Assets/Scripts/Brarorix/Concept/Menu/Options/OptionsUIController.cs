@@ -7,7 +7,7 @@ using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Round.Input;
 using Brarorix.Concept.Global.LoadScene;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using UnityEngine;
 
 namespace Brarorix.Concept.Menu.Options

@@ -3,7 +3,6 @@ using Brarorix.Injectro.Test.Integration;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.TestTools;
-using Brarorix.Injectro.Core.Utils;
 using NUnit.Framework;
 
 namespace Brarorix.Concept.Global.MobsData.Test

@@ -15,7 +15,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
 
-            var testBean = context.GetBean<TestBean>(null);
+            var testBean = context.GetBean<TestBean>((Core.IBean) null);
             var protoOne = context.CreatePrototype<IProtoOne>(testBean, null);
             var protoOneGameObject = context.GetOwnGameObject(protoOne);
             var prefab = context.PrefabOf(protoOneGameObject);

@@ -14,7 +14,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
 
-            var testBean = context.GetBean<TestBean>(null);
+            var testBean = context.GetBean<TestBean>((Core.IBean) null);
             
             Assert.That(testBean, Is.Not.Null);
             Assert.That(testBean.DoWork(), Is.EqualTo("DoWork"));
@@ -27,7 +27,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
             
-            var iTestBean = context.GetBean<ITestBean>(null);
+            var iTestBean = context.GetBean<ITestBean>((Core.IBean) null);
             
             Assert.That(iTestBean, Is.Not.Null);
             Assert.That(iTestBean.DoWork2(), Is.EqualTo("DoWork2"));
@@ -40,7 +40,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
 
-            var testBeanCollection = context.GetBeans<ITestBeanTwo>(null);
+            var testBeanCollection = context.GetBeans<ITestBeanTwo>((Core.IBean) null);
             var iTestBeanTwoList = testBeanCollection.ToArray();
             
             Assert.That(iTestBeanTwoList.Length, Is.EqualTo(2));
@@ -56,7 +56,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
             
-            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>(null);
+            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>((Core.IBean) null);
 
             Assert.That(singletonBeanWithInjects, Is.Not.Null);
             Assert.That(singletonBeanWithInjects.DoWork(), Is.EqualTo("singletonBeanWithInjects.DoWork"));
@@ -69,7 +69,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
             
-            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>(null);
+            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>((Core.IBean) null);
             var injectTestBean = singletonBeanWithInjects.TestBean;
             var testBeanByInterface = singletonBeanWithInjects.TestBeanByInterface;
 
@@ -85,7 +85,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
             
-            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>(null);
+            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>((Core.IBean) null);
             var iTestBeanTwoArray = singletonBeanWithInjects.TestBeanTwoArray;
             
             Assert.That(iTestBeanTwoArray, Has.Length.GreaterThan(1));
@@ -103,7 +103,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
             
-            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>(null);
+            var singletonBeanWithInjects = context.GetBean<SingletonBeanWithInjects>((Core.IBean) null);
             var iTestBeanTwoArray = singletonBeanWithInjects.TestBeanTwoCollection.ToArray();
             
             Assert.That(iTestBeanTwoArray, Has.Length.GreaterThan(1));
@@ -121,7 +121,7 @@ namespace Brarorix.Injectro.Test.Integration
         {
             yield return LoadScene();
             
-            var inkoveOrderBean = context.GetBean<InkoveOrderBean>(null);
+            var inkoveOrderBean = context.GetBean<InkoveOrderBean>((Core.IBean) null);
 
             Assert.That(inkoveOrderBean, Is.Not.Null);
             Assert.That(inkoveOrderBean.PrivateAttrBeanInject, Is.Not.Null);

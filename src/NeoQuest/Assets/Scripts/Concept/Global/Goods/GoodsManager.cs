@@ -10,7 +10,6 @@ using Brarorix.Injectro.Core;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using Object = System.Object;
-using Singleton = Brarorix.Injectro.Core.Singleton;
 
 namespace Brarorix.Concept.Global.Goods
 {

@@ -1,4 +1,3 @@
-using Brarorix.Injectro.Uninject;
 
 namespace Brarorix.Concept.Global.Analytics
 {

@@ -1,7 +1,5 @@
 using Brarorix.Concept.Common;
-using Brarorix.Globals;
 using Brarorix.Injectro.Core;
-using Brarorix.UI;
 using UnityEngine.Analytics;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -4,7 +4,6 @@ using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Result;
-using Brarorix.Goods;
 using Brarorix.Injectro.Core;
 using PlayGames.BasicApi.SavedGame;
 

@@ -1,6 +1,5 @@
 using Brarorix.Concept.Common;
 using Brarorix.Injectro.Core;
-using Brarorix.Injectro.Uninject;
 using UnityEngine;
 
 namespace Brarorix.Concept.Global.Localization

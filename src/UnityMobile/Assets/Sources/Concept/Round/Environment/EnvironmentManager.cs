@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brarorix.Concept.Common.VisualEffects;
-using Brarorix.Concept.Global.Round.Sound;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Round.Boss;
 using Brarorix.Concept.Round.Pedestrians;

@@ -16,7 +16,7 @@ namespace Brarorix.Injectro.Test.Integration.KnowALoss
             IKnowALossProcessor processor;
             yield return InitSceneAndMocks(out processor);
 
-            var testBean = context.GetBean<KnowALossBean>(null);
+            var testBean = context.GetBean<KnowALossBean>((IBean) null);
             var protoOne = context.CreatePrototype<PrototypeBean>(testBean, null);
             var slaveBean = context.CreatePrototype<SlaveBean>(protoOne, null);
 
@@ -41,7 +41,7 @@ namespace Brarorix.Injectro.Test.Integration.KnowALoss
             IKnowALossProcessor processor;
             yield return InitSceneAndMocks(out processor);
 
-            var testBean = context.GetBean<KnowALossBean>(null);
+            var testBean = context.GetBean<KnowALossBean>((IBean) null);
             var protoOne = context.CreatePrototype<PrototypeBean>(testBean, null);
             var slaveBean = context.CreatePrototype<SlaveBean>(protoOne, null);
 
@@ -66,7 +66,7 @@ namespace Brarorix.Injectro.Test.Integration.KnowALoss
             IKnowALossProcessor processor;
             yield return InitSceneAndMocks(out processor);
 
-            var testBean = context.GetBean<KnowALossBean>(null);
+            var testBean = context.GetBean<KnowALossBean>((IBean) null);
             var protoOne = context.CreatePrototype<PrototypeBean>(testBean, null);
             var slaveBean = context.CreatePrototype<SlaveBean>(protoOne, null);
 

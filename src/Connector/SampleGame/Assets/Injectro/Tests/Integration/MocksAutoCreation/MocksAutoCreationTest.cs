@@ -19,7 +19,7 @@ namespace Brarorix.Injectro.Test.Integration.MocksAutoCreationTest
             
             yield return LoadScene();
 
-            var mocksCreationInitiator = context.GetBean<ITestMocksCreationInitiator>(null);
+            var mocksCreationInitiator = context.GetBean<ITestMocksCreationInitiator>((IBean) null);
             mocksCreationInitiator.CreateObject("String 1");
             mocksCreationInitiator.CreateObject("String 2");
 

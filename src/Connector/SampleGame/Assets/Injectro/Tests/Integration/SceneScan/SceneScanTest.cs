@@ -15,9 +15,9 @@ namespace Brarorix.Injectro.Test.Integration.SceneScan
         {
             yield return LoadScene();
 
-            var insideBean = (InsideBean) context.GetBean<IInsideBean>(null);
-            var saBean = context.GetBean<ISaBean>(null);
-            var onSceneBean = context.GetBean<OnSceneBean>(null);
+            var insideBean = (InsideBean) context.GetBean<IInsideBean>((IBean) null);
+            var saBean = context.GetBean<ISaBean>((IBean) null);
+            var onSceneBean = context.GetBean<OnSceneBean>((IBean) null);
 
             Assert.That(saBean.GetBean(), Is.Not.Null);
             Assert.That(saBean.GetBean(), Is.EqualTo(insideBean));
@@ -47,7 +47,7 @@ namespace Brarorix.Injectro.Test.Integration.SceneScan
         {
             yield return LoadScene();
 
-            Assert.Throws<NoSuchBeanException>(() => context.GetBean<OnSceneBean2>(null));
+            Assert.Throws<NoSuchBeanException>(() => context.GetBean<OnSceneBean2>((IBean) null));
             
             yield return null;
         }

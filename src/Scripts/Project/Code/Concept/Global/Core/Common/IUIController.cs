@@ -1,5 +1,4 @@
 using Brarorix.Injectro.Core;
-using Brarorix.Injectro.Uninject;
 
 namespace Brarorix.Concept.Common.BaseUIClasses
 {

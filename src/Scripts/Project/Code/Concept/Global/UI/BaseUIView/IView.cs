@@ -1,5 +1,4 @@
 using Brarorix.Injectro.Core;
-using Brarorix.Injectro.Uninject;
 using UnityEngine;
 
 namespace Brarorix.Concept.Common.BaseUIClasses

@@ -1,6 +1,4 @@
 using Brarorix.Concept.Round.Input;
-using Brarorix.Concept.Round.Input.Mobile;
-using Brarorix.Injectro.Bean;
 using Brarorix.Injectro.Test.Integration;
 using NUnit.Framework;
 using UnityEngine;

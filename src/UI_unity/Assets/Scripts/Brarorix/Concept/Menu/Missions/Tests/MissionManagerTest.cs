@@ -8,7 +8,7 @@ using Brarorix.Concept.Menu.Result;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Common;
 using NUnit.Framework;
-using Brarorix.Concept.Global.KeysContainer;
+using static Brarorix.Concept.Global.KeysContainer;
 using Brarorix.Concept.Menu.Tournament;
 
 namespace Brarorix.Concept.Menu.Missions.Test

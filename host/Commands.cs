@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using Brarorix.Concept.Common.BaseUIClasses;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Brarorix.Host
+{
+    /// <summary>
+    /// The player's input lines:
+    /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class, as its button would;
+    /// show                          prints the open views with the texts and values of their widgets;
+    /// wait seconds                  runs the frames of that game time.
+    /// </summary>
+    public static class Commands
+    {
+        private static readonly Regex ClickTarget = new Regex(@"^(?<type>[\w.]+?)(#(?<index>\d+))?\.(?<method>\w+)$");
+
+        public static string Execute(string line)
+        {
+            List<string> words = Split(line);
+            if (words.Count == 0)
+                return "";
+            switch (words[0])
+            {
+                case "click":
+                    return words.Count < 2 ? "usage: click Type[#n].Method [args]" : Click(words[1], words.Skip(2).ToArray());
+                case "show":
+                    return Show();
+                case "wait":
+                    float seconds;
+                    if (words.Count < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                        return "usage: wait seconds";
+                    EngineLoop.Run(seconds);
+                    return "";
+                default:
+                    return "unknown command: " + words[0];
+            }
+        }
+
+        private static string Click(string target, string[] arguments)
+        {
+            Match match = ClickTarget.Match(target);
+            if (!match.Success)
+                return "usage: click Type[#n].Method [args]";
+            string typeName = match.Groups["type"].Value;
+            int index = match.Groups["index"].Success ? int.Parse(match.Groups["index"].Value) : 0;
+            string methodName = match.Groups["method"].Value;
+
+            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>()
+                .Where(component => IsOfClass(component.GetType(), typeName)).ToArray();
+            if (index >= components.Length)
+                return "no active " + typeName + (index > 0 ? "#" + index : "");
+            MonoBehaviour receiver = components[index];
+            MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .Where(candidate => candidate.Name == methodName)
+                .FirstOrDefault(candidate => arguments.Length <= candidate.GetParameters().Length
+                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional));
+            if (method == null)
+                return typeName + " has no public method " + methodName + " taking " + arguments.Length + " argument(s)";
+
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                try
+                {
+                    values[i] = i < arguments.Length ? Parse(arguments[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+                }
+                catch (Exception)
+                {
+                    return "cannot read '" + arguments[i] + "' as " + parameters[i].ParameterType.Name;
+                }
+            }
+            try
+            {
+                method.Invoke(receiver, values);
+            }
+            catch (TargetInvocationException exception)
+            {
+                Debug.LogException(exception.InnerException);
+            }
+            return "";
+        }
+
+        private static bool IsOfClass(Type type, string name)
+        {
+            for (Type current = type; current != null; current = current.BaseType)
+                if (current.Name == name || current.FullName == name)
+                    return true;
+            return false;
+        }
+
+        private static object Parse(string text, Type type)
+        {
+            if (type == typeof(string))
+                return text;
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        private static string Show()
+        {
+            StringBuilder screen = new StringBuilder();
+            foreach (MonoBehaviour view in Object.FindObjectsOfType<MonoBehaviour>().Where(component => component is IView))
+            {
+                screen.Append("[").Append(view.GetType().Name).Append("]").AppendLine();
+                foreach (Component widget in view.GetComponentsInChildren<Component>())
+                {
+                    string value = Describe(widget);
+                    if (value != null)
+                        screen.Append("  ").Append(PathOf(widget.transform, view.transform)).Append(value).AppendLine();
+                }
+            }
+            return screen.ToString().TrimEnd();
+        }
+
+        private static string Describe(Component widget)
+        {
+            if (widget is Text)
+                return ": " + ((Text)widget).text;
+            if (widget is InputField)
+                return " (input): " + ((InputField)widget).text;
+            if (widget is Slider)
+                return " = " + ((Slider)widget).value.ToString(CultureInfo.InvariantCulture);
+            if (widget is Toggle)
+                return " = " + (((Toggle)widget).isOn ? "on" : "off");
+            if (widget is Button)
+                return ((Button)widget).interactable ? " [button]" : " [button, disabled]";
+            return null;
+        }
+
+        private static string PathOf(Transform widget, Transform root)
+        {
+            List<string> names = new List<string>();
+            for (Transform current = widget; current != null && current != root; current = current.parent)
+                names.Insert(0, current.name);
+            return names.Count == 0 ? widget.name : string.Join("/", names);
+        }
+
+        private static List<string> Split(string line)
+        {
+            List<string> words = new List<string>();
+            foreach (Match word in Regex.Matches(line, "\"([^\"]*)\"|(\\S+)"))
+                words.Add(word.Groups[1].Success ? word.Groups[1].Value : word.Groups[2].Value);
+            return words;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Brarorix.Injectro.Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Brarorix.Host
+{
+    /// <summary>
+    /// The game's scenes, in place of Unity's scene files: each is a method that makes the scene's root objects with
+    /// the project's own components.
+    /// </summary>
+    public static class Scenes
+    {
+        public static void RegisterAll()
+        {
+            SceneManager.Register(GameHost.FirstScene, BuildInitScene);
+        }
+
+        /// <summary>InitScene: the GlobalContext with the global managers, which live across scene loads.</summary>
+        private static void BuildInitScene()
+        {
+            new GameObject("GlobalContext", typeof(GlobalContext));
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Brarorix.Injectro.Test.Integration.InitGlobalContext
+{
+    public interface IInitiatorLocalBean : Injectro.Core.IBean
+    {
+    }
+}

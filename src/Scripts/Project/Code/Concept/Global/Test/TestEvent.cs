@@ -1,0 +1,6 @@
+namespace Brarorix.Concept.Common.Test
+{
+    public class TestEvent : BaseEvent
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.AnimationClip (the Unity engine is not on these machines): a placeholder clip with a name
+// and a length. Its curves are not here, so the length is the stand-in's to set; a clip lasts one second unless set.
+namespace UnityEngine
+{
+    public sealed class AnimationClip : Object
+    {
+        [SerializeField]
+        private float m_Length = 1f;
+
+        /// <summary>The clip's length in seconds (the setter is the stand-in's: Unity takes it from the curves).</summary>
+        public float length
+        {
+            get { return m_Length; }
+            set { m_Length = Mathf.Max(0f, value); }
+        }
+    }
+}

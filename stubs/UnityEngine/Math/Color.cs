@@ -1,0 +1,114 @@
+// Stand-in for UnityEngine.Color (the Unity engine is not on these machines).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            a = 1.0F;
+        }
+
+        public static Color red { get { return new Color(1F, 0F, 0F, 1F); } }
+        public static Color green { get { return new Color(0F, 1F, 0F, 1F); } }
+        public static Color blue { get { return new Color(0F, 0F, 1F, 1F); } }
+        public static Color white { get { return new Color(1F, 1F, 1F, 1F); } }
+        public static Color black { get { return new Color(0F, 0F, 0F, 1F); } }
+        public static Color yellow { get { return new Color(1F, 235F / 255F, 4F / 255F, 1F); } }
+        public static Color cyan { get { return new Color(0F, 1F, 1F, 1F); } }
+        public static Color magenta { get { return new Color(1F, 0F, 1F, 1F); } }
+        public static Color gray { get { return new Color(.5F, .5F, .5F, 1F); } }
+        public static Color grey { get { return new Color(.5F, .5F, .5F, 1F); } }
+        public static Color clear { get { return new Color(0F, 0F, 0F, 0F); } }
+
+        public static Color Lerp(Color a, Color b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(
+                a.r + (b.r - a.r) * t,
+                a.g + (b.g - a.g) * t,
+                a.b + (b.b - a.b) * t,
+                a.a + (b.a - a.a) * t);
+        }
+
+        public static Color operator +(Color a, Color b)
+        {
+            return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+        }
+
+        public static Color operator -(Color a, Color b)
+        {
+            return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+        }
+
+        public static Color operator *(Color a, Color b)
+        {
+            return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+        }
+
+        public static Color operator *(Color a, float b)
+        {
+            return new Color(a.r * b, a.g * b, a.b * b, a.a * b);
+        }
+
+        public static Color operator *(float b, Color a)
+        {
+            return new Color(a.r * b, a.g * b, a.b * b, a.a * b);
+        }
+
+        public static Color operator /(Color a, float b)
+        {
+            return new Color(a.r / b, a.g / b, a.b / b, a.a / b);
+        }
+
+        // Approximate, like Unity (which compares the colors as Vector4s).
+        public static bool operator ==(Color lhs, Color rhs)
+        {
+            return new Vector4(lhs.r, lhs.g, lhs.b, lhs.a) == new Vector4(rhs.r, rhs.g, rhs.b, rhs.a);
+        }
+
+        public static bool operator !=(Color lhs, Color rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Color && Equals((Color)other);
+        }
+
+        public bool Equals(Color other)
+        {
+            return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+        }
+
+        public override int GetHashCode()
+        {
+            return new Vector4(r, g, b, a).GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+        }
+    }
+}

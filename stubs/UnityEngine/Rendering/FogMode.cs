@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.FogMode (the Unity engine is not on these machines).
+namespace UnityEngine
+{
+    public enum FogMode
+    {
+        Linear = 1,
+        Exponential = 2,
+        ExponentialSquared = 3
+    }
+}
