@@ -1,8 +1,0 @@
-namespace Brarorix.Concept.Round.AvaliableArea
-{
-	public enum InvisibleWallType
-	{
-		Empty,
-		Dark
-	}
-}

@@ -1,9 +1,0 @@
-using Brarorix.Concept.Common.BaseUIClasses;
-
-namespace Brarorix.Concept.Menu.FeaturedWeapon
-{
-    public interface IFeaturedWeaponView : IView
-    {
-        
-    }
-}
