@@ -1,0 +1,8 @@
+using Brarorix.Injectro.Core;
+
+namespace Brarorix.Concept.Menu
+{
+    public interface IMenuContext : IBean
+    {
+    }
+}
