@@ -79,6 +79,13 @@ namespace UnityEngine
             get { return isActive; }
         }
 
+        /// <summary>Unity's obsolete GameObject.active, which old projects still call.</summary>
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
         public bool activeInHierarchy
         {
             get

@@ -172,6 +172,12 @@ namespace UnityEngine
             return current;
         }
 
+        /// <summary>Unity's obsolete Transform.FindChild, the same as Find.</summary>
+        public Transform FindChild(string path)
+        {
+            return Find(path);
+        }
+
         public bool IsChildOf(Transform ancestor)
         {
             for (Transform current = this; current != null; current = current.parentTransform)
