@@ -19,6 +19,7 @@ using Brarorix.Concept.Menu.YesOrNoDialog;
 using Brarorix.Concept.Global.TimeManager;
 using Brarorix.Concept.Global.Localization;
 using System.Linq;
+using static UnityEngine.Object;
 
 namespace Brarorix.Concept.Menu.GunShop.Test
 {
@@ -128,7 +129,7 @@ namespace Brarorix.Concept.Menu.GunShop.Test
             IGunShopUIController gunShopUIController = context.GetBean<IGunShopUIController>();
 
             gunShopUIController.OnOpen();
-            gunShopUIController.InitUpgradePanelByID();
+            gunShopUIController.InitUpgradePanelByID(0);
             upgradeView.Received().UpdateWeaponPrewiew(Arg.Any<GameObject>());
 
             Assert.That(Money == 10000);

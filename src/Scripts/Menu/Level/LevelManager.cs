@@ -61,7 +61,7 @@ namespace Brarorix.Concept.Menu.Level
             eventController =
                 new EventController<LevelChangeEvent>(loadSceneManager, true);
 
-            levelProgress = totalExperience = preferenceManager.LoadValue<float>(KeysContainer.LevelKeys.TotalExperience);
+            levelProgress = totalExperience = preferenceManager.LoadValue<float>(KeysContainer.LevelKeys.TotalExperience, 0);
 
             maxAchievedLevel = preferenceManager.LoadValue<int>(KeysContainer.LevelKeys.AchievedLevel, 1);
 
@@ -145,7 +145,7 @@ namespace Brarorix.Concept.Menu.Level
 
         private void UpdateTotalExp(int exp)
         {
-            totalExperience = preferenceManager.LoadValue<int>(KeysContainer.LevelKeys.TotalExperience);
+            totalExperience = preferenceManager.LoadValue<int>(KeysContainer.LevelKeys.TotalExperience, 0);
             totalExperience += exp;
             preferenceManager.SaveValue(KeysContainer.LevelKeys.TotalExperience, totalExperience);
         }

@@ -79,7 +79,7 @@ namespace Brarorix.Concept.Menu.YesOrNoDialog
 
 		private void OpenDonationPopup(bool onGems)
 		{
-			var tab = !onGems ? IAPViewTab.Gold : IAPViewTab.Gem;
+			var tab = !onGems ? IAPViewTab.Credits : IAPViewTab.Gems;
 
 			this.iiapView.Open(tab);
 		}

@@ -47,7 +47,7 @@ namespace Brarorix.Concept.Menu.DailyTasks
         {
             switch (taskType)
             {
-                case DailyTaskType.VideoWatch:
+                case DailyTaskType.WatchVideo:
                     return adsManager.IsRewardReady();
                 default:
                     return false;
@@ -65,7 +65,7 @@ namespace Brarorix.Concept.Menu.DailyTasks
             {
                 switch (task.TaskType)
                 {
-                    case DailyTaskType.VideoWatch:
+                    case DailyTaskType.WatchVideo:
                         missionsUIController.FreeGemsForVideoClick();
                         CheckADSSlowUpdate();
                         break;

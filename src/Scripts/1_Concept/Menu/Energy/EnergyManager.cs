@@ -13,7 +13,7 @@ namespace Brarorix.Concept.Menu.Energy
 {
     [Singleton]
     [PostResolveDependency(typeof(IPreferenceManager))]
-    public class EnergyManager : MonoBehaviour, IEnergyManager
+    public class EnergyManager : MonoBehaviour, IEnergyManager, IPostResolved
     {
         private const int StandartMaxEnergy = 10;
         private const int IncreasedMaxEnergy = 12;

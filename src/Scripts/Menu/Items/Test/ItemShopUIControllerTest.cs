@@ -159,7 +159,7 @@ namespace Brarorix.Concept.Menu.Items.Test
 
             itemManagerMock.WhenForAnyArgs(
                     manager =>
-                        manager.GetConsumableConfigs(out refList)).Do
+                        manager.GetConsumableConfigs(ref refList)).Do
             (
                 info =>
                 {

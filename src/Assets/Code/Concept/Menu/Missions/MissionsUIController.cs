@@ -447,10 +447,10 @@ namespace Brarorix.Concept.Menu.Missions
         
 		private void ControllPrevAndNextButtons(MissionsLine line, int missionIndex)
 		{
-			bool prevStatus = line.LineType == MissionsLineType.Classic && missionIndex != 0;
+			bool prevStatus = line.LineType == MissionsLineType.Main && missionIndex != 0;
 			currentView.SetPrevMissionButtonStatus(prevStatus);
             
-			bool nextStatus = line.LineType == MissionsLineType.Classic && line.Rounds.Length - 1 != missionIndex && missionsManager.IsRoundPassed(line.Rounds[missionIndex].ID);
+			bool nextStatus = line.LineType == MissionsLineType.Main && line.Rounds.Length - 1 != missionIndex && missionsManager.IsRoundPassed(line.Rounds[missionIndex].ID);
 			currentView.SetNextMissionButtonStatus(nextStatus);
 		}
         

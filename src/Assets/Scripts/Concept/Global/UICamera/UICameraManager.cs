@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Brarorix.Concept.Global.UICamera
 {
-    public class UICameraManager : MonoBehaviour, IUICameraManger
+    public class UICameraManager : MonoBehaviour, IUICameraManger, IPostResolved
     {
         [SerializeField] private Camera uiCamera;
         private Transform cameraTransform;

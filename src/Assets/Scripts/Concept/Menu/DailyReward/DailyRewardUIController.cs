@@ -11,14 +11,14 @@ using Brarorix.Concept.Global.Weapons;
 using Brarorix.Concept.Menu.Reward;
 using Brarorix.Injectro.Core;
 using Brarorix.Concept.Global;
-using KeysContainer = Brarorix.Concept.Global.KeysContainer.DailyRewardKeys;
 
 namespace Brarorix.Concept.Menu.DailyReward
 {
     [Singleton]
     [PostResolveDependency(typeof(IPreferenceManager))]
-    public class DailyRewardUIController : BaseUIController, IDailyRewardUIController
+    public class DailyRewardUIController : BaseUIController, IDailyRewardUIController, IPostResolved
     {
+        private static readonly DailyRewardKeysContainer KeysContainer = Global.KeysContainer.DailyRewardKeys;
         public DailyRewardDatabase DailyRewardDB;
 
         [Inject]

@@ -1,6 +1,7 @@
 using Brarorix.Concept.Common;
 using Brarorix.Concept.Common.BaseUIClasses;
 using Brarorix.Concept.Global.Analytics;
+using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Menu.Crate;
 using Brarorix.Concept.Menu.Energy;

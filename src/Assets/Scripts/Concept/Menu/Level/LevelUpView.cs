@@ -1,6 +1,7 @@
 using Brarorix.Concept.Common.BaseUIClasses;
 using Brarorix.Concept.Global.Ads;
 using Brarorix.Concept.Global.Localization;
+using Brarorix.Concept.Menu.Level;
 using Brarorix.Injectro.Core;
 using UnityEngine;
 using UnityEngine.UI;

@@ -18,7 +18,7 @@ using UnityEngine;
 namespace Brarorix.Concept.Menu.Missions
 {
     [Singleton, PostResolveDependency(typeof(IPreferenceManager), typeof(ILevelManager))]
-    public class MissionsManager : MonoBehaviour, IMissionsManager
+    public class MissionsManager : MonoBehaviour, IMissionsManager, IPostResolved
     {
         private const int MainRoundCountToUnlockSupportLine = 5;
         private const int SupportLinePowerFactor = 10;

@@ -16,7 +16,7 @@ namespace Brarorix.Concept.Menu.Home
 {
     [Singleton]
     [PostResolveDependency(typeof(IMissionsManager), typeof(IAnalyticsManager))]
-    public class HomeUIController : BaseUIController, IHomeUIController
+    public class HomeUIController : BaseUIController, IHomeUIController, IPostResolved
     {
         public HomeNews[] News;
 
