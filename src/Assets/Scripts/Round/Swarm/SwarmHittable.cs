@@ -1,0 +1,8 @@
+namespace Brarorix.Concept.Round.Swarm
+{
+    public class SwarmHittable : Hittable
+    {
+        [UnityEngine.HideInInspector]
+        public int EnemyID;
+    }
+}

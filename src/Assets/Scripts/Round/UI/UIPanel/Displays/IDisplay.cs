@@ -1,0 +1,6 @@
+namespace Brarorix.Concept.Round.UIPanel.Displays
+{
+    interface IDisplay
+    {
+    }
+}
