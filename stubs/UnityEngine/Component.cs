@@ -59,6 +59,11 @@ namespace UnityEngine
             return gameObject.GetComponents(type);
         }
 
+        public void GetComponents<T>(List<T> results)
+        {
+            gameObject.GetComponents(results);
+        }
+
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObject.GetComponentInChildren<T>(includeInactive);
