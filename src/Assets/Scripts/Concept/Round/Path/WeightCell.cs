@@ -18,7 +18,7 @@ namespace Brarorix.Concept.Round.Path
             Visited = false;
         }
 
-        public void SetValues(int weight, bool visited)
+        public void SetValues(int weight, bool visited = true)
         {
             Weight = weight;
             Visited = visited;
