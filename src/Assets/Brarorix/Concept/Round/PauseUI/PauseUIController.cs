@@ -35,7 +35,7 @@ namespace Brarorix.Concept.Round.PauseUI
         {
             base.OnOpen();
             UnityEngine.Time.timeScale = 0f;
-            soundManager.SetPause();
+            soundManager.SetPause(true);
         }
 
         public override void OnClose()
