@@ -192,7 +192,7 @@ namespace Brarorix.Concept.Round.Boss
 
         private void ProceedMeleeAttak()
         {
-            if (bossMovementAssistant.GetMoveState() != MoveState.Stand)
+            if (bossMovementAssistant.GetMoveState() != MoveState.Idle)
                 return;
 
             if (!meleeAttakStuff.AttackHitConfirmed && meleeAttakStuff.HitConfirmeTime <= Time.time)
@@ -209,7 +209,7 @@ namespace Brarorix.Concept.Round.Boss
 
         private void ProceedSummoning()
         {
-            if (bossMovementAssistant.GetMoveState() != MoveState.Stand)
+            if (bossMovementAssistant.GetMoveState() != MoveState.Idle)
                 return;
 
             animatorController.StartAction(summoningAnimationClip);

@@ -8,6 +8,7 @@ namespace Brarorix.Concept.Round.MovementAssistant
 	{
 		Idle,
 		Move,
-		SlowDown
+		SlowDown,
+		Shoot
 	}
 }
