@@ -204,7 +204,7 @@ namespace Brarorix.Concept.Round.Pedestrians
                 {
                     container.CurrentState = (PedestrianState) Random.Range(0, stateNames.Length);
                     container.NextPedestrianStateChangeTime = Time.time + Random.Range(changeStateDelay.x,changeStateDelay.y);
-                    if (container.CurrentState != PedestrianState.None) container.AnimatorController.UpdateAnimationState(EnemyAnimationState.Move, container.CurrentState == PedestrianState.Run ? 1 : 0);
+                    if (container.CurrentState != PedestrianState.Idle) container.AnimatorController.UpdateAnimationState(EnemyAnimationState.Move, container.CurrentState == PedestrianState.Run ? 1 : 0);
                 }
             }
         }
@@ -215,7 +215,7 @@ namespace Brarorix.Concept.Round.Pedestrians
             {
                 PedestrianContainer container = containers[index];
                 if (container.IsDead) continue;
-                if (container.CurrentState == PedestrianState.None)
+                if (container.CurrentState == PedestrianState.Idle)
                 {
                     container.AnimatorController.UpdateAnimationState(EnemyAnimationState.Idle, emotionID: -1);
                     continue;
