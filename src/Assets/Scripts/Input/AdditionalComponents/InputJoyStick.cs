@@ -77,8 +77,8 @@ namespace Brarorix.Concept.Round.Input.AdditionalComponents
         {
             var xInvert = InvertX ? -1 : 1;
             var yInvert = InvertY ? -1 : 1;
-            this.RaiseInput(this.Horizontal, input.x * xInvert, isInputRaiseIndependent: false);
-            this.RaiseInput(this.Verticle, input.y * yInvert, isInputRaiseIndependent: false);
+            this.RaiseInput(this.Horizontal, input.x * xInvert, dependsOnGlobalSensitivity: false);
+            this.RaiseInput(this.Verticle, input.y * yInvert, dependsOnGlobalSensitivity: false);
         }
 
         private void Update()

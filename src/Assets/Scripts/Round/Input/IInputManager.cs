@@ -28,7 +28,7 @@ namespace Brarorix.Concept.Round.Input
 
         void SubscribeToInputEvent(InputType type, Action<float> action);
         void UnsubscribeFromInputEvent(InputType type, Action<float> action);
-        void RaiseInputEvent(InputType type, float value, bool dependsOnSensitivity = true);
+        void RaiseInputEvent(InputType type, float value = 1, bool dependsOnSensitivity = true);
         void RaiseLogicalInputEvent(InputType type, bool value);
 
         void SetSensivity(float sensivity);
