@@ -10,6 +10,7 @@ using Brarorix.Injectro.Core;
 using Brarorix.Injectro.Test.Integration;
 using NUnit.Framework;
 using UnityEngine;
+using static UnityEngine.Object;
 using UnityEngine.TestTools;
 
 namespace Brarorix.Concept.Round.Swarm.Test

@@ -6,6 +6,7 @@ using Brarorix.Concept.Global.Sound;
 using Brarorix.Injectro.Test.Integration;
 using NUnit.Framework;
 using UnityEngine;
+using static UnityEngine.Object;
 using UnityEngine.TestTools;
 
 namespace Brarorix.Concept.Round.Environment.Test
