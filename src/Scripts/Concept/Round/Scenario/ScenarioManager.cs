@@ -184,13 +184,13 @@ namespace Brarorix.Concept.Round.Scenario
             soundManager.Stop(backgoundSoundId);
             soundManager.Play("Event/LevelEnd");
             MissionReward roundReward = new MissionReward(
-                claimButtonPrice: 0,
-                rewardForKillAmount: gameStatusManager.GetKillCount() * killPrice,
-                rewardForHeadShot: gameStatusManager.GetHeadshotCount() * headShotPrice,
-                rewardForMultiKill: eventsProcessor.GetMultikillCount() * multiKillPrice,
+                missionPoints: 0,
+                killPoints: gameStatusManager.GetKillCount() * killPrice,
+                headShotsPoints: gameStatusManager.GetHeadshotCount() * headShotPrice,
+                multiKillPoints: eventsProcessor.GetMultikillCount() * multiKillPrice,
                 killCount: gameStatusManager.GetKillCount(),
-                headShotCount: gameStatusManager.GetHeadshotCount(),
-                multiKillCount: eventsProcessor.GetMultikillCount(),
+                headShotsCount: gameStatusManager.GetHeadshotCount(),
+                multikillCount: eventsProcessor.GetMultikillCount(),
                 collectedMoneyCount: gameStatusManager.GetCollectedMoneyCount()
             );
             infoStashManager.SetRoundStatus(RoundStatus.Win);
@@ -208,13 +208,13 @@ namespace Brarorix.Concept.Round.Scenario
             Action actionAfterAnimation = () =>
             {
                 MissionReward roundReward = new MissionReward(
-                    claimButtonPrice: 0,
-                    rewardForKillAmount: gameStatusManager.GetKillCount() * killPrice,
-                    rewardForHeadShot: gameStatusManager.GetHeadshotCount() * headShotPrice,
-                    rewardForMultiKill: eventsProcessor.GetMultikillCount() * multiKillPrice,
+                    missionPoints: 0,
+                    killPoints: gameStatusManager.GetKillCount() * killPrice,
+                    headShotsPoints: gameStatusManager.GetHeadshotCount() * headShotPrice,
+                    multiKillPoints: eventsProcessor.GetMultikillCount() * multiKillPrice,
                     killCount: gameStatusManager.GetKillCount(),
-                    headShotCount: gameStatusManager.GetHeadshotCount(),
-                    multiKillCount: eventsProcessor.GetMultikillCount(),
+                    headShotsCount: gameStatusManager.GetHeadshotCount(),
+                    multikillCount: eventsProcessor.GetMultikillCount(),
                     collectedMoneyCount: gameStatusManager.GetCollectedMoneyCount()
                 );
                 infoStashManager.SetRoundStatus(RoundStatus.Lose);
