@@ -1,0 +1,8 @@
+namespace Brarorix.Concept.Common.VisualEffects
+{
+    public class VFXInstanceInfo
+    {
+        public BaseVFXRendererController RendererController;
+        public float ReturnTime;
+    }
+}
