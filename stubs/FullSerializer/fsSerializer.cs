@@ -27,13 +27,20 @@ namespace FullSerializer
         [ThreadStatic]
         private static List<string> currentWarnings;
 
+        /// <summary>The serializer of the current TrySerialize: each value is written by a run of its own, as the
+        /// proxy that Newtonsoft.Json hands a converter would take the value it converts for a loop on itself.</summary>
+        [ThreadStatic]
+        private static JsonSerializer currentSerializer;
+
         public fsResult TrySerialize<T>(T instance, out fsData data)
         {
             List<string> outerWarnings = currentWarnings;
+            JsonSerializer outerSerializer = currentSerializer;
             List<string> warnings = currentWarnings = new List<string>();
             try
             {
-                data = new fsData(Write(instance, typeof(T), CreateJsonSerializer(warnings)));
+                currentSerializer = CreateJsonSerializer(warnings);
+                data = new fsData(Write(instance, typeof(T), currentSerializer));
                 return Result(warnings);
             }
             catch (Exception exception)
@@ -44,6 +51,7 @@ namespace FullSerializer
             finally
             {
                 currentWarnings = outerWarnings;
+                currentSerializer = outerSerializer;
             }
         }
 
@@ -84,7 +92,7 @@ namespace FullSerializer
             }
             try
             {
-                JToken token = JToken.FromObject(value, serializer);
+                JToken token = JToken.FromObject(value, currentSerializer ?? serializer);
                 if (!NeedsTypeInformation(storageType, instanceType))
                     return token;
                 JObject wrapped = token as JObject ?? new JObject(new JProperty(Key_Content, token));

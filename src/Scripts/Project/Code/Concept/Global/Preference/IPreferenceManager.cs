@@ -7,7 +7,7 @@ namespace Brarorix.Concept.Global.Preference
     {
         void SaveValue<T>(string key, T value);
 
-        T LoadValue<T>(string key, T defaultValue);
+        T LoadValue<T>(string key, T defaultValue = default(T));
 
         void EmergencySave();
     }
