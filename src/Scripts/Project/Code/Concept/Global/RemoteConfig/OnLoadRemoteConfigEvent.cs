@@ -1,0 +1,8 @@
+using Brarorix.Concept.Common;
+
+namespace Brarorix.Concept.Global.RemoteConfig
+{
+    public class OnLoadRemoteConfigEvent : BaseEvent
+    {
+    }
+}
