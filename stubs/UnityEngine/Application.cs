@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application (the Unity engine is not on these machines): the data folder that the host
-// or a test names, the log event, and Quit, which the host's loop obeys.
+// or a test names, the log event, whether a scene is in the build, and Quit, which the host's loop obeys.
 using System;
 using System.IO;
 
@@ -16,6 +16,12 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         internal static bool QuitRequested { get; private set; }
+
+        /// <summary>Whether the scene is in the build, that is, registered by the host.</summary>
+        public static bool CanStreamedLevelBeLoaded(string levelName)
+        {
+            return SceneManagement.SceneManager.IsRegistered(levelName);
+        }
 
         public static void Quit()
         {
