@@ -1,3 +1,4 @@
+using Brarorix.Concept.Common;
 using Brarorix.Injectro.Core;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Brarorix.Concept.Common;
 using Brarorix.Concept.Common.TestHelpers;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.Goods;

@@ -5,7 +5,6 @@ using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Result;
 using Brarorix.Injectro.Core;
-using PlayGames.BasicApi.SavedGame;
 
 namespace Brarorix.Concept.Global.InfoStash
 {

@@ -1,0 +1,8 @@
+using Brarorix.Injectro.Core;
+
+namespace Brarorix.Concept.Global.GoogleGames
+{
+	public interface IGoogleGamesManager : IBean
+	{
+	}
+}
