@@ -61,7 +61,7 @@ namespace Brarorix.Concept.Global.Goods {
         {
             for (int i = 0; i < newConsumablesTypes.Length; i++)
             {
-                if (newConsumablesTypes[i] != GoodsType.Undefined)
+                if (newConsumablesTypes[i] != GoodsType.None)
                     consumables[i] = newConsumablesTypes[i];
             }
             UpdateConfigs();

@@ -389,7 +389,7 @@ namespace Brarorix.Concept.Global.Goods.Test
             preferenceManager.Received().LoadValue(KeysContainer.GoodsKeys[GoodsType.BoughtUpgrades],
 			    Arg.Any<Dictionary<int, int[]>>());
 
-            goodsManager.SetWeaponUpgradesLevels(0, newUpgrades);
+            goodsManager.ChangeWeaponUpgrades(0, newUpgrades);
             upgrades = goodsManager.GetWeaponUpgradesLevels(0);
             Assert.That(upgrades, Is.EqualTo(newUpgrades));
 

@@ -22,7 +22,7 @@ namespace Brarorix.Concept.Global.Items
 			ItemConfig config;
 			for(int i = 0; i < items.Count; i++) {
 				config = items[i];
-				if(config.ItemUsageType != ItemUsageType.PassiveAlways) {
+				if(config.ItemUsageType != ItemUsageType.NotUsable) {
 					listToFill.Add(new ItemConfig(config));
 				}
 			}
