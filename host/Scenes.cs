@@ -1,5 +1,4 @@
 using Brarorix.Injectro.Core;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace Brarorix.Host
@@ -15,10 +14,12 @@ namespace Brarorix.Host
             SceneManager.Register(GameHost.FirstScene, BuildInitScene);
         }
 
-        /// <summary>InitScene: the GlobalContext with the global managers, which live across scene loads.</summary>
+        /// <summary>InitScene: the GlobalContext with the global managers and views, which live across scene loads.</summary>
         private static void BuildInitScene()
         {
-            new GameObject("GlobalContext", typeof(GlobalContext));
+            GlobalContext context = SceneBuilder.Context<GlobalContext>();
+            SceneBuilder.Singletons("Brarorix.Concept.Global", "Brarorix.Concept.Common");
+            SceneBuilder.Views(context, "Brarorix.Concept.Global", "Brarorix.Concept.Menu.PrivacyPolicy");
         }
     }
 }

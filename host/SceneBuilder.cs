@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Injectro.Core;
+using UnityEngine;
+
+namespace Brarorix.Host
+{
+    /// <summary>
+    /// Makes a scene's root objects as Unity's scene files hold them: the context first (Injectro's contexts run
+    /// before the other scripts), then the [Singleton] classes and the views of the scene's namespaces; the
+    /// serialized fields that the scene file would fill and that are left null get fresh widgets and the databases
+    /// of src/Resources.
+    /// </summary>
+    public static class SceneBuilder
+    {
+        private static readonly Type[] GameTypes = typeof(SceneContext).Assembly.GetTypes();
+
+        public static T Context<T>() where T : SceneContext
+        {
+            return new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();
+        }
+
+        /// <summary>One active root per [Singleton] class of those namespaces.</summary>
+        public static List<Component> Singletons(params string[] namespaces)
+        {
+            return GameClasses(namespaces)
+                .Where(type => type.IsDefined(typeof(SingletonAttribute), false))
+                .Select(type => Fill(new GameObject(type.Name, type).GetComponent(type)))
+                .ToList();
+        }
+
+        /// <summary>The views of those namespaces, each a child of one inactive root that the context injects
+        /// first and activates then, as Injectro wants its preset objects.</summary>
+        public static List<Component> Views(SceneContext context, params string[] namespaces)
+        {
+            GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+            canvas.SetActive(false);
+            context.SingletonBeanPresetObjects.Add(canvas);
+            List<Component> views = new List<Component>();
+            foreach (Type type in GameClasses(namespaces).Where(type => typeof(IView).IsAssignableFrom(type)))
+            {
+                GameObject view = new GameObject(type.Name, typeof(RectTransform));
+                view.transform.SetParent(canvas.transform, false);
+                views.Add(Fill(view.AddComponent(type)));
+            }
+            return views;
+        }
+
+        /// <summary>The serialized fields left null: a widget, transform or object becomes a fresh child named
+        /// after the field; a database is loaded from Resources by its class's name.</summary>
+        public static Component Fill(Component component)
+        {
+            foreach (FieldInfo field in SerializedFields(component.GetType()).Where(field => field.GetValue(component) == null))
+            {
+                Type type = field.FieldType;
+                if (typeof(ScriptableObject).IsAssignableFrom(type))
+                {
+                    field.SetValue(component, Resources.Load(type.Name, type));
+                }
+                else if (type == typeof(GameObject) || IsWidget(type))
+                {
+                    GameObject child = new GameObject(field.Name, typeof(RectTransform));
+                    child.transform.SetParent(component.transform, false);
+                    field.SetValue(component, type == typeof(GameObject) ? (object)child : Component(child, type));
+                }
+            }
+            return component;
+        }
+
+        private static Component Component(GameObject gameObject, Type type)
+        {
+            return gameObject.GetComponent(type) ?? gameObject.AddComponent(type);
+        }
+
+        private static bool IsWidget(Type type)
+        {
+            return typeof(Transform).IsAssignableFrom(type) || type.Namespace == "UnityEngine.UI"
+                || type == typeof(Canvas) || type == typeof(CanvasGroup);
+        }
+
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type current = type; current != null && current != typeof(MonoBehaviour); current = current.BaseType)
+                foreach (FieldInfo field in current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false))
+                        yield return field;
+        }
+
+        private static IEnumerable<Type> GameClasses(string[] namespaces)
+        {
+            return GameTypes.Where(type => type.IsClass && !type.IsAbstract && type.Namespace != null
+                && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.Namespace.Contains(".Test")
+                && namespaces.Any(prefix => type.Namespace == prefix || type.Namespace.StartsWith(prefix + ".")));
+        }
+    }
+}
