@@ -70,6 +70,21 @@ namespace Brarorix.Host
             return component;
         }
 
+        /// <summary>Sets a serialized field by its name, as the scene file would (private ones too).</summary>
+        public static void Set(object target, string field, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
         private static Component Component(GameObject gameObject, Type type)
         {
             return gameObject.GetComponent(type) ?? gameObject.AddComponent(type);

@@ -12,6 +12,7 @@ namespace Brarorix.Host
         public static void RegisterAll()
         {
             SceneManager.Register(GameHost.FirstScene, BuildInitScene);
+            RoundScene.Register();
         }
 
         /// <summary>InitScene: the GlobalContext with the global managers and views, which live across scene loads.</summary>

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.ScriptableObject and UnityEngine.TextAsset (the Unity engine is not on these machines):
-// data assets that Resources loads from the files of src/Resources.
+// data assets that Resources loads from the files of src/Resources. A new or loaded ScriptableObject gets Unity's
+// Awake and OnEnable.
 using System;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -15,7 +17,28 @@ namespace UnityEngine
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
             instance.name = "";
+            instance.Enable();
             return instance;
+        }
+
+        /// <summary>Unity's messages to an asset once its fields are set: Awake, then OnEnable.</summary>
+        internal void Enable()
+        {
+            Send("Awake");
+            Send("OnEnable");
+        }
+
+        private void Send(string message)
+        {
+            for (Type type = GetType(); type != typeof(ScriptableObject); type = type.BaseType)
+            {
+                MethodInfo method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (method != null)
+                {
+                    method.Invoke(this, null);
+                    return;
+                }
+            }
         }
     }
 

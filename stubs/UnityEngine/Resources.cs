@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources (the Unity engine is not on these machines): loads from the Resources folder
 // beside the game's assembly (src/Resources, copied by the build). A TextAsset is a file's text; a ScriptableObject
 // is read from <path>.json by Unity's serialization rules (a reference to another asset is its Resources path);
-// sprites, fonts, audio clips and the other art are blank placeholders named after the path. Loaded assets are kept,
+// sprites, fonts, audio clips and the other art are blank placeholders named after the path; a prefab (a GameObject,
+// or one of its components) is one that the host made in code and registered under its path. Loaded assets are kept,
 // as Unity keeps them, until the player is reset.
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
 
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
@@ -53,6 +55,13 @@ namespace UnityEngine
             return Load<T>(path);
         }
 
+        /// <summary>Stand-in only: Unity's prefab assets are not here, so the host makes each prefab in code (see
+        /// GameObject.CreatePrefab); a load of that path makes it once per player.</summary>
+        public static void RegisterPrefab(string path, Func<GameObject> make)
+        {
+            Prefabs[path] = make;
+        }
+
         internal static void UnloadAll()
         {
             Loaded.Clear();
@@ -66,18 +75,25 @@ namespace UnityEngine
                 ? Directory.GetFiles(folder).Where(candidate => Path.GetFileNameWithoutExtension(candidate) == baseName).OrderBy(candidate => candidate).FirstOrDefault()
                 : null;
 
+            Func<GameObject> make;
+            if (Prefabs.TryGetValue(path, out make) && (type == typeof(GameObject) || (type == typeof(Object) && file == null)))
+                return make();
+            if (typeof(Component).IsAssignableFrom(type))
+                return Prefabs.ContainsKey(path) ? Load<GameObject>(path).GetComponent(type) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (file == null || type.IsAbstract)
                     return null;
-                ScriptableObject asset = ScriptableObject.CreateInstance(type);
+                ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
                 JsonConvert.PopulateObject(File.ReadAllText(file), asset, Settings);
+                SerializedFields.FillDefaults(asset);
                 asset.name = baseName;
+                asset.Enable();
                 return asset;
             }
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = baseName };
-            if (type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)
+            if (type.IsAbstract || type == typeof(GameObject)
                 || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
                 return null;
             Object placeholder = (Object)Activator.CreateInstance(type, true);

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarorix.Concept.Global.Weapons;
+using Brarorix.Concept.Round.Camera;
+using Brarorix.Concept.Round.Camera.Behaviour;
+using Brarorix.Concept.Round.Environment;
+using Brarorix.Concept.Round.GameUI;
+using Brarorix.Concept.Round.Input;
+using Brarorix.Concept.Round.PauseUI;
+using Brarorix.Concept.Round.PickUp;
+using Brarorix.Concept.Round.Player;
+using Brarorix.Concept.Round.Scenario;
+using Brarorix.Concept.Round.Scenario.Tasks;
+using Brarorix.Concept.Round.Swarm;
+using Brarorix.Injectro.Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Brarorix.Host
+{
+    /// <summary>
+    /// The round scenes that the missions and the tutorial start, and their location: the round's managers and
+    /// views, one plain scenario (a wave of enemies to kill; the player's death loses), the player start; the
+    /// location's ground and wall colliders, whose path map is src/Resources/LocationSceneAlpha.json. The prefabs
+    /// that the round's data names (player, mob, weapon and UI models) are made here.
+    /// </summary>
+    public static class RoundScene
+    {
+        public const string Location = "LocationSceneAlpha";
+        public const string Menu = "Menu";
+        public static readonly string[] Rounds = { "RoundMainT1_Tutorial", "RoundMainT1_1" };
+
+        public static readonly Vector3 PlayerStart = new Vector3(0f, 0f, -8f);
+        public static readonly Vector3 EnemySpawn = new Vector3(0f, 0f, 10f);
+
+        public static void Register()
+        {
+            foreach (string round in Rounds)
+                SceneManager.Register(round, BuildRound);
+            SceneManager.Register(Location, BuildLocation);
+            Resources.RegisterPrefab("Round/Player", () => Humanoid("Player", typeof(Animator), typeof(IKReceiver), typeof(PlayerPickUpSensor)));
+            Resources.RegisterPrefab("Round/PlayerRagdoll", () => Humanoid("PlayerRagdoll"));
+            Resources.RegisterPrefab("Round/Mobs/BaseEnemy", Mob);
+            Resources.RegisterPrefab("Round/InvisibleWall", () => GameObject.CreatePrefab("InvisibleWall", typeof(Animator)));
+            Resources.RegisterPrefab("Round/NextPointEffect", () => GameObject.CreatePrefab("NextPointEffect"));
+            Resources.RegisterPrefab("Weapons/GameModel", WeaponModel);
+            Resources.RegisterPrefab("Weapons/IKPoints", WeaponIKPoints);
+        }
+
+        private static void BuildRound()
+        {
+            SceneContext context = SceneBuilder.Context<SceneContext>();
+            List<Component> managers = SceneBuilder.Singletons("Brarorix.Concept.Round", "Brarorix.Concept.Menu.Options")
+                .Where(manager => !(manager is InputManager)).ToList();
+            List<Component> views = SceneBuilder.Views(context, "Brarorix.Concept.Round", "Brarorix.Concept.Menu.Options");
+
+            Transform playerStart = new GameObject("PlayerStart").transform;
+            playerStart.position = PlayerStart;
+            BuildScenario(context, playerStart);
+
+            PlayerManager player = managers.OfType<PlayerManager>().Single();
+            player.PlayerModel = Resources.Load<GameObject>("Round/Player");
+            player.PlayerRagdoll = Resources.Load<GameObject>("Round/PlayerRagdoll");
+            player.PlayerMaxHP = 100f;
+
+            CameraManager camera = managers.OfType<CameraManager>().Single();
+            GameObject mainCamera = new GameObject("Main Camera", typeof(UnityEngine.Camera)) { tag = "MainCamera" };
+            mainCamera.transform.position = PlayerStart + new Vector3(0f, 1.7f, -3f);
+            camera.UnityCamera = mainCamera.GetComponent<UnityEngine.Camera>();
+            ThirdPersonCameraBehaviour behaviour = new GameObject("ThirdPerson", typeof(ThirdPersonCameraBehaviour)).GetComponent<ThirdPersonCameraBehaviour>();
+            behaviour.transform.SetParent(camera.transform, false);
+            behaviour.Offset = new Vector3(0.5f, 1.7f, 0f);
+            behaviour.Distance = 3f;
+            behaviour.XSpeed = behaviour.YSpeed = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0.05f));
+            behaviour.YLimitMax = 60f;
+            behaviour.YLimitMin = -30f;
+
+            managers.OfType<PauseUIController>().Single().QuitSceneName = Menu;
+
+            GameView gameView = views.OfType<GameView>().Single();
+            SceneBuilder.Set(gameView, "dangerIndicatorPrefab", UIPrefab<DangerIndicator>("DangerIndicator", typeof(CanvasGroup)));
+            SceneBuilder.Set(gameView, "headshotMessagePrefab", UIPrefab<Animator>("HeadshotMessage"));
+            SceneBuilder.Set(gameView, "multikillMessagePrefab", UIPrefab<MultikillItem>("MultikillMessage", typeof(Animator), typeof(Image)));
+            SceneBuilder.Set(gameView, "messageItemPrefab", UIPrefab<MessageItem>("Message", typeof(Animator), typeof(Text)));
+            BloodEmitter blood = new GameObject("Blood", typeof(RectTransform), typeof(BloodEmitter)).GetComponent<BloodEmitter>();
+            blood.transform.SetParent(gameView.transform, false);
+            SceneBuilder.Set(gameView, "bloodEmitter", blood);
+        }
+
+        /// <summary>The plain scenario: one wave of mobs and the wait for their kills; the scenario's end wins and the
+        /// player's death loses.</summary>
+        private static void BuildScenario(SceneContext context, Transform playerStart)
+        {
+            GameObject scenario = new GameObject("Scenario", typeof(ScenarioManager), typeof(ScenarioEndWaitTask), typeof(PlayerDieWaitTask));
+            scenario.SetActive(false);
+            context.SingletonBeanPresetObjects.Add(scenario);
+            ScenarioManager manager = scenario.GetComponent<ScenarioManager>();
+            SceneBuilder.Set(manager, "menuSceneName", Menu);
+            SceneBuilder.Set(manager, "locationSceneName", Location);
+            SceneBuilder.Set(manager, "playerStartTransform", playerStart);
+            scenario.GetComponent<PlayerDieWaitTask>().GoodWaitCondition = false;
+
+            GameObject wave = new GameObject("Wave", typeof(SpawnEnemiesActionTask), typeof(KillWaitTask));
+            wave.transform.SetParent(scenario.transform, false);
+            SpawnEnemiesActionTask spawn = wave.GetComponent<SpawnEnemiesActionTask>();
+            spawn.Position = new GameObject("EnemySpawn").transform;
+            spawn.Position.position = EnemySpawn;
+            spawn.Position.rotation = Quaternion.LookRotation(Vector3.back);
+            spawn.MobName = "BaseEnemy";
+            spawn.Count = 2;
+            spawn.SpawnAreaSize = 2f;
+            SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "needKillCount", 2);
+        }
+
+        /// <summary>The location: the ground, a wall across the way from the spawn to the player start (the path
+        /// map's unwalkable sectors), and its content.</summary>
+        private static void BuildLocation()
+        {
+            Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(40f, 1f, 40f));
+            Box("Wall", new Vector3(0f, 1f, 1f), new Vector3(8f, 2f, 2f));
+            new GameObject("LocationContent", typeof(LocationContent));
+        }
+
+        private static void Box(string name, Vector3 center, Vector3 size)
+        {
+            BoxCollider box = new GameObject(name, typeof(BoxCollider)).GetComponent<BoxCollider>();
+            box.transform.position = center;
+            box.size = size;
+        }
+
+        /// <summary>A rigged model: the bones that the player's code finds by path (chest, both upper arms).</summary>
+        private static GameObject Humanoid(string name, params Type[] components)
+        {
+            GameObject model = GameObject.CreatePrefab(name, components);
+            Transform chest = Node(Node(Node(Node(model.transform, "metarig"), "hips"), "spine", 1f), "chest", 0.4f);
+            Node(Node(chest, "shoulder.R"), "upper_arm.R").gameObject.AddComponent<WeaponPlacehodler>();
+            Node(Node(chest, "shoulder.L"), "upper_arm.L");
+            Animator animator = model.GetComponent<Animator>();
+            if (animator != null)
+                animator.runtimeAnimatorController = new RuntimeAnimatorController(new[] { "Base Layer", "Weapon Layer" },
+                    Clip("Locomotion", 1f), Clip("WeaponIdle", 1f), Clip("WeaponReload", 1.5f), Clip("ItemUse", 1f));
+            return model;
+        }
+
+        /// <summary>A mob: an animator with the clips that EnemyAnimatorController reads, the bones, and a hittable
+        /// body and head.</summary>
+        private static GameObject Mob()
+        {
+            GameObject mob = GameObject.CreatePrefab("BaseEnemy", typeof(Animator), typeof(BonesHelper));
+            mob.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new[] { "Base Layer" },
+                Clip("Move", 1f), Clip("Attack", 1f), Clip("Hitted", 0.3f), Clip("Die", 1.5f));
+            Transform chest = Node(mob.transform, "chest", 1.2f, typeof(BoxCollider), typeof(SwarmHittable));
+            chest.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1.2f, 0.4f);
+            Transform head = Node(mob.transform, "head", 1.8f, typeof(SphereCollider), typeof(SwarmHittable));
+            head.GetComponent<SphereCollider>().radius = 0.2f;
+            head.GetComponent<SwarmHittable>().HittableType = HittableType.Head;
+            SceneBuilder.Set(mob.GetComponent<BonesHelper>(), "chest", chest);
+            SceneBuilder.Set(mob.GetComponent<BonesHelper>(), "head", head);
+            return mob;
+        }
+
+        private static GameObject WeaponModel()
+        {
+            GameObject weapon = GameObject.CreatePrefab("Weapon");
+            Node(weapon.transform, "Muzzle", 0f, typeof(WeaponMuzzle)).localPosition = new Vector3(0f, 0f, 0.6f);
+            return weapon;
+        }
+
+        private static GameObject WeaponIKPoints()
+        {
+            WeaponIKPoints points = GameObject.CreatePrefab("IKPoints", typeof(WeaponIKPoints)).GetComponent<WeaponIKPoints>();
+            points.WeaponPivot = Node(points.transform, "Pivot");
+            points.RightHandPoint = Node(points.WeaponPivot, "RightHand");
+            points.RightElbowPoint = Node(points.WeaponPivot, "RightElbow");
+            points.LeftHandPoint = Node(points.WeaponPivot, "LeftHand");
+            return points.gameObject;
+        }
+
+        /// <summary>A UI prefab whose own component's widget fields point at the root's widgets.</summary>
+        private static T UIPrefab<T>(string name, params Type[] widgets) where T : Component
+        {
+            GameObject prefab = GameObject.CreatePrefab(name, widgets.Concat(new[] { typeof(RectTransform), typeof(T) }).ToArray());
+            T component = prefab.GetComponent<T>();
+            foreach (var field in component.GetType().GetFields().Where(field => typeof(Component).IsAssignableFrom(field.FieldType)))
+                field.SetValue(component, prefab.GetComponent(field.FieldType));
+            Animator animator = prefab.GetComponent<Animator>();
+            if (animator != null)
+                animator.runtimeAnimatorController = new RuntimeAnimatorController(new[] { "Base Layer" }, Clip("Show", 1f));
+            return component;
+        }
+
+        private static Transform Node(Transform parent, string name, float height = 0f, params Type[] components)
+        {
+            Transform node = GameObject.CreatePrefab(name, components).transform;
+            node.SetParent(parent, false);
+            node.localPosition = Vector3.up * height;
+            return node;
+        }
+
+        private static AnimationClip Clip(string name, float length)
+        {
+            return new AnimationClip { name = name, length = length };
+        }
+    }
+}
