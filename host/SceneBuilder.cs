@@ -32,6 +32,24 @@ namespace Brarorix.Host
                 .ToList();
         }
 
+        /// <summary>One active root per [Singleton] class given, of any namespace.</summary>
+        public static List<Component> Singletons(params Type[] types)
+        {
+            return types.Select(type => Fill(new GameObject(type.Name, type).GetComponent(type))).ToList();
+        }
+
+        /// <summary>Beans that are not [Singleton] classes, on one inactive root that the context injects first and
+        /// activates then (a scene file puts them under a preset object).</summary>
+        public static GameObject Preset(SceneContext context, params Type[] types)
+        {
+            GameObject root = new GameObject(types[0].Name);
+            root.SetActive(false);
+            context.SingletonBeanPresetObjects.Add(root);
+            foreach (Type type in types)
+                Fill(root.AddComponent(type));
+            return root;
+        }
+
         /// <summary>The views of those namespaces, each a child of one inactive root that the context injects
         /// first and activates then, as Injectro wants its preset objects.</summary>
         public static List<Component> Views(SceneContext context, params string[] namespaces)
@@ -70,6 +88,22 @@ namespace Brarorix.Host
             return component;
         }
 
+        /// <summary>A serialized field that the scene file sets, by its name.</summary>
+        public static void Set(Component component, string fieldName, object value)
+        {
+            Field(component, fieldName).SetValue(component, value);
+        }
+
+        public static object Get(Component component, string fieldName)
+        {
+            return Field(component, fieldName).GetValue(component);
+        }
+
+        private static FieldInfo Field(Component component, string fieldName)
+        {
+            return SerializedFields(component.GetType()).Single(field => field.Name == fieldName);
+        }
+
         private static Component Component(GameObject gameObject, Type type)
         {
             return gameObject.GetComponent(type) ?? gameObject.AddComponent(type);
@@ -78,7 +112,7 @@ namespace Brarorix.Host
         private static bool IsWidget(Type type)
         {
             return typeof(Transform).IsAssignableFrom(type) || type.Namespace == "UnityEngine.UI"
-                || type == typeof(Canvas) || type == typeof(CanvasGroup);
+                || type == typeof(Canvas) || type == typeof(CanvasGroup) || type == typeof(Camera);
         }
 
         private static IEnumerable<FieldInfo> SerializedFields(Type type)

@@ -1,4 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarorix.Concept.Global.Analytics;
+using Brarorix.Concept.Global.Loading;
+using Brarorix.Concept.Global.Localization;
+using Brarorix.Concept.Global.ModelPreview;
+using Brarorix.Concept.Global.Sound;
+using Brarorix.Concept.Global.Tutorial;
+using Brarorix.Concept.Global.UICamera;
+using Brarorix.Concept.Menu.PrivacyPolicy;
+using Brarorix.Concept.Round.Input;
 using Brarorix.Injectro.Core;
+using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 
 namespace Brarorix.Host
@@ -9,6 +23,9 @@ namespace Brarorix.Host
     /// </summary>
     public static class Scenes
     {
+        public const string Menu = "Menu";
+        public const string TutorialRound = "RoundMainT1_Tutorial";
+
         public static void RegisterAll()
         {
             SceneManager.Register(GameHost.FirstScene, BuildInitScene);
@@ -18,8 +35,49 @@ namespace Brarorix.Host
         private static void BuildInitScene()
         {
             GlobalContext context = SceneBuilder.Context<GlobalContext>();
-            SceneBuilder.Singletons("Brarorix.Concept.Global", "Brarorix.Concept.Common");
-            SceneBuilder.Views(context, "Brarorix.Concept.Global", "Brarorix.Concept.Menu.PrivacyPolicy");
+            List<Component> globals = SceneBuilder.Singletons("Brarorix.Concept.Global", "Brarorix.Concept.Common")
+                .Concat(SceneBuilder.Singletons(typeof(InputManager))).ToList();
+            // The global views are no BaseViews, which close themselves: the scene holds them closed until opened.
+            List<Component> views = SceneBuilder.Views(context, "Brarorix.Concept.Global", "Brarorix.Concept.Menu.PrivacyPolicy");
+            views.ForEach(view => view.gameObject.SetActive(false));
+            ((GameObject)SceneBuilder.Get(Find<PrivacyPolicyView>(views), "privacyPolicyPanel")).SetActive(false);
+            Find<LoadingView>(views).LoadingSlider.maxValue = 100f;
+            SceneBuilder.Preset(context, typeof(UICameraManager));
+
+            TutorialManager tutorial = Find<TutorialManager>(globals);
+            SceneBuilder.Set(tutorial, "initScene", GameHost.FirstScene);
+            SceneBuilder.Set(tutorial, "firstTutorialScene", TutorialRound);
+            SceneBuilder.Set(tutorial, "defaultScene", Menu);
+
+            AnalyticsManager analytics = Find<AnalyticsManager>(globals);
+            analytics.Events = Enum.GetValues(typeof(AnalyticsEventType)).Cast<AnalyticsEventType>()
+                .Where(type => type != AnalyticsEventType.Disabled)
+                .Select(type => new AnalyticsEvent { Name = type.ToString(), Type = type, EventName = type.ToString(), ValueName = "", Value = "" })
+                .ToArray();
+            analytics.gameObject.AddComponent<DummyAnalyticsAdapter>();
+            SceneBuilder.Set(analytics, "timeTrackingHelper", analytics.gameObject.AddComponent<AnalyticsTimeTrackingHelper>());
+
+            SoundManager sound = Find<SoundManager>(globals);
+            sound.Mixer = Resources.Load<AudioMixer>("Audio/MainMixer");
+            SceneBuilder.Set(sound, "normalSnapshot", sound.Mixer.FindSnapshot("Normal"));
+            SceneBuilder.Set(sound, "pausedSnapshot", sound.Mixer.FindSnapshot("Paused"));
+            AudioSource source = GameObject.CreatePrefab("SoundSource", typeof(AudioSource)).GetComponent<AudioSource>();
+            foreach (SoundGroup group in sound.SoundBase.Groups)
+                group.SourcePrefab = source;
+
+            Find<LocalizationManager>(globals).SpecificParametrs = new[]
+            {
+                new LanguageParametrs { LanguageType = LanguageType.Ko, LanguageFont = Resources.Load<Font>("Fonts/NotoSansKR") }
+            };
+
+            ModelPreviewManager preview = Find<ModelPreviewManager>(globals);
+            preview.HorizontalSpeedCurve = preview.VerticalSpeedCurve = preview.ResetSpeedCurve = preview.IdleSpeedCurve
+                = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+        }
+
+        private static T Find<T>(List<Component> components) where T : Component
+        {
+            return components.OfType<T>().Single();
         }
     }
 }

@@ -72,6 +72,7 @@ namespace UnityEngine
                     return null;
                 ScriptableObject asset = ScriptableObject.CreateInstance(type);
                 JsonConvert.PopulateObject(File.ReadAllText(file), asset, Settings);
+                SerializedFields.FillDefaults(asset);
                 asset.name = baseName;
                 return asset;
             }

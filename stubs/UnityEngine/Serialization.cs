@@ -3,6 +3,7 @@
 // [NonSerialized], of a serializable type (primitives, strings, enums, UnityEngine.Object references, [Serializable]
 // classes and structs, arrays and List<> of those).
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,25 +33,38 @@ namespace UnityEngine
             return type.IsDefined(typeof(SerializableAttribute), false) && (type.Namespace == null || !type.Namespace.StartsWith("System"));
         }
 
-        /// <summary>As Unity's deserialization leaves them: no serialized string, array, list or plain class is null.</summary>
+        /// <summary>As Unity's deserialization leaves them: no serialized string, array, list or plain class is null,
+        /// down through the plain classes and the elements of the arrays and lists.</summary>
         public static void FillDefaults(object target, int depth = 0)
         {
             foreach (FieldInfo field in Of(target.GetType()))
             {
                 Type type = field.FieldType;
-                if (field.GetValue(target) != null || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
+                if (typeof(Object).IsAssignableFrom(type) || type.IsValueType)
                     continue;
-                if (type == typeof(string))
-                    field.SetValue(target, "");
-                else if (type.IsArray)
-                    field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
-                else if (depth < 7 && type.GetConstructor(Type.EmptyTypes) != null)
+                object value = field.GetValue(target);
+                if (value == null)
                 {
-                    object value = Activator.CreateInstance(type);
+                    if (type == typeof(string))
+                        value = "";
+                    else if (type.IsArray)
+                        value = Array.CreateInstance(type.GetElementType(), 0);
+                    else if (depth < 7 && type.GetConstructor(Type.EmptyTypes) != null)
+                        value = Activator.CreateInstance(type);
+                    else
+                        continue;
                     field.SetValue(target, value);
-                    if (!type.IsGenericType)
-                        FillDefaults(value, depth + 1);
                 }
+                if (depth >= 7 || value is string)
+                    continue;
+                if (value is IList)
+                {
+                    foreach (object element in (IList)value)
+                        if (element != null && !(element is Object) && !(element is string) && !element.GetType().IsValueType)
+                            FillDefaults(element, depth + 1);
+                }
+                else
+                    FillDefaults(value, depth + 1);
             }
         }
 

@@ -18,7 +18,7 @@ namespace Brarorix.Concept.Global.Tutorial
 {
     [Singleton]
     [PostResolveDependency(typeof(ILoadSceneManager), typeof(IPreferenceManager), typeof(IAnalyticsManager))]
-    public class TutorialManager : MonoBehaviour, ITutorialManager
+    public class TutorialManager : MonoBehaviour, ITutorialManager, IPostResolved
     {
         private const int LineIDWithTutorialRound = 0;
         private const int TutorialRoundID = 11;
