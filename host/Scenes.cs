@@ -50,10 +50,22 @@ namespace Brarorix.Host
             SceneBuilder.Set(tutorial, "defaultScene", Menu);
 
             AnalyticsManager analytics = Find<AnalyticsManager>(globals);
+            // Each event is sent under its type's name; those that the callers send with a value name it.
+            Dictionary<AnalyticsEventType, string> valueNames = new Dictionary<AnalyticsEventType, string>
+            {
+                { AnalyticsEventType.TutMenu, "Step" }, { AnalyticsEventType.InAppBuy, "Id" },
+                { AnalyticsEventType.LevelStarted, "Level" }, { AnalyticsEventType.LevelComplited, "Level" }
+            };
             analytics.Events = Enum.GetValues(typeof(AnalyticsEventType)).Cast<AnalyticsEventType>()
                 .Where(type => type != AnalyticsEventType.Disabled)
-                .Select(type => new AnalyticsEvent { Name = type.ToString(), Type = type, EventName = type.ToString(), ValueName = "", Value = "" })
+                .Select(type => new AnalyticsEvent
+                {
+                    Name = type.ToString(), Type = type, EventName = type.ToString(),
+                    ValueName = valueNames.ContainsKey(type) ? valueNames[type] : "", Value = ""
+                })
                 .ToArray();
+            analytics.RelibleAnalyticsSendDeltaTime = 10f;
+            analytics.AnalyticsReliableSendCount = 3;
             analytics.gameObject.AddComponent<DummyAnalyticsAdapter>();
             SceneBuilder.Set(analytics, "timeTrackingHelper", analytics.gameObject.AddComponent<AnalyticsTimeTrackingHelper>());
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Brarorix.Injectro.Core {
 	/// <summary>
-	/// The context of the global beans: it and its scanned singletons live across scene loads, and every
+	/// The context of the global beans: it, its preset objects and its scanned singletons live across scene loads, and every
 	/// SceneContext resolves from its beans. A second one, from a second load of its scene, removes itself.
 	/// </summary>
 	public class GlobalContext : SceneContext {
@@ -19,6 +19,9 @@ namespace Brarorix.Injectro.Core {
 			}
 			InitBeans ();
 			DontDestroyOnLoad (gameObject);
+			foreach (GameObject preset in SingletonBeanPresetObjects) {
+				DontDestroyOnLoad (preset);
+			}
 		}
 
 		protected override void OnDestroy () {
