@@ -82,9 +82,11 @@ namespace Brarorix.Host
                 new LanguageParametrs { LanguageType = LanguageType.Ko, LanguageFont = Resources.Load<Font>("Fonts/NotoSansKR") }
             };
 
+            // The preview's turn fades out after an input, a reset and an idle sway blend in (and out).
             ModelPreviewManager preview = Find<ModelPreviewManager>(globals);
-            preview.HorizontalSpeedCurve = preview.VerticalSpeedCurve = preview.ResetSpeedCurve = preview.IdleSpeedCurve
-                = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+            preview.HorizontalSpeedCurve = preview.VerticalSpeedCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+            preview.ResetSpeedCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            preview.IdleSpeedCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.5f, 1f), new Keyframe(3f, 0f));
         }
 
         private static T Find<T>(List<Component> components) where T : Component
