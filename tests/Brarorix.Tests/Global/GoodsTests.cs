@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Common;
 using Brarorix.Concept.Global.Goods;
+using Brarorix.Concept.Global.Weapons;
 using NUnit.Framework;
 
 namespace Brarorix.Tests.Global
@@ -51,11 +52,11 @@ namespace Brarorix.Tests.Global
         {
             Boot();
             IGoodsManager goods = Bean<IGoodsManager>();
-            float damage = goods.GetBoughtWeaponConfig(3)[Concept.Global.Weapons.WeaponStatType.Damage];
+            float damage = goods.GetBoughtWeaponConfig(3)[WeaponStatType.Damage];
 
             goods.ChangeWeaponUpgrades(3, new[] { 0, 0, 2, 0, 0, 0 });
 
-            Assert.That(goods.GetBoughtWeaponConfig(3)[Concept.Global.Weapons.WeaponStatType.Damage], Is.EqualTo(damage + 4));
+            Assert.That(goods.GetBoughtWeaponConfig(3)[WeaponStatType.Damage], Is.EqualTo(damage + 4));
         }
     }
 }
