@@ -29,8 +29,7 @@ namespace Brarorix.Host
     public static class RoundScene
     {
         public const string Location = "LocationSceneAlpha";
-        public const string Menu = "Menu";
-        public static readonly string[] Rounds = { "RoundMainT1_Tutorial", "RoundMainT1_1" };
+        public static readonly string[] Rounds = { Scenes.TutorialRound, "RoundMainT1_1" };
 
         public static readonly Vector3 PlayerStart = new Vector3(0f, 0f, -8f);
         public static readonly Vector3 EnemySpawn = new Vector3(0f, 0f, 10f);
@@ -77,7 +76,7 @@ namespace Brarorix.Host
             behaviour.YLimitMax = 60f;
             behaviour.YLimitMin = -30f;
 
-            managers.OfType<PauseUIController>().Single().QuitSceneName = Menu;
+            managers.OfType<PauseUIController>().Single().QuitSceneName = Scenes.Menu;
 
             GameView gameView = views.OfType<GameView>().Single();
             SceneBuilder.Set(gameView, "dangerIndicatorPrefab", UIPrefab<DangerIndicator>("DangerIndicator", typeof(CanvasGroup)));
@@ -97,7 +96,7 @@ namespace Brarorix.Host
             scenario.SetActive(false);
             context.SingletonBeanPresetObjects.Add(scenario);
             ScenarioManager manager = scenario.GetComponent<ScenarioManager>();
-            SceneBuilder.Set(manager, "menuSceneName", Menu);
+            SceneBuilder.Set(manager, "menuSceneName", Scenes.Menu);
             SceneBuilder.Set(manager, "locationSceneName", Location);
             SceneBuilder.Set(manager, "playerStartTransform", playerStart);
             scenario.GetComponent<PlayerDieWaitTask>().GoodWaitCondition = false;

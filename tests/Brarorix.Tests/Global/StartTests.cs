@@ -14,7 +14,6 @@ namespace Brarorix.Tests.Global
         [Test]
         public void The_start_asks_for_the_privacy_policy_and_accepting_it_loads_the_tutorial_round_through_the_loading_view()
         {
-            SceneManager.Register(Scenes.TutorialRound, () => { });
             Boot();
 
             Assert.That(DummyAnalyticsAdapter.LogList, Has.Member("DummyAnalyticsAdapter: SessionStart"));
@@ -25,7 +24,7 @@ namespace Brarorix.Tests.Global
             Do("click PrivacyPolicyView.AcceptButtonClicked");
 
             Assert.That(Object.FindObjectOfType<PrivacyPolicyView>(), Is.Null);
-            Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo(Scenes.TutorialRound));
+            Assert.That(SceneManager.GetSceneByName(Scenes.TutorialRound).isLoaded, Is.True);
             LoadingView loading = Object.FindObjectOfType<LoadingView>();
             Assert.That(loading.MissionUpText.text, Is.EqualTo("消灭所有机器人"));
             Assert.That(Bean<IInfoStashManager>().GetRoundID(), Is.EqualTo(11));

@@ -22,7 +22,7 @@ namespace Brarorix.Concept.Round.Player
 {
     [Singleton]
     [PostResolveDependency(typeof(IPoolManager))]
-    public class PlayerManager : MonoBehaviour, IPlayerManager
+    public class PlayerManager : MonoBehaviour, IPlayerManager, IPostResolved
     {
         [Inject]
         private IPoolManager poolManager;
