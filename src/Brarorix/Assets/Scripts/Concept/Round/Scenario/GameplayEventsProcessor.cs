@@ -71,6 +71,7 @@ namespace Brarorix.Concept.Round.Scenario
 		
 		private void EventRecieved(Action<IGameplayEvents> action)
 		{
+			action.Invoke(gameStatusManager); //Грязный хак, но иначе на каждый успех/провал нужно отдельно регать StatusManager
 			waitTasks.Clear();
 			scenarioManager.GetCurrentWaitTasks(ref waitTasks);
 			for (var i = 0; i < waitTasks.Count; i++)
@@ -78,8 +79,6 @@ namespace Brarorix.Concept.Round.Scenario
 				var task = waitTasks[i] as BaseWaitTask;
 				action.Invoke(task);
 			}
-
-			action.Invoke(gameStatusManager); //Грязный хак, но иначе на каждый успех/провал нужно отдельно регать StatusManager
 		}
 
 	}

@@ -1,0 +1,44 @@
+using Brarorix.Concept.Global.InfoStash;
+using Brarorix.Concept.Menu.Result;
+using Brarorix.Concept.Round.Swarm;
+using Brarorix.Host;
+using NUnit.Framework;
+using UnityEngine.SceneManagement;
+
+namespace Brarorix.Tests.Round
+{
+    public class ScenarioTests : RoundTest
+    {
+        [Test]
+        public void Killing_the_wave_ends_its_step_the_scenario_ends_and_the_win_is_stashed_with_its_reward_before_the_menu_loads()
+        {
+            StartMission();
+            SwarmHittable[] enemies = Enemies();
+            Assert.That(enemies, Has.Length.EqualTo(2), "the wave's action task spawned them");
+
+            foreach (SwarmHittable enemy in enemies)
+                Bean<ISwarmManager>().TransmitHit(enemy, 100f, enemy.transform.position);
+            Do("wait 1");
+
+            IInfoStashManager stash = Bean<IInfoStashManager>();
+            Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Win));
+            MissionReward reward = stash.GetRewardForRound();
+            Assert.That(reward.KillCount, Is.EqualTo(2));
+            Assert.That(reward.KillPoints, Is.EqualTo(2));
+            Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo(Scenes.Menu));
+        }
+
+        [Test]
+        public void The_players_death_ends_the_scenario_with_a_loss_that_is_stashed_before_the_menu_loads()
+        {
+            StartMission();
+
+            Do("wait 20");
+
+            IInfoStashManager stash = Bean<IInfoStashManager>();
+            Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Lose));
+            Assert.That(stash.GetRewardForRound().KillCount, Is.EqualTo(0));
+            Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo(Scenes.Menu));
+        }
+    }
+}
