@@ -77,6 +77,10 @@ namespace Brarorix.Host
             behaviour.YLimitMin = -30f;
 
             managers.OfType<PauseUIController>().Single().QuitSceneName = Scenes.Menu;
+            SwarmManager swarm = managers.OfType<SwarmManager>().Single();
+            SceneBuilder.Set(swarm, "damagedEffectType", "Damaged/Robot/Sparks");
+            SceneBuilder.Set(swarm, "deathEffectType", "Death/Robot/Explosion");
+            SceneBuilder.Set(swarm, "deathByHeadshotEffectType", "Death/Robot/Head explosion");
 
             GameView gameView = views.OfType<GameView>().Single();
             SceneBuilder.Set(gameView, "dangerIndicatorPrefab", UIPrefab<DangerIndicator>("DangerIndicator", typeof(CanvasGroup)));
