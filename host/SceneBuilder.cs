@@ -67,25 +67,50 @@ namespace Brarorix.Host
             return views;
         }
 
-        /// <summary>The serialized fields left null: a widget, transform or object becomes a fresh child named
-        /// after the field; a database is loaded from Resources by its class's name.</summary>
+        /// <summary>The serialized fields left null: a widget, transform, object or game component becomes a fresh
+        /// child named after the field (a prefab of its own, when the field's name says Prefab), filled likewise; a
+        /// database is loaded from Resources by its class's name. The game's plain serialized classes (which Unity
+        /// never leaves null) are filled likewise, their widgets under a child of their name.</summary>
         public static Component Fill(Component component)
         {
-            foreach (FieldInfo field in SerializedFields(component.GetType()).Where(field => field.GetValue(component) == null))
+            Fill(component, component.transform);
+            return component;
+        }
+
+        private static void Fill(object target, Transform parent)
+        {
+            foreach (FieldInfo field in SerializedFields(target.GetType()))
             {
                 Type type = field.FieldType;
-                if (typeof(ScriptableObject).IsAssignableFrom(type))
+                object value = field.GetValue(target);
+                if (value != null && type.IsClass && type.IsSerializable && type.Assembly == typeof(SceneContext).Assembly)
                 {
-                    field.SetValue(component, Resources.Load(type.Name, type));
+                    Fill(value, Child(parent, field.Name).transform);
                 }
-                else if (type == typeof(GameObject) || IsWidget(type))
+                else if (value == null && typeof(ScriptableObject).IsAssignableFrom(type))
                 {
-                    GameObject child = new GameObject(field.Name, typeof(RectTransform));
-                    child.transform.SetParent(component.transform, false);
-                    field.SetValue(component, type == typeof(GameObject) ? (object)child : Component(child, type));
+                    field.SetValue(target, Resources.Load(type.Name, type));
+                }
+                else if (value == null && (type == typeof(GameObject) || IsWidget(type)))
+                {
+                    GameObject child = Child(parent, field.Name);
+                    field.SetValue(target, type == typeof(GameObject) ? (object)child : Component(child, type));
+                }
+                else if (value == null && typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(SceneContext).Assembly)
+                {
+                    GameObject holder = field.Name.Contains("Prefab")
+                        ? GameObject.CreatePrefab(type.Name, typeof(RectTransform), type)
+                        : Child(parent, field.Name);
+                    field.SetValue(target, Fill(Component(holder, type)));
                 }
             }
-            return component;
+        }
+
+        private static GameObject Child(Transform parent, string name)
+        {
+            GameObject child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(parent, false);
+            return child;
         }
 
         /// <summary>A serialized field that the scene file sets, by its name.</summary>
@@ -117,7 +142,7 @@ namespace Brarorix.Host
 
         private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            for (Type current = type; current != null && current != typeof(MonoBehaviour); current = current.BaseType)
+            for (Type current = type; current != null && current != typeof(MonoBehaviour) && current != typeof(object); current = current.BaseType)
                 foreach (FieldInfo field in current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false))
                         yield return field;

@@ -29,6 +29,7 @@ namespace Brarorix.Host
         public static void RegisterAll()
         {
             SceneManager.Register(GameHost.FirstScene, BuildInitScene);
+            SceneManager.Register(Menu, MenuScene.Build);
         }
 
         /// <summary>InitScene: the GlobalContext with the global managers and views, which live across scene loads.</summary>

@@ -17,7 +17,7 @@ namespace Brarorix.Concept.Global.IAPManager
 {
 	[Singleton]
 	[PostResolveDependency(typeof(IPreferenceManager))]
-	public class IAPManager : MonoBehaviour, IIAPManager
+	public class IAPManager : MonoBehaviour, IIAPManager, IPostResolved
 	{
 		[SerializeField] [SelectiveString("SceneNames")] private string menuSceneName;
 		[SerializeField] private IAPDatabase iapDatabase;

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using Brarorix.Concept.Global.Goods;
+using Brarorix.Concept.Menu.DailyReward;
+using Brarorix.Concept.Menu.Energy;
+using Brarorix.Concept.Menu.Home;
+using Brarorix.Concept.Menu.Level;
+using Brarorix.Concept.Menu.Options;
+using Brarorix.Concept.Menu.Reward;
+using Brarorix.Concept.Menu.Toolbar;
+using Brarorix.Concept.Round.GameUI.Displays;
+using Brarorix.Concept.Round.UIPanel;
+using Brarorix.Injectro.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Brarorix.Host
+{
+    /// <summary>
+    /// Menu: the menu's managers, controllers and views in a SceneContext that resolves from InitScene's global
+    /// context, with the list items' prefabs, the home news and the toolbar's counters.
+    /// </summary>
+    public static class MenuScene
+    {
+        public static void Build()
+        {
+            SceneContext context = SceneBuilder.Context<SceneContext>();
+            context.GlobalContextSceneName = GameHost.FirstScene;
+            new GameObject(nameof(PanelManager), typeof(PanelManager));
+            List<Component> singletons = SceneBuilder.Singletons("Brarorix.Concept.Menu");
+            List<Component> views = SceneBuilder.Views(context, MenuNamespaces());
+            Transform canvas = views[0].transform.parent;
+            SceneBuilder.Fill(Child(canvas, nameof(LevelUpView)).AddComponent<LevelUpView>());
+
+            HomeUIController home = singletons.OfType<HomeUIController>().Single();
+            home.News = new[]
+            {
+                new HomeNews { Header = "NEWS_WEAPONS_HEADER", Description = "NEWS_WEAPONS_DESCRIPTION", Image = Resources.Load<Sprite>("News/Weapons") },
+                new HomeNews { Header = "NEWS_DAILY_HEADER", Description = "NEWS_DAILY_DESCRIPTION", Image = Resources.Load<Sprite>("News/Daily") }
+            };
+
+            DailyRewardView dailyReward = View<DailyRewardView>(views);
+            Child(dailyReward.DayRewardUIItemPrefab.transform, "Content/Title/Text");
+            dailyReward.Rows = Enumerable.Range(1, 3).Select(row => (RectTransform)Child(dailyReward.transform, "Row" + row).transform).ToList();
+            dailyReward.TimerText.transform.SetParent(dailyReward.TimerPanel.transform, false);
+            // the ad plugin answers the video to the object of this name
+            View<EnergyView>(views).name = "EnergyViewPopUp";
+
+            Transform toolbar = View<ToolbarView>(views).transform;
+            foreach (GoodsType goods in new[] { GoodsType.Money, GoodsType.Crystalls })
+                Child(toolbar, goods.ToString(), typeof(Text)).AddComponent<GoodsDisplay>().Type = goods;
+            SceneBuilder.Fill(Child(toolbar, "Level").AddComponent<LevelDisplay>());
+            Child(toolbar, "Energy").AddComponent<EnergyDisplay>().EnergyFields =
+                Enumerable.Range(1, 12).Select(field => Child(toolbar, "Energy/" + field, typeof(Image)).GetComponent<Image>()).ToArray();
+        }
+
+        /// <summary>The menu's own namespaces; the privacy policy view lives in InitScene.</summary>
+        private static string[] MenuNamespaces()
+        {
+            return typeof(HomeView).Assembly.GetTypes().Select(type => type.Namespace)
+                .Where(name => name != null && name.StartsWith("Brarorix.Concept.Menu.") && name != "Brarorix.Concept.Menu.PrivacyPolicy")
+                .Distinct().ToArray();
+        }
+
+        private static T View<T>(List<Component> views) where T : Component
+        {
+            return views.OfType<T>().Single();
+        }
+
+        /// <summary>The child at that path under parent, made with its path's objects when missing.</summary>
+        private static GameObject Child(Transform parent, string path, params System.Type[] components)
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform child = parent.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name, typeof(RectTransform)).transform;
+                    child.SetParent(parent, false);
+                }
+                parent = child;
+            }
+            foreach (System.Type component in components)
+                parent.gameObject.AddComponent(component);
+            return parent.gameObject;
+        }
+    }
+}
