@@ -4,6 +4,8 @@ using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Menu.DailyReward;
 using Brarorix.Concept.Menu.Energy;
 using Brarorix.Concept.Menu.Home;
+using Brarorix.Concept.Menu.IAP;
+using Brarorix.Concept.Menu.Items;
 using Brarorix.Concept.Menu.Level;
 using Brarorix.Concept.Menu.Options;
 using Brarorix.Concept.Menu.Reward;
@@ -43,6 +45,16 @@ namespace Brarorix.Host
             Child(dailyReward.DayRewardUIItemPrefab.transform, "Content/Title/Text");
             dailyReward.Rows = Enumerable.Range(1, 3).Select(row => (RectTransform)Child(dailyReward.transform, "Row" + row).transform).ToList();
             dailyReward.TimerText.transform.SetParent(dailyReward.TimerPanel.transform, false);
+            OptionsView options = View<OptionsView>(views);
+            options.MusicSlider.onValueChanged.AddListener(options.MusicSliderChange);
+            options.SoundSlider.onValueChanged.AddListener(options.SoundSliderChange);
+            options.SensitivitySlider.onValueChanged.AddListener(options.SensitivitySliderChange);
+            options.MusicToggle.onValueChanged.AddListener(options.MusicToggleClick);
+            options.SoundToggle.onValueChanged.AddListener(options.SoundToggleClick);
+            options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
+            options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
+            Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
+            SceneBuilder.Fill(View<ItemShopView>(views).ItemDisplayerPrefab.AddComponent<ShopItemDisplayer>());
             // the ad plugin answers the video to the object of this name
             View<EnergyView>(views).name = "EnergyViewPopUp";
 

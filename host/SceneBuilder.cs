@@ -93,17 +93,20 @@ namespace Brarorix.Host
                 }
                 else if (value == null && (type == typeof(GameObject) || IsWidget(type)))
                 {
-                    GameObject child = Child(parent, field.Name);
+                    GameObject child = Holder(parent, field.Name);
                     field.SetValue(target, type == typeof(GameObject) ? (object)child : Component(child, type));
                 }
                 else if (value == null && typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(SceneContext).Assembly)
                 {
-                    GameObject holder = field.Name.Contains("Prefab")
-                        ? GameObject.CreatePrefab(type.Name, typeof(RectTransform), type)
-                        : Child(parent, field.Name);
-                    field.SetValue(target, Fill(Component(holder, type)));
+                    field.SetValue(target, Fill(Component(Holder(parent, field.Name), type)));
                 }
             }
+        }
+
+        /// <summary>A prefab of its own when the field's name says Prefab, else a child.</summary>
+        private static GameObject Holder(Transform parent, string fieldName)
+        {
+            return fieldName.Contains("Prefab") ? GameObject.CreatePrefab(fieldName, typeof(RectTransform)) : Child(parent, fieldName);
         }
 
         private static GameObject Child(Transform parent, string name)
@@ -137,7 +140,7 @@ namespace Brarorix.Host
         private static bool IsWidget(Type type)
         {
             return typeof(Transform).IsAssignableFrom(type) || type.Namespace == "UnityEngine.UI"
-                || type == typeof(Canvas) || type == typeof(CanvasGroup) || type == typeof(Camera);
+                || type == typeof(Canvas) || type == typeof(CanvasGroup) || type == typeof(Camera) || type == typeof(Animator);
         }
 
         private static IEnumerable<FieldInfo> SerializedFields(Type type)
