@@ -87,9 +87,6 @@ namespace Brarorix.Host
             SceneBuilder.Set(gameView, "headshotMessagePrefab", UIPrefab<Animator>("HeadshotMessage"));
             SceneBuilder.Set(gameView, "multikillMessagePrefab", UIPrefab<MultikillItem>("MultikillMessage", typeof(Animator), typeof(Image)));
             SceneBuilder.Set(gameView, "messageItemPrefab", UIPrefab<MessageItem>("Message", typeof(Animator), typeof(Text)));
-            BloodEmitter blood = new GameObject("Blood", typeof(RectTransform), typeof(BloodEmitter)).GetComponent<BloodEmitter>();
-            blood.transform.SetParent(gameView.transform, false);
-            SceneBuilder.Set(gameView, "bloodEmitter", blood);
         }
 
         /// <summary>The plain scenario: one wave of mobs and the wait for their kills; the scenario's end wins and the

@@ -25,7 +25,7 @@ namespace Brarorix.Tests.Global
 
             Assert.That(Object.FindObjectOfType<PrivacyPolicyView>(), Is.Null);
             Assert.That(SceneManager.GetSceneByName(Scenes.TutorialRound).isLoaded, Is.True);
-            LoadingView loading = Object.FindObjectOfType<LoadingView>();
+            LoadingView loading = (LoadingView)Bean<ILoadingView>();
             Assert.That(loading.MissionUpText.text, Is.EqualTo("消灭所有机器人"));
             Assert.That(Bean<IInfoStashManager>().GetRoundID(), Is.EqualTo(11));
         }

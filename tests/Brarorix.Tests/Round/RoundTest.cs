@@ -1,10 +1,13 @@
+using System.Diagnostics;
 using System.Linq;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Global.LoadScene;
 using Brarorix.Concept.Menu.Missions;
+using Brarorix.Concept.Round.GameUI;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 
 namespace Brarorix.Tests.Round
@@ -33,6 +36,11 @@ namespace Brarorix.Tests.Round
             stash.SetRoundPower(10f);
             stash.SetOverridedWeaponsInfo(new OverridedWeaponInfo[0]);
             Bean<ILoadSceneManager>().LoadSceneAsync("RoundMainT1_1", LoadSceneMode.Single);
+            // The game reads and builds the location's path map on its worker thread, which takes its own (real)
+            // time: the round starts, and opens its game view, once that is done.
+            Stopwatch clock = Stopwatch.StartNew();
+            while (Object.FindObjectOfType<GameView>() == null && clock.Elapsed.TotalSeconds < 10)
+                EngineLoop.Frame();
             Do("wait 1");
         }
 
