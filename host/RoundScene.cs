@@ -83,6 +83,8 @@ namespace Brarorix.Host
             SceneBuilder.Set(swarm, "deathByHeadshotEffectType", "Death/Robot/Head explosion");
 
             GameView gameView = views.OfType<GameView>().Single();
+            gameView.HideBossHPDisplay();
+            gameView.ToggleTimer(false);
             SceneBuilder.Set(gameView, "dangerIndicatorPrefab", UIPrefab<DangerIndicator>("DangerIndicator", typeof(CanvasGroup)));
             SceneBuilder.Set(gameView, "headshotMessagePrefab", UIPrefab<Animator>("HeadshotMessage"));
             SceneBuilder.Set(gameView, "multikillMessagePrefab", UIPrefab<MultikillItem>("MultikillMessage", typeof(Animator), typeof(Image)));

@@ -1,8 +1,10 @@
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Menu.Result;
+using Brarorix.Concept.Round.Scenario.Tasks;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using NUnit.Framework;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace Brarorix.Tests.Round
@@ -25,6 +27,22 @@ namespace Brarorix.Tests.Round
             MissionReward reward = stash.GetRewardForRound();
             Assert.That(reward.KillCount, Is.EqualTo(2));
             Assert.That(reward.KillPoints, Is.EqualTo(2));
+            Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo(Scenes.Menu));
+        }
+
+        [Test]
+        public void A_step_whose_wait_ends_badly_loses_the_round()
+        {
+            StartMission();
+            Object.FindObjectOfType<KillWaitTask>().GoodWaitCondition = false;
+
+            foreach (SwarmHittable enemy in Enemies())
+                Bean<ISwarmManager>().TransmitHit(enemy, 100f, enemy.transform.position);
+            Do("wait 3");
+
+            IInfoStashManager stash = Bean<IInfoStashManager>();
+            Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Lose));
+            Assert.That(stash.GetRewardForRound().KillCount, Is.EqualTo(2));
             Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo(Scenes.Menu));
         }
 
