@@ -65,9 +65,6 @@ namespace Brarorix.Host
             player.PlayerMaxHP = 100f;
 
             CameraManager camera = managers.OfType<CameraManager>().Single();
-            GameObject mainCamera = new GameObject("Main Camera", typeof(UnityEngine.Camera)) { tag = "MainCamera" };
-            mainCamera.transform.position = PlayerStart + new Vector3(0f, 1.7f, -3f);
-            camera.UnityCamera = mainCamera.GetComponent<UnityEngine.Camera>();
             ThirdPersonCameraBehaviour behaviour = new GameObject("ThirdPerson", typeof(ThirdPersonCameraBehaviour)).GetComponent<ThirdPersonCameraBehaviour>();
             behaviour.transform.SetParent(camera.transform, false);
             behaviour.Offset = new Vector3(0.5f, 1.7f, 0f);
@@ -83,6 +80,8 @@ namespace Brarorix.Host
             SceneBuilder.Set(swarm, "deathByHeadshotEffectType", "Death/Robot/Head explosion");
 
             GameView gameView = views.OfType<GameView>().Single();
+            // The boss's name is shown on his HP display.
+            ((Text)SceneBuilder.Get(gameView, "bossName")).transform.SetParent(((Slider)SceneBuilder.Get(gameView, "bossHPSlider")).transform, false);
             gameView.HideBossHPDisplay();
             gameView.ToggleTimer(false);
             SceneBuilder.Set(gameView, "dangerIndicatorPrefab", UIPrefab<DangerIndicator>("DangerIndicator", typeof(CanvasGroup)));
