@@ -16,6 +16,18 @@ namespace Brarorix.Tests.Menu
             Boot();
             Bean<IPreferenceManager>().SaveValue("TutorialPassed", true);
             Do("click PrivacyPolicyView.AcceptButtonClicked");
+            WatchLog();
+        }
+
+        /// <summary>Quits and starts the program again, which goes to the Menu at once.</summary>
+        protected void RestartInMenu()
+        {
+            Restart();
+            WatchLog();
+        }
+
+        private void WatchLog()
+        {
             Application.logMessageReceived += (message, stackTrace, type) =>
             {
                 if (type == LogType.Exception || type == LogType.Error)
