@@ -3,6 +3,7 @@ using System.Linq;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Menu.DailyReward;
 using Brarorix.Concept.Menu.Energy;
+using Brarorix.Concept.Menu.GunShop;
 using Brarorix.Concept.Menu.Home;
 using Brarorix.Concept.Menu.IAP;
 using Brarorix.Concept.Menu.Items;
@@ -54,6 +55,9 @@ namespace Brarorix.Host
             options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
             options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
             Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
+            GunShopView gunShop = View<GunShopView>(views);
+            foreach (string buyButton in new[] { "gemBuyButton", "goldBuyButton" })
+                ((Component)SceneBuilder.Get(gunShop, buyButton)).transform.SetParent(Child(gunShop.transform, buyButton + "Panel").transform, false);
             SceneBuilder.Fill(View<ItemShopView>(views).ItemDisplayerPrefab.AddComponent<ShopItemDisplayer>());
             // the ad plugin answers the video to the object of this name
             View<EnergyView>(views).name = "EnergyViewPopUp";
