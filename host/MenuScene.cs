@@ -32,8 +32,8 @@ namespace Brarorix.Host
             new GameObject(nameof(PanelManager), typeof(PanelManager));
             List<Component> singletons = SceneBuilder.Singletons("Brarorix.Concept.Menu");
             List<Component> views = SceneBuilder.Views(context, MenuNamespaces());
-            Transform canvas = views[0].transform.parent;
-            SceneBuilder.Fill(Child(canvas, nameof(LevelUpView)).AddComponent<LevelUpView>());
+            // LevelUpView is declared outside the menu's namespaces
+            SceneBuilder.Fill(Child(views[0].transform.parent, nameof(LevelUpView)).AddComponent<LevelUpView>());
 
             HomeUIController home = singletons.OfType<HomeUIController>().Single();
             home.News = new[]

@@ -145,7 +145,7 @@ namespace Brarorix.Host
 
         private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            for (Type current = type; current != null && current != typeof(MonoBehaviour) && current != typeof(object); current = current.BaseType)
+            for (Type current = type; current != null && current != typeof(MonoBehaviour); current = current.BaseType)
                 foreach (FieldInfo field in current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false))
                         yield return field;
