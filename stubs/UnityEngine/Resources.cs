@@ -76,10 +76,15 @@ namespace UnityEngine
                 : null;
 
             Func<GameObject> make;
-            if (Prefabs.TryGetValue(path, out make) && (type == typeof(GameObject) || (type == typeof(Object) && file == null)))
-                return make();
-            if (typeof(Component).IsAssignableFrom(type))
-                return Prefabs.ContainsKey(path) ? Load<GameObject>(path).GetComponent(type) : null;
+            if (Prefabs.TryGetValue(path, out make))
+            {
+                if (type == typeof(GameObject))
+                    return make();
+                if (typeof(Component).IsAssignableFrom(type))
+                    return Load<GameObject>(path).GetComponent(type);
+                if (type == typeof(Object) && file == null)
+                    return Load<GameObject>(path);
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (file == null || type.IsAbstract)
@@ -93,7 +98,7 @@ namespace UnityEngine
             }
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = baseName };
-            if (type.IsAbstract || type == typeof(GameObject)
+            if (type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)
                 || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
                 return null;
             Object placeholder = (Object)Activator.CreateInstance(type, true);
