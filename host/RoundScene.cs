@@ -26,18 +26,19 @@ namespace Brarorix.Host
     /// location's ground and wall colliders, whose path map is src/Resources/LocationSceneAlpha.json. The prefabs
     /// that the round's data names (player, mob, weapon and UI models) are made here.
     /// </summary>
-    public static class RoundScene
+    public static partial class RoundScene
     {
         public const string Location = "LocationSceneAlpha";
-        public static readonly string[] Rounds = { Scenes.TutorialRound, "RoundMainT1_1" };
+        public static readonly string[] Rounds = { Scenes.TutorialRound, "RoundMainT1_1", WalkRound, BossRound };
 
         public static readonly Vector3 PlayerStart = new Vector3(0f, 0f, -8f);
         public static readonly Vector3 EnemySpawn = new Vector3(0f, 0f, 10f);
 
         public static void Register()
         {
+            RegisterContentPrefabs();
             foreach (string round in Rounds)
-                SceneManager.Register(round, BuildRound);
+                SceneManager.Register(round, () => BuildRound(round));
             SceneManager.Register(Location, BuildLocation);
             Resources.RegisterPrefab("Round/Player", () => Humanoid("Player", typeof(Animator), typeof(IKReceiver), typeof(PlayerPickUpSensor)));
             Resources.RegisterPrefab("Round/PlayerRagdoll", () => Humanoid("PlayerRagdoll"));
@@ -48,7 +49,7 @@ namespace Brarorix.Host
             Resources.RegisterPrefab("Weapons/IKPoints", WeaponIKPoints);
         }
 
-        private static void BuildRound()
+        private static void BuildRound(string round)
         {
             SceneContext context = SceneBuilder.Context<SceneContext>();
             List<Component> managers = SceneBuilder.Singletons("Brarorix.Concept.Round", "Brarorix.Concept.Menu.Options")
@@ -57,7 +58,8 @@ namespace Brarorix.Host
 
             Transform playerStart = new GameObject("PlayerStart").transform;
             playerStart.position = PlayerStart;
-            BuildScenario(context, playerStart);
+            BuildScenario(context, playerStart, round);
+            BuildContent(managers, views);
 
             PlayerManager player = managers.OfType<PlayerManager>().Single();
             player.PlayerModel = Resources.Load<GameObject>("Round/Player");
@@ -92,7 +94,7 @@ namespace Brarorix.Host
 
         /// <summary>The plain scenario: one wave of mobs and the wait for their kills; the scenario's end wins and the
         /// player's death loses.</summary>
-        private static void BuildScenario(SceneContext context, Transform playerStart)
+        private static void BuildScenario(SceneContext context, Transform playerStart, string round)
         {
             GameObject scenario = new GameObject("Scenario", typeof(ScenarioManager), typeof(ScenarioEndWaitTask), typeof(PlayerDieWaitTask));
             scenario.SetActive(false);
@@ -102,6 +104,13 @@ namespace Brarorix.Host
             SceneBuilder.Set(manager, "locationSceneName", Location);
             SceneBuilder.Set(manager, "playerStartTransform", playerStart);
             scenario.GetComponent<PlayerDieWaitTask>().GoodWaitCondition = false;
+            if (round == BossRound)
+            {
+                BossSteps(scenario);
+                return;
+            }
+            if (round == WalkRound)
+                WalkStep(scenario);
 
             GameObject wave = new GameObject("Wave", typeof(SpawnEnemiesActionTask), typeof(KillWaitTask));
             wave.transform.SetParent(scenario.transform, false);
@@ -121,14 +130,15 @@ namespace Brarorix.Host
         {
             Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(40f, 1f, 40f));
             Box("Wall", new Vector3(0f, 1f, 1f), new Vector3(8f, 2f, 2f));
-            new GameObject("LocationContent", typeof(LocationContent));
+            BuildLocationContent();
         }
 
-        private static void Box(string name, Vector3 center, Vector3 size)
+        private static BoxCollider Box(string name, Vector3 center, Vector3 size)
         {
             BoxCollider box = new GameObject(name, typeof(BoxCollider)).GetComponent<BoxCollider>();
             box.transform.position = center;
             box.size = size;
+            return box;
         }
 
         /// <summary>A rigged model: the bones that the player's code finds by path (chest, both upper arms).</summary>
@@ -139,24 +149,31 @@ namespace Brarorix.Host
             Node(Node(chest, "shoulder.R"), "upper_arm.R").gameObject.AddComponent<WeaponPlacehodler>();
             Node(Node(chest, "shoulder.L"), "upper_arm.L");
             Animator animator = model.GetComponent<Animator>();
+            // The locomotion blend tree walks 3 m/s forward and sideways.
             if (animator != null)
                 animator.runtimeAnimatorController = new RuntimeAnimatorController(new[] { "Base Layer", "Weapon Layer" },
-                    Clip("Locomotion", 1f), Clip("WeaponIdle", 1f), Clip("WeaponReload", 1.5f), Clip("ItemUse", 1f));
+                    Clip("Locomotion", 1f), Clip("WeaponIdle", 1f), Clip("WeaponReload", 1.5f), Clip("ItemUse", 1f))
+                    .RootMotion("Forward", new Vector3(0f, 0f, 3f)).RootMotion("Side", new Vector3(3f, 0f, 0f));
             return model;
         }
 
-        /// <summary>A mob: an animator with the clips that EnemyAnimatorController reads, the bones, and a hittable
-        /// body and head.</summary>
         private static GameObject Mob()
         {
-            GameObject mob = GameObject.CreatePrefab("BaseEnemy", typeof(Animator), typeof(BonesHelper));
+            return Mob<SwarmHittable>("BaseEnemy");
+        }
+
+        /// <summary>A mob (or pedestrian, or boss): an animator with the clips that EnemyAnimatorController reads, the
+        /// bones, and a hittable body and head.</summary>
+        private static GameObject Mob<T>(string name) where T : Hittable
+        {
+            GameObject mob = GameObject.CreatePrefab(name, typeof(Animator), typeof(BonesHelper));
             mob.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new[] { "Base Layer" },
                 Clip("Move", 1f), Clip("Attack", 1f), Clip("Hitted", 0.3f), Clip("Die", 1.5f));
-            Transform chest = Node(mob.transform, "chest", 1.2f, typeof(BoxCollider), typeof(SwarmHittable));
+            Transform chest = Node(mob.transform, "chest", 1.2f, typeof(BoxCollider), typeof(T));
             chest.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1.2f, 0.4f);
-            Transform head = Node(mob.transform, "head", 1.8f, typeof(SphereCollider), typeof(SwarmHittable));
+            Transform head = Node(mob.transform, "head", 1.8f, typeof(SphereCollider), typeof(T));
             head.GetComponent<SphereCollider>().radius = 0.2f;
-            head.GetComponent<SwarmHittable>().HittableType = HittableType.Head;
+            head.GetComponent<T>().HittableType = HittableType.Head;
             SceneBuilder.Set(mob.GetComponent<BonesHelper>(), "chest", chest);
             SceneBuilder.Set(mob.GetComponent<BonesHelper>(), "head", head);
             return mob;

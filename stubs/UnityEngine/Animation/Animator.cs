@@ -3,8 +3,9 @@
 // layers with their weights, and the states the layers are in (see RuntimeAnimatorController: there is no state
 // machine here, so a layer stays in the state it starts in and a trigger stays set, as an unused one does in Unity,
 // until ResetTrigger or Rebind). Each frame after the scripts' Update (EngineLoop.EngineUpdate) an enabled animator
-// with a controller runs its states' time on at its speed and then sends OnAnimatorIK(0) to the enabled behaviours
-// of its object, as Unity does for a layer in its IK pass. The IK goals it is given are held: there is no skeleton.
+// with a controller runs its states' time on at its speed, moves its object by the controller's root motion (the
+// velocities that its float parameters give) and then sends OnAnimatorIK(0) to the enabled behaviours of its object,
+// as Unity does for a layer in its IK pass. The IK goals it is given are held: there is no skeleton.
 using System.Collections.Generic;
 using System.Text;
 
@@ -272,6 +273,11 @@ namespace UnityEngine
                 if (!animator.isActiveAndEnabled || animator.m_Controller == null || animator.m_Controller.Layers.Length == 0)
                     continue;
                 animator.stateTime += Time.deltaTime * animator.m_Speed;
+                Vector3 velocity = Vector3.zero;
+                foreach (KeyValuePair<string, Vector3> motion in animator.m_Controller.RootMotions)
+                    velocity += motion.Value * animator.GetFloat(motion.Key);
+                if (velocity != Vector3.zero)
+                    animator.transform.position += animator.transform.rotation * velocity * (Time.deltaTime * animator.m_Speed);
                 foreach (Behaviour behaviour in animator.GetComponents<Behaviour>())
                     if (behaviour != animator && behaviour.isActiveAndEnabled)
                         behaviour.Message("OnAnimatorIK", 0);

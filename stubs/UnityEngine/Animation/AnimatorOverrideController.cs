@@ -75,6 +75,11 @@ namespace UnityEngine
             get { return m_Controller != null ? m_Controller.OriginalClips : new AnimationClip[0]; }
         }
 
+        internal override Dictionary<string, Vector3> RootMotions
+        {
+            get { return m_Controller != null ? m_Controller.RootMotions : new Dictionary<string, Vector3>(); }
+        }
+
         internal override AnimationClip EffectiveClip(AnimationClip original)
         {
             AnimationClip replacement;

@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.RuntimeAnimatorController (the Unity engine is not on these machines): an animator
 // controller's layers and clips. Its state machine is not here: each layer rests in one state, which plays the clip
 // of the same index (the base layer the first clip, the next layer the second; a layer past the clips has an empty
-// state). A controller that Resources loads has one layer, "Base Layer", and no clips.
+// state). A controller that Resources loads has one layer, "Base Layer", and no clips. The root motion of its
+// locomotion clips is given per float parameter (see RootMotion): the animator moves its object by it.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -14,6 +16,8 @@ namespace UnityEngine
         [SerializeField]
         private AnimationClip[] m_Clips = new AnimationClip[0];
 
+        private readonly Dictionary<string, Vector3> rootMotion = new Dictionary<string, Vector3>();
+
         protected RuntimeAnimatorController()
         {
         }
@@ -24,6 +28,14 @@ namespace UnityEngine
         {
             m_Layers = layers.ToArray();
             m_Clips = clips.ToArray();
+        }
+
+        /// <summary>Stand-in only: the root motion that the clips blended by that float parameter give: per second,
+        /// that velocity (in the object's own space) times the parameter's value.</summary>
+        public RuntimeAnimatorController RootMotion(string parameter, Vector3 velocity)
+        {
+            rootMotion[parameter] = velocity;
+            return this;
         }
 
         /// <summary>The clips that the controller plays, overridden ones included.</summary>
@@ -41,6 +53,11 @@ namespace UnityEngine
         internal virtual AnimationClip[] OriginalClips
         {
             get { return m_Clips; }
+        }
+
+        internal virtual Dictionary<string, Vector3> RootMotions
+        {
+            get { return rootMotion; }
         }
 
         internal virtual AnimationClip EffectiveClip(AnimationClip original)

@@ -19,7 +19,7 @@ namespace Brarorix.Tests.Round
         protected const string Task = "Kill the robots";
         protected const string Description = "Robots come over the wall";
 
-        protected void StartMission()
+        protected void StartMission(string round = "RoundMainT1_1")
         {
             Boot();
             if (!SceneManager.IsRegistered(Scenes.Menu))
@@ -35,7 +35,7 @@ namespace Brarorix.Tests.Round
             stash.SetRoundDescription(Description);
             stash.SetRoundPower(10f);
             stash.SetOverridedWeaponsInfo(new OverridedWeaponInfo[0]);
-            Bean<ILoadSceneManager>().LoadSceneAsync("RoundMainT1_1", LoadSceneMode.Single);
+            Bean<ILoadSceneManager>().LoadSceneAsync(round, LoadSceneMode.Single);
             // The game reads and builds the location's path map on its worker thread, which takes its own (real)
             // time: the round starts, and opens its game view, once that is done.
             Stopwatch clock = Stopwatch.StartNew();
