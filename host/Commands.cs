@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Brarorix.Concept.Common.BaseUIClasses;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -14,13 +15,19 @@ namespace Brarorix.Host
 {
     /// <summary>
     /// The player's input lines:
-    /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class, as its button would;
+    /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class (or of the
+    ///                               object of that name), as its button would; a pointer event's argument is the
+    ///                               finger's screen position "x,y" (left out: where the finger is);
     /// show                          prints the open views with the texts and values of their widgets;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
     public static class Commands
     {
         private static readonly Regex ClickTarget = new Regex(@"^(?<type>[\w.]+?)(#(?<index>\d+))?\.(?<method>\w+)$");
+
+        /// <summary>The player's one finger, whose events the pointer handlers get, as Unity's EventSystem keeps one
+        /// PointerEventData per touch and moves it with the finger.</summary>
+        private static readonly PointerEventData Finger = new PointerEventData(null);
 
         public static string Execute(string line)
         {
@@ -54,14 +61,16 @@ namespace Brarorix.Host
             string methodName = match.Groups["method"].Value;
 
             MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>()
-                .Where(component => IsOfClass(component.GetType(), typeName)).ToArray();
+                .Where(component => IsOfClass(component.GetType(), typeName)
+                    || (component.name == typeName && component.GetType().GetMethods().Any(candidate => candidate.Name == methodName)))
+                .ToArray();
             if (index >= components.Length)
                 return "no active " + typeName + (index > 0 ? "#" + index : "");
             MonoBehaviour receiver = components[index];
             MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(candidate => candidate.Name == methodName)
                 .FirstOrDefault(candidate => arguments.Length <= candidate.GetParameters().Length
-                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional));
+                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional || parameter.ParameterType == typeof(PointerEventData)));
             if (method == null)
                 return typeName + " has no public method " + methodName + " taking " + arguments.Length + " argument(s)";
 
@@ -71,7 +80,8 @@ namespace Brarorix.Host
             {
                 try
                 {
-                    values[i] = i < arguments.Length ? Parse(arguments[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+                    values[i] = i < arguments.Length ? Parse(arguments[i], parameters[i].ParameterType)
+                        : parameters[i].ParameterType == typeof(PointerEventData) ? Finger : parameters[i].DefaultValue;
                 }
                 catch (Exception)
                 {
@@ -103,6 +113,12 @@ namespace Brarorix.Host
                 return text;
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            if (type == typeof(PointerEventData))
+            {
+                string[] position = text.Split(',');
+                Finger.position = new Vector2(float.Parse(position[0], CultureInfo.InvariantCulture), float.Parse(position[1], CultureInfo.InvariantCulture));
+                return Finger;
+            }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 

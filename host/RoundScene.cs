@@ -26,7 +26,7 @@ namespace Brarorix.Host
     /// location's ground and wall colliders, whose path map is src/Resources/LocationSceneAlpha.json. The prefabs
     /// that the round's data names (player, mob, weapon and UI models) are made here.
     /// </summary>
-    public static class RoundScene
+    public static partial class RoundScene
     {
         public const string Location = "LocationSceneAlpha";
         public static readonly string[] Rounds = { Scenes.TutorialRound, "RoundMainT1_1" };
@@ -39,13 +39,14 @@ namespace Brarorix.Host
             foreach (string round in Rounds)
                 SceneManager.Register(round, BuildRound);
             SceneManager.Register(Location, BuildLocation);
-            Resources.RegisterPrefab("Round/Player", () => Humanoid("Player", typeof(Animator), typeof(IKReceiver), typeof(PlayerPickUpSensor)));
+            Resources.RegisterPrefab("Round/Player", Player);
             Resources.RegisterPrefab("Round/PlayerRagdoll", () => Humanoid("PlayerRagdoll"));
             Resources.RegisterPrefab("Round/Mobs/BaseEnemy", Mob);
             Resources.RegisterPrefab("Round/InvisibleWall", () => GameObject.CreatePrefab("InvisibleWall", typeof(Animator)));
             Resources.RegisterPrefab("Round/NextPointEffect", () => GameObject.CreatePrefab("NextPointEffect"));
             Resources.RegisterPrefab("Weapons/GameModel", WeaponModel);
             Resources.RegisterPrefab("Weapons/IKPoints", WeaponIKPoints);
+            RegisterCombatPrefabs();
         }
 
         private static void BuildRound()
@@ -69,7 +70,7 @@ namespace Brarorix.Host
             behaviour.transform.SetParent(camera.transform, false);
             behaviour.Offset = new Vector3(0.5f, 1.7f, 0f);
             behaviour.Distance = 3f;
-            behaviour.XSpeed = behaviour.YSpeed = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0.05f));
+            behaviour.XSpeed = behaviour.YSpeed = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
             behaviour.YLimitMax = 60f;
             behaviour.YLimitMin = -30f;
 
@@ -88,6 +89,7 @@ namespace Brarorix.Host
             SceneBuilder.Set(gameView, "headshotMessagePrefab", UIPrefab<Animator>("HeadshotMessage"));
             SceneBuilder.Set(gameView, "multikillMessagePrefab", UIPrefab<MultikillItem>("MultikillMessage", typeof(Animator), typeof(Image)));
             SceneBuilder.Set(gameView, "messageItemPrefab", UIPrefab<MessageItem>("Message", typeof(Animator), typeof(Text)));
+            BuildCombat(managers, gameView);
         }
 
         /// <summary>The plain scenario: one wave of mobs and the wait for their kills; the scenario's end wins and the

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Linq;
 using Brarorix.Concept.Global.InfoStash;
@@ -19,7 +20,8 @@ namespace Brarorix.Tests.Round
         protected const string Task = "Kill the robots";
         protected const string Description = "Robots come over the wall";
 
-        protected void StartMission()
+        /// <param name="loadout">What the player has bought and equipped before he starts it.</param>
+        protected void StartMission(Action loadout = null)
         {
             Boot();
             if (!SceneManager.IsRegistered(Scenes.Menu))
@@ -35,6 +37,7 @@ namespace Brarorix.Tests.Round
             stash.SetRoundDescription(Description);
             stash.SetRoundPower(10f);
             stash.SetOverridedWeaponsInfo(new OverridedWeaponInfo[0]);
+            loadout?.Invoke();
             Bean<ILoadSceneManager>().LoadSceneAsync("RoundMainT1_1", LoadSceneMode.Single);
             // The game reads and builds the location's path map on its worker thread, which takes its own (real)
             // time: the round starts, and opens its game view, once that is done.

@@ -28,7 +28,7 @@ namespace Brarorix.Concept.Round.Shoot
 {
 
     [Singleton, PostResolveDependency(typeof(IOptionsUIController))]
-    public class ShootManager : MonoBehaviour, IShootManager
+    public class ShootManager : MonoBehaviour, IShootManager, IPostResolved
     {
         private const float MaxRayLength = 100f;
         private const int CrosshairScatterMultipler = 10;
