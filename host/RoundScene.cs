@@ -40,13 +40,14 @@ namespace Brarorix.Host
             foreach (string round in Rounds)
                 SceneManager.Register(round, () => BuildRound(round));
             SceneManager.Register(Location, BuildLocation);
-            Resources.RegisterPrefab("Round/Player", () => Humanoid("Player", typeof(Animator), typeof(IKReceiver), typeof(PlayerPickUpSensor)));
+            Resources.RegisterPrefab("Round/Player", Player);
             Resources.RegisterPrefab("Round/PlayerRagdoll", () => Humanoid("PlayerRagdoll"));
             Resources.RegisterPrefab("Round/Mobs/BaseEnemy", Mob);
             Resources.RegisterPrefab("Round/InvisibleWall", () => GameObject.CreatePrefab("InvisibleWall", typeof(Animator)));
             Resources.RegisterPrefab("Round/NextPointEffect", () => GameObject.CreatePrefab("NextPointEffect"));
             Resources.RegisterPrefab("Weapons/GameModel", WeaponModel);
             Resources.RegisterPrefab("Weapons/IKPoints", WeaponIKPoints);
+            RegisterCombatPrefabs();
         }
 
         private static void BuildRound(string round)
@@ -71,7 +72,7 @@ namespace Brarorix.Host
             behaviour.transform.SetParent(camera.transform, false);
             behaviour.Offset = new Vector3(0.5f, 1.7f, 0f);
             behaviour.Distance = 3f;
-            behaviour.XSpeed = behaviour.YSpeed = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0.05f));
+            behaviour.XSpeed = behaviour.YSpeed = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
             behaviour.YLimitMax = 60f;
             behaviour.YLimitMin = -30f;
 
@@ -90,6 +91,7 @@ namespace Brarorix.Host
             SceneBuilder.Set(gameView, "headshotMessagePrefab", UIPrefab<Animator>("HeadshotMessage"));
             SceneBuilder.Set(gameView, "multikillMessagePrefab", UIPrefab<MultikillItem>("MultikillMessage", typeof(Animator), typeof(Image)));
             SceneBuilder.Set(gameView, "messageItemPrefab", UIPrefab<MessageItem>("Message", typeof(Animator), typeof(Text)));
+            BuildCombat(managers, gameView);
         }
 
         /// <summary>The plain scenario: one wave of mobs and the wait for their kills; the scenario's end wins and the
