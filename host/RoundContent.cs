@@ -30,8 +30,8 @@ namespace Brarorix.Host
         public static readonly Vector3[] Waypoints = { new Vector3(-5f, 0f, -4f), new Vector3(-5f, 0f, 3f) };
         public static readonly Vector3 BossSpawn = new Vector3(8f, 0f, 10f);
         public static readonly Vector3[] BossRoute = { new Vector3(8f, 0f, -4f), new Vector3(1f, 0f, -6f) };
-        public static readonly Vector3 Crate = new Vector3(-3f, 0.5f, -5f);
-        public static readonly Vector3 Barrel = new Vector3(3f, 0.5f, -5f);
+        public static readonly Vector3 Crate = new Vector3(-3f, 0.5f, -7.5f);
+        public static readonly Vector3 Barrel = new Vector3(3f, 0.5f, -7.5f);
         public static readonly Vector3[] PedestrianRoute =
             { new Vector3(-12f, 0f, -10f), new Vector3(-12f, 0f, 6f), new Vector3(-8f, 0f, 6f), new Vector3(-8f, 0f, -10f) };
 
@@ -114,7 +114,7 @@ namespace Brarorix.Host
             SimpleBoss boss = GameObject.CreatePrefab("SimpleBoss", typeof(SimpleBoss)).GetComponent<SimpleBoss>();
             SceneBuilder.Set(boss, "BossPrefab", model);
             SceneBuilder.Set(boss, "bossName", "首领");
-            SceneBuilder.Set(boss, "maxHP", 300f);
+            SceneBuilder.Set(boss, "maxHP", 200f);
             SceneBuilder.Set(boss, "stunDamageThreashold", 60f);
             SceneBuilder.Set(boss, "summoningAnimationClip", Clip("Summon", 2f));
             SceneBuilder.Set(boss, "movementAssistantSettings", new MovementAssistantSettings());
@@ -138,16 +138,16 @@ namespace Brarorix.Host
             return boss;
         }
 
-        /// <summary>The location's content: a crate and an explosive barrel before the player, and a pedestrian area
+        /// <summary>The location's content: a crate and an explosive barrel beside the player, and a pedestrian area
         /// to his left.</summary>
         private static void BuildLocationContent()
         {
             BreakingEnvironmentObject crate = Box("Crate", Crate, Vector3.one).gameObject.AddComponent<BreakingEnvironmentObject>();
-            crate.MaxHP = 60f;
+            crate.MaxHP = 20f;
             crate.DestroySoundType = "Hit/MeeleHit";
             crate.DestroyVisualEffect = "Explosion/Dust";
             DetonateEnvironmentObject barrel = Box("Barrel", Barrel, Vector3.one).gameObject.AddComponent<DetonateEnvironmentObject>();
-            barrel.MaxHP = 30f;
+            barrel.MaxHP = 10f;
             barrel.DestroySoundType = "Item/Grenade";
             barrel.DestroyVisualEffect = "Explosion/Impulse";
             barrel.ExplosionRadius = 5f;
