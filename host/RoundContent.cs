@@ -33,7 +33,7 @@ namespace Brarorix.Host
         public static readonly Vector3 Crate = new Vector3(-3f, 0.5f, -7.5f);
         public static readonly Vector3 Barrel = new Vector3(3f, 0.5f, -7.5f);
         public static readonly Vector3[] PedestrianRoute =
-            { new Vector3(-12f, 0f, -10f), new Vector3(-12f, 0f, 6f), new Vector3(-8f, 0f, 6f), new Vector3(-8f, 0f, -10f) };
+            { new Vector3(-12f, 0f, -10f), new Vector3(-11f, 0f, 6f), new Vector3(-7f, 0f, 5f), new Vector3(-8f, 0f, -9f) };
 
         private static void RegisterContentPrefabs()
         {
