@@ -35,10 +35,10 @@ namespace Brarorix.Concept.Round.Scenario
 		//ищет все текущие WaitTask и в них вызывает функцию
 		public void EnemyKilled(string enemyType)
 		{
+			var multikillLevel = multikillCounter.KillTriggered();
 			EventRecieved(task => task.EnemyKilled(enemyType));
 			dailyTasksManager.EnemyKilled();
 
-			var multikillLevel = multikillCounter.KillTriggered();
 			if (multikillLevel != MultiKillLevel.None)
 				gameUIController.RaiseMultiKillMessage(multikillLevel);
 		}
