@@ -2,6 +2,7 @@ using Brarorix.Concept.Round.Camera;
 using Brarorix.Concept.Round.Camera.Behaviour;
 using Brarorix.Concept.Round.GameUI;
 using Brarorix.Concept.Round.GameUI.Displays;
+using Brarorix.Concept.Round.GameplayLog;
 using Brarorix.Concept.Round.Input;
 using Brarorix.Concept.Round.Input.AdditionalComponents;
 using Brarorix.Concept.Round.Inventory;
@@ -34,6 +35,7 @@ namespace Brarorix.Host
         private static void RegisterCombatPrefabs()
         {
             Resources.RegisterPrefab("Round/PickUps/Money", Money);
+            Resources.RegisterPrefab("Round/GameplayLog", GameplayLog);
         }
 
         private static void BuildCombat(List<Component> managers, GameView gameView)
@@ -121,6 +123,15 @@ namespace Brarorix.Host
             money.GetComponent<SphereCollider>().radius = 0.3f;
             SceneBuilder.Set(money.GetComponent<MoneyPickUpObject>(), "moneyDropRange", new Vector2Int(5, 10));
             return money;
+        }
+
+        /// <summary>A number that rises over a hit or a pick-up on the game view.</summary>
+        private static GameObject GameplayLog()
+        {
+            LogMessageObject log = UIPrefab<LogMessageObject>("GameplayLog", typeof(Animator), typeof(Text));
+            SceneBuilder.Set(log, "messageText", log.GetComponent<Text>());
+            SceneBuilder.Set(log, "animator", log.GetComponent<Animator>());
+            return log.gameObject;
         }
 
         /// <summary>A control of the game view: a button (as show lists it) with the game's input component.</summary>

@@ -15,6 +15,7 @@ namespace UnityEngine
             "", "", "", "", "", "", "", ""
         };
 
+        [SerializeField]
         private int m_Mask;
 
         public int value

@@ -7,7 +7,9 @@ namespace UnityEngine
     [Serializable]
     public struct Vector2Int : IEquatable<Vector2Int>
     {
+        [SerializeField]
         private int m_X;
+        [SerializeField]
         private int m_Y;
 
         private static readonly Vector2Int zeroVector = new Vector2Int(0, 0);

@@ -2,6 +2,7 @@ using Brarorix.Concept.Round.GameUI;
 using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.Shoot;
 using Brarorix.Concept.Round.Swarm;
+using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine;
 
@@ -28,9 +29,9 @@ namespace Brarorix.Tests.Round
             Drag(640f, 0f);
             Drag(640f, 0f);
             Drag(640f, 0f);
+            Assert.That(Commands.Execute("show"), Does.Contain("turnButton [button]"));
             Vector3 player = Bean<IPlayerManager>().GetCurrentPlayerPosition();
             Vector3 mob = Bean<ISwarmManager>().GetEnemyContainerInfoByID(Bean<IGameUIController>().GetEnemyIDForTurn()).Position;
-            Assert.That(Do("show"), Does.Contain("turnButton [button]"));
             Do("click turnButton.OnPointerDown");
 
             Assert.That(Mathf.DeltaAngle(Yaw(mob - player), Yaw(Camera().forward)), Is.EqualTo(0f).Within(5f));
