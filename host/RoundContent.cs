@@ -3,7 +3,6 @@ using System.Linq;
 using Brarorix.Concept.Round.Boss;
 using Brarorix.Concept.Round.Environment;
 using Brarorix.Concept.Round.GameUI;
-using Brarorix.Concept.Round.GameplayLog;
 using Brarorix.Concept.Round.Input;
 using Brarorix.Concept.Round.Input.AdditionalComponents;
 using Brarorix.Concept.Round.MovementAssistant;
@@ -19,8 +18,8 @@ namespace Brarorix.Host
 {
     /// <summary>
     /// What the rounds hold beside the plain wave: the walk to the waypoints before the wave (RoundMainT1_2), the
-    /// boss (RoundMainT1_Boss), the location's crate, explosive barrel and pedestrian area, the marks and gameplay log
-    /// lines of the game view, and the autoplay component (PlayerControllSimulator).
+    /// boss (RoundMainT1_Boss), the location's crate, explosive barrel and pedestrian area, the move stick and waypoint
+    /// marks of the game view, and the autoplay component (PlayerControllSimulator).
     /// </summary>
     public static partial class RoundScene
     {
@@ -39,7 +38,6 @@ namespace Brarorix.Host
         {
             Resources.RegisterPrefab("Round/Mobs/HumanoidRobot", () => Mob<PedestrianHittable>("HumanoidRobot"));
             Resources.RegisterPrefab("Round/UI/WaypointMark", WaypointMark);
-            Resources.RegisterPrefab("Round/UI/LogMessage", LogMessage);
         }
 
         private static void BuildContent(List<Component> managers, List<Component> views)
@@ -176,15 +174,6 @@ namespace Brarorix.Host
             SceneBuilder.Set(mark, "animator", mark.GetComponent<Animator>());
             SceneBuilder.Set(mark, "image", mark.GetComponent<Image>());
             return mark.gameObject;
-        }
-
-        /// <summary>A line of the gameplay log (damage, money) on the game view.</summary>
-        private static GameObject LogMessage()
-        {
-            LogMessageObject message = UIPrefab<LogMessageObject>("LogMessage", typeof(Animator), typeof(Text));
-            SceneBuilder.Set(message, "animator", message.GetComponent<Animator>());
-            SceneBuilder.Set(message, "messageText", message.GetComponent<Text>());
-            return message.gameObject;
         }
     }
 }
