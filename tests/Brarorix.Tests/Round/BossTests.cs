@@ -23,6 +23,7 @@ namespace Brarorix.Tests.Round
 
             WaitFor(() => Vector3.Distance(Boss().transform.position, player.GetCurrentPlayerPosition()) < MeleeDistance);
             Assert.That(Vector3.Distance(Boss().transform.position, RoundScene.BossSpawn), Is.GreaterThan(15f), "he came round the wall");
+            Assert.That(player.GetCurrentPlayerHP(), Is.EqualTo(100f), "no strike from afar");
             float[] strikes = new float[3];
             for (int strike = 0; strike < strikes.Length; strike++)
             {

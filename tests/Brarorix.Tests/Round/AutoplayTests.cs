@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using Brarorix.Concept.Global.InfoStash;
+using Brarorix.Concept.Round.Camera;
+using Brarorix.Concept.Round.Camera.Behaviour;
+using Brarorix.Concept.Round.Inventory;
+using Brarorix.Concept.Round.Player;
+using Brarorix.Concept.Round.Shoot;
+using Brarorix.Concept.Round.Swarm;
+using Brarorix.Host;
+using NUnit.Framework;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Brarorix.Tests.Round
+{
+    public class AutoplayTests : CombatTest
+    {
+        [Test]
+        public void Autoplay_aims_at_the_nearest_robot_and_shoots_it_down_till_the_wave_ends()
+        {
+            StartMission();
+            Bean<IPlayerManager>().SetInvincible(true);
+            Bean<IShootManager>().SetAutoAttackState(false);
+            IInventoryManager inventory = Bean<IInventoryManager>();
+
+            Do("click PlayerControllSimulator.StartSimulation");
+            Assert.That(Bean<ICameraManager>().GetCurrentMode().GetName(), Is.EqualTo(CameraBehaviourNames.HardControllThirdPersonCameraBehaviourName));
+
+            List<float> aims = new List<float>();
+            int ammo = inventory.GetCurrentWeaponConfig().CartrigeAmmo;
+            while (SceneManager.GetActiveScene().name != Scenes.Menu)
+            {
+                Assert.That(Time.time, Is.LessThan(120f));
+                EngineLoop.Frame();
+                if (SceneManager.GetActiveScene().name == Scenes.Menu || inventory.GetCurrentWeaponConfig().CartrigeAmmo >= ammo)
+                {
+                    ammo = inventory.GetCurrentWeaponConfig().CartrigeAmmo;
+                    continue;
+                }
+                ammo = inventory.GetCurrentWeaponConfig().CartrigeAmmo;
+                Vector3 player = Bean<IPlayerManager>().GetCurrentPlayerPosition();
+                SwarmHittable nearest = Enemies().OrderBy(enemy => Vector3.Distance(enemy.transform.position, player)).First();
+                aims.Add(new[] { nearest.transform.position, Head(nearest).position }.Min(part => Vector3.Angle(Camera().forward, part - Camera().position)));
+            }
+
+            Assert.That(aims.Count, Is.GreaterThanOrEqualTo(10), "shots");
+            Assert.That(aims.Count(angle => angle < 10f), Is.GreaterThanOrEqualTo(aims.Count * 0.8f), "at the nearest robot's body or head, give or take its accuracy");
+            IInfoStashManager stash = Bean<IInfoStashManager>();
+            Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Win));
+            Assert.That(stash.GetRewardForRound().KillCount, Is.GreaterThanOrEqualTo(1), "a shot every two seconds or more, while the player stands");
+        }
+    }
+}
