@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources (the Unity engine is not on these machines): loads from the Resources folder
 // beside the game's assembly (src/Resources, copied by the build). A TextAsset is a file's text; a ScriptableObject
 // is read from <path>.json by Unity's serialization rules (a reference to another asset is its Resources path);
+// an AnimationCurve is read as Unity writes it (its keys in m_Curve, its wrap modes in m_PreInfinity/m_PostInfinity);
 // sprites, fonts, audio clips and the other art are blank placeholders named after the path. Loaded assets are kept,
 // as Unity keeps them, until the player is reset.
 using System;
@@ -9,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -20,7 +22,7 @@ namespace UnityEngine
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
             ContractResolver = new UnityContractResolver(),
-            Converters = { new AssetReferenceConverter() },
+            Converters = { new AssetReferenceConverter(), new AnimationCurveConverter() },
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
@@ -116,6 +118,40 @@ namespace UnityEngine
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
                 writer.WriteValue(((Object)value).name);
+            }
+        }
+
+        /// <summary>Unity's AnimationCurve: keys of time, value, inSlope and outSlope, wrap modes 0 ping-pong,
+        /// 1 loop, 2 clamp.</summary>
+        private class AnimationCurveConverter : JsonConverter
+        {
+            private static readonly WrapMode[] WrapModes = { WrapMode.PingPong, WrapMode.Loop, WrapMode.ClampForever };
+
+            public override bool CanWrite
+            {
+                get { return false; }
+            }
+
+            public override bool CanConvert(Type objectType)
+            {
+                return objectType == typeof(AnimationCurve);
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                JObject json = JObject.Load(reader);
+                AnimationCurve curve = new AnimationCurve(json["m_Curve"].Select(key => new Keyframe((float)key["time"],
+                    (float)key["value"], (float?)key["inSlope"] ?? 0F, (float?)key["outSlope"] ?? 0F)).ToArray());
+                curve.preWrapMode = WrapModes[(int?)json["m_PreInfinity"] ?? 2];
+                curve.postWrapMode = WrapModes[(int?)json["m_PostInfinity"] ?? 2];
+                return curve;
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                throw new NotSupportedException();
             }
         }
     }
