@@ -72,7 +72,7 @@ namespace Brarorix.Concept.Menu.GunShop
                 return;
             }
 
-            WeaponConfig weapon = weaponManager.GetWeaponWithMaxUpgrades(weaponID);
+            WeaponConfig weapon = weaponManager.GetWeapon(weaponID, goodsManager.GetWeaponUpgradesLevels(weaponID));
             BuyGun(weapon.GemPrice > 0 ? GoodsType.Crystalls : GoodsType.Money, DiscountPrice(weapon), weaponID);
             InitFeaturedWeaponPanel();
         }
@@ -235,7 +235,8 @@ namespace Brarorix.Concept.Menu.GunShop
 
         public void SkipUpgradeTimer()
         {
-            if (selectedUpgrade != -1 && Pay(GoodsType.Crystalls, gunShopManager.GetInstantUpgradeCost()))
+            if (selectedUpgrade != -1 && gunShopManager.RemainingInstalationTime(UpgradeWeaponID(), selectedUpgrade) != -1
+                && Pay(GoodsType.Crystalls, gunShopManager.GetInstantUpgradeCost()))
             {
                 gunShopManager.InstalUpgrade(UpgradeWeaponID(), selectedUpgrade, 0);
                 UpdateUpgradePanel();
@@ -294,9 +295,9 @@ namespace Brarorix.Concept.Menu.GunShop
             }
 
             int weaponID = UpgradeWeaponID();
-            int level = goodsManager.GetWeaponUpgradesLevels(weaponID)[selectedUpgrade];
-            WeaponUpgradeStats[] levels = weaponManager.GetWeaponWithMaxUpgrades(weaponID).Upgrades[selectedUpgrade].StatsByLevel;
-            return level < levels.Length ? levels[level] : null;
+            int[] levels = goodsManager.GetWeaponUpgradesLevels(weaponID);
+            WeaponUpgradeStats[] stats = weaponManager.GetWeapon(weaponID, levels).Upgrades[selectedUpgrade].StatsByLevel;
+            return levels[selectedUpgrade] < stats.Length ? stats[levels[selectedUpgrade]] : null;
         }
 
         private int UpgradeWeaponID()

@@ -108,7 +108,7 @@ namespace Brarorix.Concept.Menu.OneTimeOffer
 			fullUpgradedConfig = weaponManager.GetWeaponWithMaxUpgrades(weaponID);
 			discount = GetSale();
 			oldPrice = (int)currentConfig.GemPrice;
-			newPrice = oldPrice - (oldPrice/100)*discount;
+			newPrice = oldPrice - oldPrice*discount/100;
 			UpdateView();
 		}
 
