@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Global.Goods;
+using Brarorix.Concept.Global.Weapons;
 using Brarorix.Concept.Menu.DailyReward;
 using Brarorix.Concept.Menu.Energy;
 using Brarorix.Concept.Menu.GunShop;
@@ -8,9 +10,11 @@ using Brarorix.Concept.Menu.Home;
 using Brarorix.Concept.Menu.IAP;
 using Brarorix.Concept.Menu.Items;
 using Brarorix.Concept.Menu.Level;
+using Brarorix.Concept.Menu.Loadout;
 using Brarorix.Concept.Menu.Options;
 using Brarorix.Concept.Menu.Reward;
 using Brarorix.Concept.Menu.Toolbar;
+using Brarorix.Concept.Menu.Upgrade;
 using Brarorix.Concept.Round.GameUI.Displays;
 using Brarorix.Concept.Round.UIPanel;
 using Brarorix.Injectro.Core;
@@ -56,9 +60,31 @@ namespace Brarorix.Host
             options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
             Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
             GunShopView gunShop = View<GunShopView>(views);
-            foreach (string buyButton in new[] { "gemBuyButton", "goldBuyButton" })
-                ((Component)SceneBuilder.Get(gunShop, buyButton)).transform.SetParent(Child(gunShop.transform, buyButton + "Panel").transform, false);
-            SceneBuilder.Fill(View<ItemShopView>(views).ItemDisplayerPrefab.AddComponent<ShopItemDisplayer>());
+            foreach (string currency in new[] { "gem", "gold" })
+            {
+                Transform buyButton = ((Component)SceneBuilder.Get(gunShop, currency + "BuyButton")).transform;
+                buyButton.SetParent(Child(gunShop.transform, currency + "BuyButtonPanel").transform, false);
+                ((Component)SceneBuilder.Get(gunShop, currency + "PriceText")).transform.SetParent(buyButton, false);
+            }
+            foreach (string useText in new[] { "useButtonEquipText", "useButtonUpgradeText" })
+                ((Component)SceneBuilder.Get(gunShop, useText)).transform.SetParent(((Component)SceneBuilder.Get(gunShop, "useButton")).transform, false);
+            Stats((WeaponStatsBlockUIHelper)SceneBuilder.Get(gunShop, "StatsHelper"), "/", true);
+            UpgradeView upgrade = View<UpgradeView>(views);
+            Stats((WeaponStatsBlockUIHelper)SceneBuilder.Get(upgrade, "statsBlockHelper"), "+", false);
+            SceneBuilder.Set(upgrade, "weaponUpgradeUiHelpers", Enum.GetNames(typeof(WeaponUpgradeType)).Select(name =>
+            {
+                WeaponUpgradeUIHelper helper = (WeaponUpgradeUIHelper)SceneBuilder.Fill(Child(upgrade.transform, name).AddComponent<WeaponUpgradeUIHelper>());
+                helper.UpgradeName.text = name;
+                return helper;
+            }).ToArray());
+            ItemShopView itemShop = View<ItemShopView>(views);
+            SceneBuilder.Fill(itemShop.ItemDisplayerPrefab.AddComponent<ShopItemDisplayer>());
+            itemShop.ItemGoldPriceText.transform.SetParent(itemShop.GoldBuyButton.transform, false);
+            itemShop.ItemGemPriceText.transform.SetParent(itemShop.GemBuyButton.transform, false);
+            LoadoutView loadout = View<LoadoutView>(views);
+            foreach (EquipmentButtonInfo slot in new[] { loadout.WeaponSlot1, loadout.WeaponSlot2, loadout.ItemSlot1, loadout.ItemSlot2 })
+                foreach (Component content in new Component[] { slot.ItemImage, slot.ItemName, slot.ItemCount })
+                    content.transform.SetParent(slot.FilledPanel, false);
             // the ad plugin answers the video to the object of this name
             View<EnergyView>(views).name = "EnergyViewPopUp";
 
@@ -68,6 +94,20 @@ namespace Brarorix.Host
             SceneBuilder.Fill(Child(toolbar, "Level").AddComponent<LevelDisplay>());
             Child(toolbar, "Energy").AddComponent<EnergyDisplay>().EnergyFields =
                 Enumerable.Range(1, 12).Select(field => Child(toolbar, "Energy/" + field, typeof(Image)).GetComponent<Image>()).ToArray();
+        }
+
+        /// <summary>A line of text per weapon stat: its value and, after the divider, the gain or the other value.</summary>
+        private static void Stats(WeaponStatsBlockUIHelper block, string divider, bool nextInsteadOfGain)
+        {
+            block.Divider = divider;
+            block.NextInsteadOfDif = nextInsteadOfGain;
+            block.WeaponStatUiHelpers = Enum.GetValues(typeof(WeaponStatType)).Cast<WeaponStatType>().Select(type =>
+            {
+                WeaponStatUIHelper stat = Child(block.transform, type.ToString()).AddComponent<WeaponStatUIHelper>();
+                stat.Type = type;
+                stat.Value = Child(stat.transform, "Value", typeof(Text)).GetComponent<Text>();
+                return stat;
+            }).ToArray();
         }
 
         /// <summary>The menu's own namespaces; the privacy policy view lives in InitScene.</summary>
