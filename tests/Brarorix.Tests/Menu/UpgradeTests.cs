@@ -73,6 +73,27 @@ namespace Brarorix.Tests.Menu
         }
 
         [Test]
+        public void The_open_panel_shows_the_installation_s_timer_and_once_it_has_passed_the_installed_level()
+        {
+            StartInMenu();
+            Do("click DailyRewardView.Close");
+            Do("click HomeView.PlayClick");
+            Do("click LoadoutView.UpgradesButtonClicked");
+            Bean<IGunShopManager>().InstalUpgrade(Pistol, Bullet, 2f);
+            Do("click UpgradeView.SelectUpgrade 2");
+            UpgradeView upgrade = Open<UpgradeView>();
+            Assert.That(Text(upgrade, "skipUpgradeHelper/Timer"), Is.EqualTo("00:01"));
+            Assert.That(Text(upgrade, "Bullet/UpgradeValue"), Is.EqualTo("Lv. 1"));
+
+            System.Threading.Thread.Sleep(1100);
+            Do("wait 1");
+
+            Assert.That(Text(upgrade, "Bullet/UpgradeValue"), Is.EqualTo("Lv. 2"));
+            Assert.That(Text(upgrade, "statsBlockHelper/Damage/Value"), Is.EqualTo("10.0+2.0"));
+            Assert.That(upgrade.transform.Find("upgradeForCoinsHelper").gameObject.activeSelf, Is.True, "the next level is for sale");
+        }
+
+        [Test]
         public void Without_a_running_timer_skipping_costs_nothing_and_an_upgrade_of_one_gun_leaves_the_others_as_they_were()
         {
             StartInMenu();

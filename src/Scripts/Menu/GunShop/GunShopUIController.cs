@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Concept.Global;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.Weapons;
@@ -36,10 +37,33 @@ namespace Brarorix.Concept.Menu.GunShop
         [Inject]
         private ILocalizationManager localizationManager;
 
+        private const float UpgradeTimerPeriod = 1f;
+
         private WeaponConfig selectedGun;
         private List<WeaponConfig> upgradeWeapons;
         private int upgradeWeaponIndex;
         private int selectedUpgrade = -1;
+        private int upgradeRemainingTime = -1;
+        private SlowUpdateProc upgradeTimerUpdate;
+
+        private void Awake()
+        {
+            upgradeTimerUpdate = new SlowUpdateProc(UpdateUpgradeTimer, UpgradeTimerPeriod);
+        }
+
+        private void Update()
+        {
+            if (IsOpened && upgradeRemainingTime != -1)
+            {
+                upgradeTimerUpdate.ProceedOnFixedUpdate();
+            }
+        }
+
+        public override void OnClose()
+        {
+            base.OnClose();
+            upgradeRemainingTime = -1;
+        }
 
         #region Featured weapon
 
@@ -279,12 +303,26 @@ namespace Brarorix.Concept.Menu.GunShop
                 upgraded = weaponManager.GetWeapon(weaponID, upgradedLevels);
             }
 
-            int remainingTime = selectedUpgrade == -1 ? -1 : gunShopManager.RemainingInstalationTime(weaponID, selectedUpgrade);
-            bool installing = remainingTime > 0;
+            upgradeRemainingTime = selectedUpgrade == -1 ? -1 : gunShopManager.RemainingInstalationTime(weaponID, selectedUpgrade);
+            bool installing = upgradeRemainingTime > 0;
             upgradeView.UpdateWeaponStats(weapon, upgraded);
             upgradeView.UpdateUpgradeForCoins(upgrade == null || installing ? 0 : upgrade.GoldPrice, upgrade == null ? 0 : upgrade.TimeToInstal);
             upgradeView.UpdateUpgradeForGems(upgrade == null || installing ? 0 : upgrade.GemPrice);
-            upgradeView.UpdateSkipUpgrade(gunShopManager.GetInstantUpgradeCost(), Mathf.Max(0, remainingTime));
+            upgradeView.UpdateSkipUpgrade(gunShopManager.GetInstantUpgradeCost(), Mathf.Max(0, upgradeRemainingTime));
+        }
+
+        /// <summary>Counts the selected upgrade's installation down on the open panel and shows it done.</summary>
+        private void UpdateUpgradeTimer()
+        {
+            upgradeRemainingTime = gunShopManager.RemainingInstalationTime(UpgradeWeaponID(), selectedUpgrade);
+            if (upgradeRemainingTime == -1)
+            {
+                UpdateUpgradePanel();
+            }
+            else
+            {
+                upgradeView.UpdateSkipUpgrade(gunShopManager.GetInstantUpgradeCost(), Mathf.Max(0, upgradeRemainingTime));
+            }
         }
 
         private WeaponUpgradeStats NextUpgradeStats()
