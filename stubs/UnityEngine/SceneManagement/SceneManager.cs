@@ -77,6 +77,12 @@ namespace UnityEngine.SceneManagement
             return new Scene(Loaded[index]);
         }
 
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            if (go.transform.parent == null && scene.isLoaded)
+                go.MoveToScene(scene.Data);
+        }
+
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             LoadSceneAsync(sceneName, mode);

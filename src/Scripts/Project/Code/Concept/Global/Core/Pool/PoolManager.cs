@@ -2,13 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using Brarorix.Injectro.Core;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Brarorix.Concept.Common.Pool
 {
     /// <summary>
     /// Keeps the instances of each prefab: the stored ones lie under an inactive "[prefab]_Pool" object of its own,
-    /// so they do not run; an instance handed out is placed at the root and activated, and is deactivated and stored
-    /// again when it is returned.
+    /// so they do not run; an instance handed out is placed at the root of the active scene, which it leaves with,
+    /// and activated, and is deactivated and stored again when it is returned.
     /// </summary>
     [Singleton]
     public class PoolManager : MonoBehaviour, IPoolManager
@@ -50,6 +51,7 @@ namespace Brarorix.Concept.Common.Pool
 
             pooledObject.SetActive(false);
             pooledObject.transform.SetParent(null, false);
+            SceneManager.MoveGameObjectToScene(pooledObject, SceneManager.GetActiveScene());
             pooledObject.transform.position = position;
             pooledObject.transform.rotation = rotation;
             itemsInUse.Add(pooledObject, prefab);
