@@ -2,7 +2,8 @@
 // beside the game's assembly (src/Resources, copied by the build). A TextAsset is a file's text; a ScriptableObject
 // is read from <path>.json by Unity's serialization rules (a reference to another asset is its Resources path);
 // an AnimationCurve is read as Unity writes it (its keys in m_Curve, its wrap modes in m_PreInfinity/m_PostInfinity);
-// sprites, fonts, audio clips and the other art are blank placeholders named after the path. Loaded assets are kept,
+// sprites, fonts, audio clips and the other art are blank placeholders named after the path; a prefab (a GameObject,
+// or one of its components) is one that the host made in code and registered under its path. Loaded assets are kept,
 // as Unity keeps them, until the player is reset.
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
 
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
@@ -55,6 +57,13 @@ namespace UnityEngine
             return Load<T>(path);
         }
 
+        /// <summary>Stand-in only: Unity's prefab assets are not here, so the host makes each prefab in code (see
+        /// GameObject.CreatePrefab); a load of that path makes it once per player.</summary>
+        public static void RegisterPrefab(string path, Func<GameObject> make)
+        {
+            Prefabs[path] = make;
+        }
+
         internal static void UnloadAll()
         {
             Loaded.Clear();
@@ -68,14 +77,25 @@ namespace UnityEngine
                 ? Directory.GetFiles(folder).Where(candidate => Path.GetFileNameWithoutExtension(candidate) == baseName).OrderBy(candidate => candidate).FirstOrDefault()
                 : null;
 
+            Func<GameObject> make;
+            if (Prefabs.TryGetValue(path, out make))
+            {
+                if (type == typeof(GameObject))
+                    return make();
+                if (typeof(Component).IsAssignableFrom(type))
+                    return Load<GameObject>(path).GetComponent(type);
+                if (type == typeof(Object) && file == null)
+                    return Load<GameObject>(path);
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (file == null || type.IsAbstract)
                     return null;
-                ScriptableObject asset = ScriptableObject.CreateInstance(type);
+                ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
                 JsonConvert.PopulateObject(File.ReadAllText(file), asset, Settings);
                 SerializedFields.FillDefaults(asset);
                 asset.name = baseName;
+                asset.Enable();
                 return asset;
             }
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null))
