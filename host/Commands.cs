@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Brarorix.Concept.Common.BaseUIClasses;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -14,7 +15,8 @@ namespace Brarorix.Host
 {
     /// <summary>
     /// The player's input lines:
-    /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class, as its button would;
+    /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class, as its button would
+    ///                               (a pointer handler gets the touch's event data);
     /// show                          prints the open views with the texts and values of their widgets;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
@@ -61,7 +63,7 @@ namespace Brarorix.Host
             MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(candidate => candidate.Name == methodName)
                 .FirstOrDefault(candidate => arguments.Length <= candidate.GetParameters().Length
-                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional));
+                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional || IsTouch(parameter)));
             if (method == null)
                 return typeName + " has no public method " + methodName + " taking " + arguments.Length + " argument(s)";
 
@@ -71,7 +73,8 @@ namespace Brarorix.Host
             {
                 try
                 {
-                    values[i] = i < arguments.Length ? Parse(arguments[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+                    values[i] = i < arguments.Length ? Parse(arguments[i], parameters[i].ParameterType)
+                        : IsTouch(parameters[i]) ? new PointerEventData(null) : parameters[i].DefaultValue;
                 }
                 catch (Exception)
                 {
@@ -87,6 +90,12 @@ namespace Brarorix.Host
                 Debug.LogException(exception.InnerException);
             }
             return "";
+        }
+
+        /// <summary>A pointer handler's event data, which the click itself gives.</summary>
+        private static bool IsTouch(ParameterInfo parameter)
+        {
+            return parameter.ParameterType == typeof(PointerEventData);
         }
 
         private static bool IsOfClass(Type type, string name)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Global.Goods;
+using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Menu.DailyReward;
 using Brarorix.Concept.Menu.Energy;
 using Brarorix.Concept.Menu.GunShop;
@@ -8,7 +9,9 @@ using Brarorix.Concept.Menu.Home;
 using Brarorix.Concept.Menu.IAP;
 using Brarorix.Concept.Menu.Items;
 using Brarorix.Concept.Menu.Level;
+using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Options;
+using Brarorix.Concept.Menu.Result;
 using Brarorix.Concept.Menu.Reward;
 using Brarorix.Concept.Menu.Toolbar;
 using Brarorix.Concept.Round.GameUI.Displays;
@@ -54,13 +57,22 @@ namespace Brarorix.Host
             options.SoundToggle.onValueChanged.AddListener(options.SoundToggleClick);
             options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
             options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
-            Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
+            IAPView iap = View<IAPView>(views);
+            Child(iap.transform, "Panel/Footer/PackagesButton");
+            // the free credits and gems by video (IAPUIController gives the amounts)
+            SceneBuilder.Set((Component)SceneBuilder.Get(iap, "CreditsAdsItem"), "rewards", new List<IAPReward> { new IAPReward { RewardType = GoodsType.Money, RewardCountOrId = 200 } });
+            SceneBuilder.Set((Component)SceneBuilder.Get(iap, "GemsAdsItem"), "rewards", new List<IAPReward> { new IAPReward { RewardType = GoodsType.Crystalls, RewardCountOrId = 2 } });
             GunShopView gunShop = View<GunShopView>(views);
             foreach (string buyButton in new[] { "gemBuyButton", "goldBuyButton" })
                 ((Component)SceneBuilder.Get(gunShop, buyButton)).transform.SetParent(Child(gunShop.transform, buyButton + "Panel").transform, false);
             SceneBuilder.Fill(View<ItemShopView>(views).ItemDisplayerPrefab.AddComponent<ShopItemDisplayer>());
             // the ad plugin answers the video to the object of this name
             View<EnergyView>(views).name = "EnergyViewPopUp";
+
+            // the win's reward may always be doubled by a video, which gives 2 gems on the missions
+            SceneBuilder.Set(singletons.OfType<WinUIController>().Single(), "doubleRewardChance", 1f);
+            SceneBuilder.Set(singletons.OfType<MissionsUIController>().Single(), "GemsCountForAds", 2);
+            new GameObject(nameof(SimpleCheats), typeof(SimpleCheats));
 
             Transform toolbar = View<ToolbarView>(views).transform;
             foreach (GoodsType goods in new[] { GoodsType.Money, GoodsType.Crystalls })

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Global.Analytics;
+using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Loading;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.ModelPreview;
@@ -49,6 +50,7 @@ namespace Brarorix.Host
             SceneBuilder.Set(tutorial, "initScene", GameHost.FirstScene);
             SceneBuilder.Set(tutorial, "firstTutorialScene", TutorialRound);
             SceneBuilder.Set(tutorial, "defaultScene", Menu);
+            SceneBuilder.Set(Find<IAPManager>(globals), "menuSceneName", Menu);
 
             AnalyticsManager analytics = Find<AnalyticsManager>(globals);
             // Each event is sent under its type's name; those that the callers send with a value name it.

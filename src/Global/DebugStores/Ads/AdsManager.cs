@@ -85,6 +85,8 @@ namespace Brarorix.Concept.Global.Ads
         private string adMobFSAnalyticId;
         private string unityAnalyticId;
 
+        private Action<AdsResult> rewardCallback;
+
 
         public void PostResolved()
         {
@@ -110,6 +112,17 @@ namespace Brarorix.Concept.Global.Ads
 
         public void RunRewardAds(Action<AdsResult> callback)
         {
+            rewardCallback = callback;
+            new AndroidJavaClass("com.kdivs.KdTool").CallStatic("showKds", "video", 6, name + ",ZjzRewardAdsSuccess,reward");
+        }
+
+        public void ZjzRewardAdsSuccess(string re)
+        {
+            Debug.Log("====> AdsManager.ZjzRewardAdsSuccess");
+            if (rewardCallback != null)
+            {
+                rewardCallback(AdsResult.Finished);
+            }
         }
 
         public bool IsRewardReady()
