@@ -178,7 +178,8 @@ namespace Brarorix.Concept.Menu.GunShop
 
         public void InitUpgradePanelBySlot(int index)
         {
-            InitUpgradePanelByID(goodsManager.GetEquippedWeapons()[index].ID);
+            WeaponConfig weapon = goodsManager.GetEquippedWeapons()[index];
+            InitUpgradePanelByID(weapon == null ? -1 : weapon.ID);
         }
 
         public void InitUpgradePanelByID(int weaponID)
