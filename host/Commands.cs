@@ -16,7 +16,7 @@ namespace Brarorix.Host
     /// <summary>
     /// The player's input lines:
     /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class, as its button would
-    ///                               (a pointer handler gets the touch's event data);
+    ///                               (a pointer handler's event data is the touch's own);
     /// show                          prints the open views with the texts and values of their widgets;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
@@ -55,7 +55,9 @@ namespace Brarorix.Host
             int index = match.Groups["index"].Success ? int.Parse(match.Groups["index"].Value) : 0;
             string methodName = match.Groups["method"].Value;
 
-            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>()
+            // in the order of the screen: root by root, each root's objects as they stand in its hierarchy
+            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>().Select(component => component.transform.root).Distinct()
+                .SelectMany(root => root.GetComponentsInChildren<MonoBehaviour>())
                 .Where(component => IsOfClass(component.GetType(), typeName)).ToArray();
             if (index >= components.Length)
                 return "no active " + typeName + (index > 0 ? "#" + index : "");
@@ -92,7 +94,7 @@ namespace Brarorix.Host
             return "";
         }
 
-        /// <summary>A pointer handler's event data, which the click itself gives.</summary>
+        /// <summary>A pointer handler's event data, which the touch itself gives.</summary>
         private static bool IsTouch(ParameterInfo parameter)
         {
             return parameter.ParameterType == typeof(PointerEventData);

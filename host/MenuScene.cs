@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Global.Goods;
-using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Menu.DailyReward;
 using Brarorix.Concept.Menu.Energy;
 using Brarorix.Concept.Menu.GunShop;
@@ -9,9 +8,7 @@ using Brarorix.Concept.Menu.Home;
 using Brarorix.Concept.Menu.IAP;
 using Brarorix.Concept.Menu.Items;
 using Brarorix.Concept.Menu.Level;
-using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Options;
-using Brarorix.Concept.Menu.Result;
 using Brarorix.Concept.Menu.Reward;
 using Brarorix.Concept.Menu.Toolbar;
 using Brarorix.Concept.Round.GameUI.Displays;
@@ -57,11 +54,7 @@ namespace Brarorix.Host
             options.SoundToggle.onValueChanged.AddListener(options.SoundToggleClick);
             options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
             options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
-            IAPView iap = View<IAPView>(views);
-            Child(iap.transform, "Panel/Footer/PackagesButton");
-            // the free credits and gems by video (IAPUIController gives the amounts)
-            SceneBuilder.Set((Component)SceneBuilder.Get(iap, "CreditsAdsItem"), "rewards", new List<IAPReward> { new IAPReward { RewardType = GoodsType.Money, RewardCountOrId = 200 } });
-            SceneBuilder.Set((Component)SceneBuilder.Get(iap, "GemsAdsItem"), "rewards", new List<IAPReward> { new IAPReward { RewardType = GoodsType.Crystalls, RewardCountOrId = 2 } });
+            Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
             GunShopView gunShop = View<GunShopView>(views);
             foreach (string buyButton in new[] { "gemBuyButton", "goldBuyButton" })
                 ((Component)SceneBuilder.Get(gunShop, buyButton)).transform.SetParent(Child(gunShop.transform, buyButton + "Panel").transform, false);
@@ -69,9 +62,14 @@ namespace Brarorix.Host
             // the ad plugin answers the video to the object of this name
             View<EnergyView>(views).name = "EnergyViewPopUp";
 
-            // the win's reward may always be doubled by a video, which gives 2 gems on the missions
-            SceneBuilder.Set(singletons.OfType<WinUIController>().Single(), "doubleRewardChance", 1f);
-            SceneBuilder.Set(singletons.OfType<MissionsUIController>().Single(), "GemsCountForAds", 2);
+            // the free credits and gems by video (IAPUIController gives the amounts), the win's reward that a video
+            // may always double, the missions' free gems by video, and the cheats
+            IAPView iap = View<IAPView>(views);
+            foreach ((string adsItem, GoodsType goods, int count) in new[] { ("CreditsAdsItem", GoodsType.Money, 200), ("GemsAdsItem", GoodsType.Crystalls, 2) })
+                SceneBuilder.Set((Component)SceneBuilder.Get(iap, adsItem), "rewards", new List<Brarorix.Concept.Global.IAPManager.IAPReward>
+                    { new Brarorix.Concept.Global.IAPManager.IAPReward { RewardType = goods, RewardCountOrId = count } });
+            SceneBuilder.Set(singletons.OfType<Brarorix.Concept.Menu.Result.WinUIController>().Single(), "doubleRewardChance", 1f);
+            SceneBuilder.Set(singletons.OfType<Brarorix.Concept.Menu.Missions.MissionsUIController>().Single(), "GemsCountForAds", 2);
             new GameObject(nameof(SimpleCheats), typeof(SimpleCheats));
 
             Transform toolbar = View<ToolbarView>(views).transform;

@@ -78,6 +78,7 @@ namespace Brarorix.Concept.Menu.Result
         {
             Debug.Log("====> WinUIController.ZjzDoubleRewardsSuccess");
 
+            winView.ToggleDoubleRewardsButton(false);
             MissionReward reward = winView.GetShowedReward();
             goodsManager.Money += reward.Total();
             winView.AnimateDoubleRewards();
