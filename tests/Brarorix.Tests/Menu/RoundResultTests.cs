@@ -24,6 +24,7 @@ namespace Brarorix.Tests.Menu
             Assert.That(Bean<IMissionsManager>().IsRoundPassed(11), Is.True);
             WinView win = Open<WinView>();
             Assert.That(win.TotalRewardText.text, Is.EqualTo("200"));
+            Assert.That(win.transform.Find("doubleRewardsButton").gameObject.activeSelf, Is.True);
 
             Do("click WinView.DoubleRewardsButtonClick");
             Do("wait 1");
@@ -45,6 +46,17 @@ namespace Brarorix.Tests.Menu
             Assert.That(Bean<IMissionsManager>().IsRoundPassed(11), Is.False);
             Assert.That(Open<LoseView>().TotalRewardText.text, Is.EqualTo("65"));
             Assert.That(Open<WinView>(), Is.Null);
+        }
+
+        [Test]
+        public void A_won_challenge_pays_its_reward_without_a_double_by_video()
+        {
+            StartInMenu();
+
+            EndRound(1, 21, RoundStatus.Win, Earned(0, 0, 0, 0));
+
+            Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(1300));
+            Assert.That(Open<WinView>().transform.Find("doubleRewardsButton").gameObject.activeSelf, Is.False);
         }
 
         [Test]
