@@ -31,6 +31,7 @@ namespace Brarorix.Host
         {
             SceneManager.Register(GameHost.FirstScene, BuildInitScene);
             SceneManager.Register(Menu, MenuScene.Build);
+            RoundScene.Register();
         }
 
         /// <summary>InitScene: the GlobalContext with the global managers and views, which live across scene loads.</summary>
