@@ -63,7 +63,7 @@ namespace Brarorix.Host
             View<EnergyView>(views).name = "EnergyViewPopUp";
 
             // the free credits and gems by video (IAPUIController gives the amounts), the win's reward that a video
-            // may always double, the missions' free gems by video, and the cheats
+            // may always double, the missions' free gems by video, the cheats; a mission line's download text on its panel
             IAPView iap = View<IAPView>(views);
             foreach ((string adsItem, GoodsType goods, int count) in new[] { ("CreditsAdsItem", GoodsType.Money, 200), ("GemsAdsItem", GoodsType.Crystalls, 2) })
                 SceneBuilder.Set((Component)SceneBuilder.Get(iap, adsItem), "rewards", new List<Brarorix.Concept.Global.IAPManager.IAPReward>
@@ -71,6 +71,8 @@ namespace Brarorix.Host
             SceneBuilder.Set(singletons.OfType<Brarorix.Concept.Menu.Result.WinUIController>().Single(), "doubleRewardChance", 1f);
             SceneBuilder.Set(singletons.OfType<Brarorix.Concept.Menu.Missions.MissionsUIController>().Single(), "GemsCountForAds", 2);
             new GameObject(nameof(SimpleCheats), typeof(SimpleCheats));
+            Brarorix.Concept.Menu.Missions.MissionsLineUIItem line = View<Brarorix.Concept.Menu.Missions.MissionsView>(views).LineItemPrefab;
+            line.DownloadingText.transform.SetParent(line.DownloadingPanel.transform, false);
 
             Transform toolbar = View<ToolbarView>(views).transform;
             foreach (GoodsType goods in new[] { GoodsType.Money, GoodsType.Crystalls })

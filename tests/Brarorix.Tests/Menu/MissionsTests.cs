@@ -8,6 +8,7 @@ using Brarorix.Concept.Menu.Energy;
 using Brarorix.Concept.Menu.LowPower;
 using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Upgrade;
+using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine.SceneManagement;
 
@@ -24,17 +25,16 @@ namespace Brarorix.Tests.Menu
             MissionsView missions = Open<MissionsView>();
             Assert.That(missions.MissionsCountInLineText.text, Is.EqualTo("1/3"));
             Assert.That(missions.MissionDescriptionText.text, Is.EqualTo("训练场：学会移动、瞄准和射击。"));
-            if (!SceneManager.IsRegistered(TutorialRound))
-                SceneManager.Register(TutorialRound, () => { });
 
-            Do("click MissionsView.StartButtonClick");
+            Commands.Execute("click MissionsView.StartButtonClick");
 
-            Assert.That(Bean<IPreferenceManager>().LoadValue(KeysContainer.EnergyKeys.EnergyCountKey, 0), Is.EqualTo(9));
+            Assert.That(Bean<IEnergyManager>().GetEnergyCount(), Is.EqualTo(9));
             IInfoStashManager stash = Bean<IInfoStashManager>();
             Assert.That(new[] { stash.GetLineID(), stash.GetRoundID() }, Is.EqualTo(new[] { 0, 11 }));
             Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.None));
             Assert.That(stash.GetRoundTask(), Is.EqualTo("消灭所有机器人"));
             Assert.That(Open<LoadingView>().MissionUpText.text, Is.EqualTo("训练场：学会移动、瞄准和射击。"));
+            Do("wait 1");
             Assert.That(SceneManager.GetSceneByName(TutorialRound).isLoaded, Is.True);
         }
 
@@ -86,8 +86,6 @@ namespace Brarorix.Tests.Menu
             Do("click ToolbarView.BackButtonClick");
             Do("click LoadoutView.MissionsButtonClicked");
 
-            if (!SceneManager.IsRegistered("RoundMainT1_1"))
-                SceneManager.Register("RoundMainT1_1", () => { });
             Do("click MissionsView.StartButtonClick");
             Do("click LowPowerView.ProceedClick");
             Assert.That(Bean<IInfoStashManager>().GetRoundID(), Is.EqualTo(2));
