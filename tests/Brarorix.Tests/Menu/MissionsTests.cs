@@ -26,6 +26,7 @@ namespace Brarorix.Tests.Menu
             Assert.That(missions.MissionsCountInLineText.text, Is.EqualTo("1/3"));
             Assert.That(missions.MissionDescriptionText.text, Is.EqualTo("训练场：学会移动、瞄准和射击。"));
 
+            // the touch alone, without the second of frames after it, in which the round loads and closes the loading view
             Commands.Execute("click MissionsView.StartButtonClick");
 
             Assert.That(Bean<IEnergyManager>().GetEnergyCount(), Is.EqualTo(9));
