@@ -55,7 +55,9 @@ namespace Brarorix.Host
             int index = match.Groups["index"].Success ? int.Parse(match.Groups["index"].Value) : 0;
             string methodName = match.Groups["method"].Value;
 
-            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>()
+            // in the order of the screen: root by root, each root's objects as they stand in its hierarchy
+            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>().Select(component => component.transform.root).Distinct()
+                .SelectMany(root => root.GetComponentsInChildren<MonoBehaviour>())
                 .Where(component => IsOfClass(component.GetType(), typeName)).ToArray();
             if (index >= components.Length)
                 return "no active " + typeName + (index > 0 ? "#" + index : "");
