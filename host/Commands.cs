@@ -60,7 +60,9 @@ namespace Brarorix.Host
             int index = match.Groups["index"].Success ? int.Parse(match.Groups["index"].Value) : 0;
             string methodName = match.Groups["method"].Value;
 
-            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>()
+            // in the order of the screen: root by root, each root's objects as they stand in its hierarchy
+            MonoBehaviour[] components = Object.FindObjectsOfType<MonoBehaviour>().Select(component => component.transform.root).Distinct()
+                .SelectMany(root => root.GetComponentsInChildren<MonoBehaviour>())
                 .Where(component => IsOfClass(component.GetType(), typeName)
                     || (component.name == typeName && component.GetType().GetMethods().Any(candidate => candidate.Name == methodName)))
                 .ToArray();
@@ -70,7 +72,7 @@ namespace Brarorix.Host
             MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(candidate => candidate.Name == methodName)
                 .FirstOrDefault(candidate => arguments.Length <= candidate.GetParameters().Length
-                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional || parameter.ParameterType == typeof(PointerEventData)));
+                    && candidate.GetParameters().Skip(arguments.Length).All(parameter => parameter.IsOptional || IsTouch(parameter)));
             if (method == null)
                 return typeName + " has no public method " + methodName + " taking " + arguments.Length + " argument(s)";
 
@@ -81,7 +83,7 @@ namespace Brarorix.Host
                 try
                 {
                     values[i] = i < arguments.Length ? Parse(arguments[i], parameters[i].ParameterType)
-                        : parameters[i].ParameterType == typeof(PointerEventData) ? Finger : parameters[i].DefaultValue;
+                        : IsTouch(parameters[i]) ? Finger : parameters[i].DefaultValue;
                 }
                 catch (Exception)
                 {
@@ -97,6 +99,12 @@ namespace Brarorix.Host
                 Debug.LogException(exception.InnerException);
             }
             return "";
+        }
+
+        /// <summary>A pointer handler's event data, which the touch itself gives.</summary>
+        private static bool IsTouch(ParameterInfo parameter)
+        {
+            return parameter.ParameterType == typeof(PointerEventData);
         }
 
         private static bool IsOfClass(Type type, string name)

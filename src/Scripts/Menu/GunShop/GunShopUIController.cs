@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Concept.Global;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.Weapons;
@@ -36,10 +37,33 @@ namespace Brarorix.Concept.Menu.GunShop
         [Inject]
         private ILocalizationManager localizationManager;
 
+        private const float UpgradeTimerPeriod = 1f;
+
         private WeaponConfig selectedGun;
         private List<WeaponConfig> upgradeWeapons;
         private int upgradeWeaponIndex;
         private int selectedUpgrade = -1;
+        private int upgradeRemainingTime = -1;
+        private SlowUpdateProc upgradeTimerUpdate;
+
+        private void Awake()
+        {
+            upgradeTimerUpdate = new SlowUpdateProc(UpdateUpgradeTimer, UpgradeTimerPeriod);
+        }
+
+        private void Update()
+        {
+            if (IsOpened && upgradeRemainingTime != -1)
+            {
+                upgradeTimerUpdate.ProceedOnFixedUpdate();
+            }
+        }
+
+        public override void OnClose()
+        {
+            base.OnClose();
+            upgradeRemainingTime = -1;
+        }
 
         #region Featured weapon
 
@@ -72,7 +96,7 @@ namespace Brarorix.Concept.Menu.GunShop
                 return;
             }
 
-            WeaponConfig weapon = weaponManager.GetWeaponWithMaxUpgrades(weaponID);
+            WeaponConfig weapon = weaponManager.GetWeapon(weaponID, goodsManager.GetWeaponUpgradesLevels(weaponID));
             BuyGun(weapon.GemPrice > 0 ? GoodsType.Crystalls : GoodsType.Money, DiscountPrice(weapon), weaponID);
             InitFeaturedWeaponPanel();
         }
@@ -178,7 +202,8 @@ namespace Brarorix.Concept.Menu.GunShop
 
         public void InitUpgradePanelBySlot(int index)
         {
-            InitUpgradePanelByID(goodsManager.GetEquippedWeapons()[index].ID);
+            WeaponConfig weapon = goodsManager.GetEquippedWeapons()[index];
+            InitUpgradePanelByID(weapon == null ? -1 : weapon.ID);
         }
 
         public void InitUpgradePanelByID(int weaponID)
@@ -235,7 +260,8 @@ namespace Brarorix.Concept.Menu.GunShop
 
         public void SkipUpgradeTimer()
         {
-            if (selectedUpgrade != -1 && Pay(GoodsType.Crystalls, gunShopManager.GetInstantUpgradeCost()))
+            if (selectedUpgrade != -1 && gunShopManager.RemainingInstalationTime(UpgradeWeaponID(), selectedUpgrade) != -1
+                && Pay(GoodsType.Crystalls, gunShopManager.GetInstantUpgradeCost()))
             {
                 gunShopManager.InstalUpgrade(UpgradeWeaponID(), selectedUpgrade, 0);
                 UpdateUpgradePanel();
@@ -278,12 +304,26 @@ namespace Brarorix.Concept.Menu.GunShop
                 upgraded = weaponManager.GetWeapon(weaponID, upgradedLevels);
             }
 
-            int remainingTime = selectedUpgrade == -1 ? -1 : gunShopManager.RemainingInstalationTime(weaponID, selectedUpgrade);
-            bool installing = remainingTime > 0;
+            upgradeRemainingTime = selectedUpgrade == -1 ? -1 : gunShopManager.RemainingInstalationTime(weaponID, selectedUpgrade);
+            bool installing = upgradeRemainingTime > 0;
             upgradeView.UpdateWeaponStats(weapon, upgraded);
             upgradeView.UpdateUpgradeForCoins(upgrade == null || installing ? 0 : upgrade.GoldPrice, upgrade == null ? 0 : upgrade.TimeToInstal);
             upgradeView.UpdateUpgradeForGems(upgrade == null || installing ? 0 : upgrade.GemPrice);
-            upgradeView.UpdateSkipUpgrade(gunShopManager.GetInstantUpgradeCost(), Mathf.Max(0, remainingTime));
+            upgradeView.UpdateSkipUpgrade(gunShopManager.GetInstantUpgradeCost(), Mathf.Max(0, upgradeRemainingTime));
+        }
+
+        /// <summary>Counts the selected upgrade's installation down on the open panel and shows it done.</summary>
+        private void UpdateUpgradeTimer()
+        {
+            upgradeRemainingTime = gunShopManager.RemainingInstalationTime(UpgradeWeaponID(), selectedUpgrade);
+            if (upgradeRemainingTime == -1)
+            {
+                UpdateUpgradePanel();
+            }
+            else
+            {
+                upgradeView.UpdateSkipUpgrade(gunShopManager.GetInstantUpgradeCost(), Mathf.Max(0, upgradeRemainingTime));
+            }
         }
 
         private WeaponUpgradeStats NextUpgradeStats()
@@ -294,9 +334,9 @@ namespace Brarorix.Concept.Menu.GunShop
             }
 
             int weaponID = UpgradeWeaponID();
-            int level = goodsManager.GetWeaponUpgradesLevels(weaponID)[selectedUpgrade];
-            WeaponUpgradeStats[] levels = weaponManager.GetWeaponWithMaxUpgrades(weaponID).Upgrades[selectedUpgrade].StatsByLevel;
-            return level < levels.Length ? levels[level] : null;
+            int[] levels = goodsManager.GetWeaponUpgradesLevels(weaponID);
+            WeaponUpgradeStats[] stats = weaponManager.GetWeapon(weaponID, levels).Upgrades[selectedUpgrade].StatsByLevel;
+            return levels[selectedUpgrade] < stats.Length ? stats[levels[selectedUpgrade]] : null;
         }
 
         private int UpgradeWeaponID()
