@@ -17,9 +17,9 @@ using UnityEngine.UI;
 namespace Brarorix.Host
 {
     /// <summary>
-    /// What the rounds hold beside the plain wave: the walk to the waypoints before the wave (RoundMainT1_2), the
-    /// boss (RoundMainT1_Boss), the location's crate, explosive barrel and pedestrian area, the move stick and waypoint
-    /// marks of the game view, and the autoplay component (PlayerControllSimulator).
+    /// What the rounds hold beside the plain wave: the walk to the waypoints before the wave (RoundMainT1_2) with the
+    /// pedestrians of its street, the boss (RoundMainT1_Boss), the location's crate and explosive barrel, the move
+    /// stick and waypoint marks of the game view, and the autoplay component (PlayerControllSimulator).
     /// </summary>
     public static partial class RoundScene
     {
@@ -40,7 +40,7 @@ namespace Brarorix.Host
             Resources.RegisterPrefab("Round/UI/WaypointMark", WaypointMark);
         }
 
-        private static void BuildContent(List<Component> managers, List<Component> views)
+        private static void BuildContent(string round, List<Component> managers, List<Component> views)
         {
             // The move stick: up walks where the camera looks, right to its right (the player's HorizontalMove is his
             // forward axis).
@@ -57,6 +57,17 @@ namespace Brarorix.Host
             SceneBuilder.Set(pedestrians, "deathByHeadshotEffectType", "Death/Robot/Head explosion");
             SceneBuilder.Set(pedestrians, "changeStateDelay", new Vector2(3f, 8f));
             SceneBuilder.Fill(new GameObject("PlayerControllSimulator", typeof(PlayerControllSimulator)).GetComponent<PlayerControllSimulator>());
+            if (round != WalkRound)
+                return;
+
+            // The street of the walk has its pedestrians; the area finds its centre from its route on Awake.
+            GameObject area = new GameObject("PedestriansArea");
+            area.SetActive(false);
+            PedestriansArea pedestrianArea = area.AddComponent<PedestriansArea>();
+            SceneBuilder.Set(pedestrianArea, "pedestrianNames", new[] { new PedestrianName { Pedestrian = "HumanoidRobot" } });
+            SceneBuilder.Set(pedestrianArea, "pedestrianMaxCount", 2);
+            SceneBuilder.Set(pedestrianArea, "routPoints", PedestrianRoute.Select(point => Point("PedestrianRoutePoint", point)).ToArray());
+            area.SetActive(true);
         }
 
         /// <summary>The walk: the player goes by the waypoints, the last one ends the step.</summary>
@@ -136,8 +147,7 @@ namespace Brarorix.Host
             return boss;
         }
 
-        /// <summary>The location's content: a crate and an explosive barrel beside the player, and a pedestrian area
-        /// to his left.</summary>
+        /// <summary>The location's content: a crate and an explosive barrel beside the player.</summary>
         private static void BuildLocationContent()
         {
             BreakingEnvironmentObject crate = Box("Crate", Crate, Vector3.one).gameObject.AddComponent<BreakingEnvironmentObject>();
@@ -156,15 +166,6 @@ namespace Brarorix.Host
                 environmentObject.HitVisualEffect = "Hit/Sparks";
             }
             new GameObject("LocationContent", typeof(LocationContent)).GetComponent<LocationContent>().EnvironmentObjects = new BaseEnvironmentObject[] { crate, barrel };
-
-            // The area finds its centre from its route on Awake.
-            GameObject area = new GameObject("PedestriansArea");
-            area.SetActive(false);
-            PedestriansArea pedestrians = area.AddComponent<PedestriansArea>();
-            SceneBuilder.Set(pedestrians, "pedestrianNames", new[] { new PedestrianName { Pedestrian = "HumanoidRobot" } });
-            SceneBuilder.Set(pedestrians, "pedestrianMaxCount", 2);
-            SceneBuilder.Set(pedestrians, "routPoints", PedestrianRoute.Select(point => Point("PedestrianRoutePoint", point)).ToArray());
-            area.SetActive(true);
         }
 
         /// <summary>The waypoint's mark on the game view.</summary>

@@ -60,7 +60,7 @@ namespace Brarorix.Host
             Transform playerStart = new GameObject("PlayerStart").transform;
             playerStart.position = PlayerStart;
             BuildScenario(context, playerStart, round);
-            BuildContent(managers, views);
+            BuildContent(round, managers, views);
 
             PlayerManager player = managers.OfType<PlayerManager>().Single();
             player.PlayerModel = Resources.Load<GameObject>("Round/Player");

@@ -4,7 +4,6 @@ using Brarorix.Concept.Round.GameStatus;
 using Brarorix.Concept.Round.GameplayLog;
 using Brarorix.Concept.Round.Pedestrians;
 using Brarorix.Concept.Round.Player;
-using Brarorix.Concept.Round.Scenario.Tasks;
 using Brarorix.Concept.Round.Shoot;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
@@ -64,11 +63,11 @@ namespace Brarorix.Tests.Round
         [Test]
         public void Any_kill_counts_but_a_headshot_only_for_a_robots_kill_by_the_head()
         {
-            StartMission();
+            StartMission(round: RoundScene.WalkRound);
             Bean<IPlayerManager>().SetInvincible(true);
-            SceneBuilder.Set(Object.FindObjectOfType<KillWaitTask>(), "needKillCount", 3);
             IGameStatusManager status = Bean<IGameStatusManager>();
             ISwarmManager swarm = Bean<ISwarmManager>();
+            swarm.SpawnEnemy("BaseEnemy", RoundScene.EnemySpawn, Quaternion.identity, 2);
             SwarmHittable[] enemies = Enemies();
             for (int frame = 0; frame < 1000 && Object.FindObjectOfType<PedestrianHittable>() == null; frame++)
                 EngineLoop.Frame();

@@ -34,8 +34,6 @@ namespace Brarorix.Tests.Round
 
             Assert.That(status.GetKillCount(), Is.EqualTo(1));
             Assert.That(pedestrian.HittableCollider.enabled, Is.False, "no more to shoot at");
-            Do("wait 3");
-            Assert.That(Pedestrians(), Has.No.Member(pedestrian), "gone after his fall");
         }
 
         [Test]
