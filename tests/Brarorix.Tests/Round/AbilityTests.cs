@@ -53,12 +53,13 @@ namespace Brarorix.Tests.Round
             Assert.That(HP(far), Is.EqualTo(100f));
         }
 
-        /// <summary>A tap on the ability button, and the frames until the game view is back.</summary>
+        /// <summary>A tap on the ability button, and the frames until the game view is back (its shots are shown in
+        /// slow motion).</summary>
         private static void UseTheAbility()
         {
             Commands.Execute("click abilityButton.OnPointerDown");
             Assert.That(Object.FindObjectOfType<GameView>(), Is.Null, "the ability's shots are shown without it");
-            for (int frame = 0; frame < 500 && Object.FindObjectOfType<GameView>() == null; frame++)
+            for (int frame = 0; frame < 3000 && Object.FindObjectOfType<GameView>() == null; frame++)
                 EngineLoop.Frame();
         }
     }
