@@ -48,7 +48,8 @@ namespace Brarorix.Host
             SceneBuilder.Set(managers.OfType<PickUpManager>().Single(), "dropSurfaceLayerMask", (LayerMask)DefaultLayer);
 
             Transform view = gameView.transform;
-            InputTouchPad pad = Control<InputTouchPad>(view, "TouchPad", 2f);
+            InputTouchPad pad = Control<InputTouchPad>(view, "TouchPad");
+            pad.Sensitivity = 2f;
             pad.HorizontalType = InputType.Horizontal;
             pad.VecrticalType = InputType.Vertical;
             InputButton fire = Control<InputButton>(view, "FireButton");
@@ -67,9 +68,9 @@ namespace Brarorix.Host
             }
             ((Button)SceneBuilder.Get(gameView, "turnButton")).gameObject.AddComponent<InputButton>().Type = InputType.Turn;
             ((Button)SceneBuilder.Get(gameView, "abilityButton")).gameObject.AddComponent<InputButton>().Type = InputType.UseAblity1;
-            Control<BulletsDisplay>(view, "Bullets", 0f, typeof(Text));
-            Control<WeaponDisplay>(view, "Weapon", 0f, typeof(Image));
-            Control<HPSliderDisplay>(view, "HP", 0f, typeof(Slider));
+            Control<BulletsDisplay>(view, "Bullets", typeof(Text));
+            Control<WeaponDisplay>(view, "Weapon", typeof(Image));
+            Control<HPSliderDisplay>(view, "HP", typeof(Slider));
 
             Transform inventory = managers.OfType<InventoryManager>().Single().transform;
             Item<UsableHealthPack>(inventory);
@@ -134,16 +135,13 @@ namespace Brarorix.Host
             return log.gameObject;
         }
 
-        /// <summary>A control of the game view: a button (as show lists it) with the game's input component.</summary>
-        private static T Control<T>(Transform view, string name, float sensitivity = 1f, params System.Type[] widgets) where T : Component
+        /// <summary>A control or display of the game view: its widget (a button, as show lists it, by default) with the
+        /// game's component.</summary>
+        private static T Control<T>(Transform view, string name, params System.Type[] widgets) where T : Component
         {
             GameObject control = new GameObject(name, widgets.Length > 0 ? widgets : new[] { typeof(Button) });
             control.transform.SetParent(view, false);
-            T component = control.AddComponent<T>();
-            InputCaller caller = component as InputCaller;
-            if (caller != null)
-                caller.Sensitivity = sensitivity;
-            return component;
+            return control.AddComponent<T>();
         }
 
         private static T Item<T>(Transform inventory) where T : Component

@@ -1,5 +1,6 @@
 using System.Linq;
 using Brarorix.Concept.Round.Player;
+using Brarorix.Concept.Round.Shoot;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using NUnit.Framework;
@@ -15,6 +16,7 @@ namespace Brarorix.Tests.Round
         public void The_wave_spawns_mobs_of_the_database_that_walk_around_the_wall_to_the_player_and_hit_him()
         {
             StartMission();
+            Bean<IShootManager>().SetAutoAttackState(false);
             SwarmHittable[] enemies = Enemies();
             ISwarmManager swarm = Bean<ISwarmManager>();
             IPlayerManager player = Bean<IPlayerManager>();
@@ -35,6 +37,7 @@ namespace Brarorix.Tests.Round
         public void A_mob_hurts_the_player_only_from_its_attack_distance_and_stops_there()
         {
             StartMission();
+            Bean<IShootManager>().SetAutoAttackState(false);
             IPlayerManager player = Bean<IPlayerManager>();
 
             while (player.GetCurrentPlayerHP() == 100f)

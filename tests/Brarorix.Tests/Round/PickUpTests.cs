@@ -2,6 +2,7 @@ using System.Linq;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Round.PickUp;
 using Brarorix.Concept.Round.Player;
+using Brarorix.Concept.Round.Shoot;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using NUnit.Framework;
@@ -15,6 +16,7 @@ namespace Brarorix.Tests.Round
         public void Money_dropped_by_a_killed_mob_is_picked_up_by_the_player_and_counted_in_the_reward()
         {
             StartMission();
+            Bean<IShootManager>().SetAutoAttackState(false);
             Bean<IPlayerManager>().SetInvincible(true);
             Do("wait 8");
             ISwarmManager swarm = Bean<ISwarmManager>();
@@ -42,6 +44,7 @@ namespace Brarorix.Tests.Round
         public void Money_out_of_the_players_reach_is_not_counted_and_is_gone_twenty_seconds_later()
         {
             StartMission();
+            Bean<IShootManager>().SetAutoAttackState(false);
             Bean<IPlayerManager>().SetInvincible(true);
             ISwarmManager swarm = Bean<ISwarmManager>();
             SwarmHittable[] enemies = Enemies();

@@ -16,6 +16,7 @@ namespace Brarorix.Tests.Round
         public void A_mobs_attack_lowers_the_players_HP_on_the_game_view_and_at_zero_he_falls_and_the_round_is_lost()
         {
             StartMission();
+            Bean<IShootManager>().SetAutoAttackState(false);
             IPlayerManager player = Bean<IPlayerManager>();
             while (player.GetCurrentPlayerHP() == 100f && Time.time < 20f)
                 EngineLoop.Frame();

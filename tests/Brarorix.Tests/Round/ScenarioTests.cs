@@ -1,6 +1,7 @@
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Menu.Result;
 using Brarorix.Concept.Round.Scenario.Tasks;
+using Brarorix.Concept.Round.Shoot;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using NUnit.Framework;
@@ -50,6 +51,7 @@ namespace Brarorix.Tests.Round
         public void The_players_death_ends_the_scenario_with_a_loss_that_is_stashed_before_the_menu_loads()
         {
             StartMission();
+            Bean<IShootManager>().SetAutoAttackState(false);
 
             Do("wait 20");
 
