@@ -3,7 +3,7 @@
 // fsConverters.cs). As FullSerializer does, a value whose type is not the type it is stored as (an int stored as
 // object, a List<> stored as IList<>) is written with its type, {"$content": value, "$type": "System.Int32"} or the
 // object's own members plus "$type", and read back as that type. A member that cannot be written or read is left
-// out with a warning and the rest of the object still done; a value that cannot be done at all fails the call.
+// out and the rest of the object still done; a value that cannot be done at all fails the call.
 // Unlike FullSerializer, a reference cycle is not written as "$ref": the member that closes it is left out.
 using System;
 using System.Collections.Generic;
@@ -24,9 +24,6 @@ namespace FullSerializer
         [ThreadStatic]
         private static List<object> beingWritten;
 
-        [ThreadStatic]
-        private static List<string> currentWarnings;
-
         /// <summary>The serializer of the current TrySerialize: each value is written by a run of its own, as the
         /// proxy that Newtonsoft.Json hands a converter would take the value it converts for a loop on itself.</summary>
         [ThreadStatic]
@@ -34,45 +31,34 @@ namespace FullSerializer
 
         public fsResult TrySerialize<T>(T instance, out fsData data)
         {
-            List<string> outerWarnings = currentWarnings;
             JsonSerializer outerSerializer = currentSerializer;
-            List<string> warnings = currentWarnings = new List<string>();
             try
             {
-                currentSerializer = CreateJsonSerializer(warnings);
+                currentSerializer = CreateJsonSerializer();
                 data = new fsData(Write(instance, typeof(T), currentSerializer));
-                return Result(warnings);
             }
-            catch (Exception exception)
+            catch (Exception)
             {
                 data = null;
-                return fsResult.Fail(Describe(exception));
             }
             finally
             {
-                currentWarnings = outerWarnings;
                 currentSerializer = outerSerializer;
             }
+            return new fsResult();
         }
 
         public fsResult TryDeserialize<T>(fsData data, ref T instance)
         {
-            List<string> outerWarnings = currentWarnings;
-            List<string> warnings = currentWarnings = new List<string>();
             try
             {
-                object value = Read(data.Token, typeof(T), CreateJsonSerializer(warnings));
+                object value = Read(data.Token, typeof(T), CreateJsonSerializer());
                 instance = value == null ? default(T) : (T)value;
-                return Result(warnings);
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                return fsResult.Fail(Describe(exception));
             }
-            finally
-            {
-                currentWarnings = outerWarnings;
-            }
+            return new fsResult();
         }
 
         /// <summary>One value as JSON, stored as storageType: with "$type" when it is of another type.</summary>
@@ -120,11 +106,7 @@ namespace FullSerializer
                 if (typeName != null && typeName.Type == JTokenType.String)
                 {
                     Type specified = fsTypeCache.GetType((string)typeName);
-                    if (specified == null)
-                        Warn("Unable to locate specified type \"" + typeName + "\"");
-                    else if (!storageType.IsAssignableFrom(specified))
-                        Warn("Ignoring type specifier; a field/property of type " + storageType + " cannot hold an instance of " + specified);
-                    else
+                    if (specified != null && storageType.IsAssignableFrom(specified))
                         objectType = specified;
                     dictionary = new JObject(dictionary.Properties().Where(property => property.Name != Key_InstanceType));
                     token = dictionary;
@@ -153,7 +135,7 @@ namespace FullSerializer
                 && instanceType.FullName != null;
         }
 
-        private static JsonSerializer CreateJsonSerializer(List<string> warnings)
+        private static JsonSerializer CreateJsonSerializer()
         {
             JsonSerializerSettings settings = new JsonSerializerSettings
             {
@@ -169,28 +151,10 @@ namespace FullSerializer
             };
             settings.Error = (sender, args) =>
             {
-                if (args.CurrentObject == null || args.ErrorContext.Handled)
-                    return;
-                warnings.Add(Describe(args.ErrorContext.Error));
-                args.ErrorContext.Handled = true;
+                if (args.CurrentObject != null)
+                    args.ErrorContext.Handled = true;
             };
             return JsonSerializer.Create(settings);
-        }
-
-        private static void Warn(string warning)
-        {
-            if (currentWarnings != null)
-                currentWarnings.Add(warning);
-        }
-
-        private static fsResult Result(List<string> warnings)
-        {
-            return warnings.Count == 0 ? fsResult.Success : fsResult.Warn(warnings);
-        }
-
-        private static string Describe(Exception exception)
-        {
-            return exception.InnerException == null ? exception.Message : exception.Message + " (" + exception.InnerException.Message + ")";
         }
     }
 }
