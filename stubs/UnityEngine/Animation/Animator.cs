@@ -2,9 +2,9 @@
 // integers, bools and triggers, by the name hashes of StringToHash, Unity's CRC-32 of the name), its controller's
 // layers with their weights, and the states the layers are in (see RuntimeAnimatorController: there is no state
 // machine here, so a layer stays in the state it starts in and a trigger stays set, as an unused one does in Unity,
-// until ResetTrigger or Rebind). Each frame after the scripts' Update (EngineLoop.EngineUpdate) an enabled animator
-// with a controller runs its states' time on at its speed, moves its object by the controller's root motion (the
-// velocities that its float parameters give) and then sends OnAnimatorIK(0) to the enabled behaviours of its object,
+// until Rebind). Each frame after the scripts' Update (EngineLoop.EngineUpdate) an enabled animator
+// with a controller moves its object at its speed by the controller's root motion (the velocities that its float
+// parameters give) and then sends OnAnimatorIK(0) to the enabled behaviours of its object,
 // as Unity does for a layer in its IK pass. The IK goals it is given are held: there is no skeleton.
 using System.Collections.Generic;
 using System.Text;
@@ -35,7 +35,6 @@ namespace UnityEngine
         private Vector3 lookAtPosition;
         private float lookAtWeight;
         private float lookAtBodyWeight;
-        private float stateTime;
 
         static Animator()
         {
@@ -48,15 +47,8 @@ namespace UnityEngine
             set
             {
                 m_Controller = value;
-                stateTime = 0f;
                 layerWeights.Clear();
             }
-        }
-
-        public float speed
-        {
-            get { return m_Speed; }
-            set { m_Speed = value; }
         }
 
         public static int StringToHash(string name)
@@ -65,16 +57,6 @@ namespace UnityEngine
             foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
                 crc = Crc32Table[(crc ^ b) & 0xFF] ^ (crc >> 8);
             return unchecked((int)(crc ^ 0xFFFFFFFFu));
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public void SetFloat(string name, float value, float dampTime, float deltaTime)
-        {
-            SetFloat(StringToHash(name), value, dampTime, deltaTime);
         }
 
         public void SetFloat(int id, float value)
@@ -103,11 +85,6 @@ namespace UnityEngine
         {
             float value;
             return floats.TryGetValue(id, out value) ? value : 0f;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            SetInteger(StringToHash(name), value);
         }
 
         public void SetInteger(int id, int value)
@@ -156,16 +133,6 @@ namespace UnityEngine
         public void SetTrigger(int id)
         {
             bools[id] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
-
-        public void ResetTrigger(int id)
-        {
-            bools[id] = false;
         }
 
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
@@ -226,9 +193,7 @@ namespace UnityEngine
             if (!IsValidLayer(layerIndex))
                 return default(AnimatorStateInfo);
             AnimationClip clip = m_Controller.LayerClip(layerIndex);
-            float length = clip != null ? clip.length : 1f;
-            return new AnimatorStateInfo(clip != null ? clip.name : null, m_Controller.Layers[layerIndex], length,
-                length > 0f ? stateTime / length : 1f);
+            return new AnimatorStateInfo(clip != null ? clip.length : 1f);
         }
 
         /// <summary>The clip that the layer's state plays (none for an empty state).</summary>
@@ -248,7 +213,6 @@ namespace UnityEngine
             integers.Clear();
             bools.Clear();
             layerWeights.Clear();
-            stateTime = 0f;
         }
 
         private bool IsValidLayer(int layerIndex)
@@ -272,7 +236,6 @@ namespace UnityEngine
             {
                 if (!animator.isActiveAndEnabled || animator.m_Controller == null || animator.m_Controller.Layers.Length == 0)
                     continue;
-                animator.stateTime += Time.deltaTime * animator.m_Speed;
                 Vector3 velocity = Vector3.zero;
                 foreach (KeyValuePair<string, Vector3> motion in animator.m_Controller.RootMotions)
                     velocity += motion.Value * animator.GetFloat(motion.Key);
