@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ScriptableObject and UnityEngine.TextAsset (the Unity engine is not on these machines):
-// data assets that Resources loads from the files of src/Resources. A new or loaded ScriptableObject gets Unity's
-// Awake and OnEnable.
+// data assets that Resources loads from the files of src/Resources. A loaded ScriptableObject gets Unity's Awake and
+// OnEnable.
 using System;
 using System.Reflection;
 
@@ -8,19 +8,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
-            instance.name = "";
-            instance.Enable();
-            return instance;
-        }
-
         /// <summary>Unity's messages to an asset once its fields are set: Awake, then OnEnable.</summary>
         internal void Enable()
         {
@@ -46,10 +33,6 @@ namespace UnityEngine
     {
         private readonly string content;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             content = text;
@@ -58,11 +41,6 @@ namespace UnityEngine
         public string text
         {
             get { return content; }
-        }
-
-        public byte[] bytes
-        {
-            get { return System.Text.Encoding.UTF8.GetBytes(content); }
         }
 
         public override string ToString()

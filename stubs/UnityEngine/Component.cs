@@ -107,8 +107,7 @@ namespace UnityEngine
         internal static IEnumerable<Type> RequiredComponents(Type componentType)
         {
             return componentType.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>()
-                .SelectMany(required => new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
-                .Where(type => type != null);
+                .Select(required => required.m_Type0);
         }
 
         internal virtual void OnActivated()
