@@ -103,8 +103,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         internal bool IsLive
         {
             get { return !IsDestroyed && SceneData != null && SceneData.IsAwake; }
@@ -165,12 +163,6 @@ namespace UnityEngine
                 EngineLoop.Register(behaviour);
         }
 
-        internal void SetTransform(Transform newTransform)
-        {
-            ownTransform = newTransform;
-            Attach(newTransform);
-        }
-
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
@@ -182,17 +174,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(component) && !component.IsDestroyed)
                     return component;
             return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            return ComponentList.FirstOrDefault(component => component.GetType().Name == type && !component.IsDestroyed);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -226,12 +207,6 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             List<Component> found = new List<Component>();
@@ -258,11 +233,6 @@ namespace UnityEngine
             return GetComponentsInParent(type, includeInactive).FirstOrDefault();
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
         public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
         {
             List<Component> found = new List<Component>();
@@ -272,25 +242,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (Component component in ComponentList.ToArray())
                 received |= component is Behaviour && ((Behaviour)component).Message(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Component component in GetComponentsInChildren<Component>())
-                if (component is Behaviour)
-                    ((Behaviour)component).Message(methodName, parameter);
         }
 
         public static GameObject Find(string name)
@@ -326,21 +284,6 @@ namespace UnityEngine
                     return found;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return AllInScenes().Where(gameObject => gameObject.activeInHierarchy && gameObject.CompareTag(tag)).ToArray();
         }
 
         internal static IEnumerable<GameObject> AllInScenes()
@@ -411,11 +354,5 @@ namespace UnityEngine
             IsDestroyed = true;
             All.Remove(this);
         }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
     }
 }
