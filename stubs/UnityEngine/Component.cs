@@ -96,7 +96,6 @@ namespace UnityEngine
 
         internal bool Awoken { get; private set; }
         internal bool Started { get; set; }
-        internal int Order { get; set; }
 
         public bool enabled
         {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's coroutine types (the Unity engine is not on these machines): Coroutine and the yield
 // instructions that EngineLoop understands, and AsyncOperation (a scene load that completes in a later frame).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -17,12 +16,10 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Owner = owner;
-            Root = routine;
             Routines.Push(routine);
         }
 
         internal MonoBehaviour Owner { get; }
-        internal IEnumerator Root { get; }
         internal object Waiting { get; set; }
         internal float WaitUntil { get; set; }
         internal int WaitFrame { get; set; }
@@ -72,36 +69,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -130,21 +97,9 @@ namespace UnityEngine
             get { return done; }
         }
 
-        public float progress
-        {
-            get { return done ? 1f : 0.9f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             done = true;
-            completed?.Invoke(this);
         }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         private static readonly List<InvokeEntry> Invokes = new List<InvokeEntry>();
         private static readonly List<KeyValuePair<Object, float>> Destroys = new List<KeyValuePair<Object, float>>();
         private static float fixedAccumulator;
-        private static int order;
 
         public static bool HasQuit
         {
@@ -45,7 +44,6 @@ namespace UnityEngine
             Invokes.Clear();
             Destroys.Clear();
             fixedAccumulator = 0f;
-            order = 0;
             GameObject.ForgetAll();
             SceneManager.Reset();
             Resources.UnloadAll();
@@ -79,8 +77,6 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixedTimeStep = true;
-                Time.fixedTime += Time.fixedDeltaTime;
-                Time.fixedUnscaledTime += Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
                 PhysicsStep?.Invoke();
                 Time.inFixedTimeStep = false;
@@ -99,7 +95,6 @@ namespace UnityEngine
 
         internal static void Register(Behaviour behaviour)
         {
-            behaviour.Order = order++;
             Behaviours.Add(behaviour);
         }
 
@@ -152,13 +147,6 @@ namespace UnityEngine
             Coroutines.Add(coroutine);
             Advance(coroutine);
             return coroutine;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, object routine)
-        {
-            foreach (Coroutine coroutine in Coroutines.Where(coroutine => coroutine.Owner == owner
-                && (coroutine == routine || coroutine.Root == routine)).ToArray())
-                Finish(coroutine);
         }
 
         internal static void StopCoroutines(Behaviour owner)
@@ -246,29 +234,21 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeatRate)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            Invokes.Add(new InvokeEntry { Owner = owner, Method = method, At = Time.time + time, RepeatRate = repeatRate });
+            Invokes.Add(new InvokeEntry { Owner = owner, Method = method, At = Time.time + time });
         }
 
-        internal static void CancelInvokes(Behaviour owner, string method = null)
+        internal static void CancelInvokes(Behaviour owner)
         {
-            Invokes.RemoveAll(entry => ReferenceEquals(entry.Owner, owner) && (method == null || entry.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return Invokes.Any(entry => entry.Owner == owner && entry.Method == method);
+            Invokes.RemoveAll(entry => ReferenceEquals(entry.Owner, owner));
         }
 
         private static void RunInvokes()
         {
             foreach (InvokeEntry entry in Invokes.Where(entry => Time.time >= entry.At - 1e-5f).ToArray())
             {
-                if (entry.RepeatRate > 0f)
-                    entry.At += entry.RepeatRate;
-                else
-                    Invokes.Remove(entry);
+                Invokes.Remove(entry);
                 if (entry.Owner)
                     entry.Owner.Message(entry.Method, null);
             }
@@ -289,7 +269,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float At;
-            public float RepeatRate;
         }
     }
 }

@@ -9,17 +9,10 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - LevelLoadTime; } }
-        public static float fixedTime { get; internal set; }
-        public static float fixedUnscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
-        internal static float LevelLoadTime { get; set; }
         internal static float FrameDeltaTime { get; set; }
 
         public static float deltaTime
@@ -35,7 +28,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = fixedTime = fixedUnscaledTime = unscaledDeltaTime = FrameDeltaTime = LevelLoadTime = 0f;
+            time = unscaledTime = unscaledDeltaTime = FrameDeltaTime = 0f;
             frameCount = 0;
             scale = 1f;
             fixedDeltaTime = 0.02f;

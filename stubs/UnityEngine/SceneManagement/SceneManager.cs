@@ -174,7 +174,6 @@ namespace UnityEngine.SceneManagement
             {
                 Scene previous = GetActiveScene();
                 active = data;
-                Time.LevelLoadTime = Time.time;
                 activeSceneChanged?.Invoke(previous, new Scene(data));
             }
             data.IsAwake = true;
