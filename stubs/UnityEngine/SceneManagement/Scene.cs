@@ -24,19 +24,9 @@ namespace UnityEngine.SceneManagement
             get { return Data?.Name; }
         }
 
-        public string path
-        {
-            get { return Data == null ? null : "Assets/Scenes/" + Data.Name + ".unity"; }
-        }
-
         public int handle
         {
             get { return Data?.Handle ?? 0; }
-        }
-
-        public int buildIndex
-        {
-            get { return Data?.BuildIndex ?? -1; }
         }
 
         public bool isLoaded
@@ -44,25 +34,9 @@ namespace UnityEngine.SceneManagement
             get { return Data != null && Data.IsLoaded; }
         }
 
-        public int rootCount
-        {
-            get { return Data?.Roots.Count ?? 0; }
-        }
-
-        public bool IsValid()
-        {
-            return Data != null;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             return Data == null ? new GameObject[0] : Data.Roots.Where(root => root).ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
         }
 
         public override bool Equals(object other)
@@ -74,16 +48,6 @@ namespace UnityEngine.SceneManagement
         {
             return handle;
         }
-
-        public static bool operator ==(Scene lhs, Scene rhs)
-        {
-            return lhs.handle == rhs.handle;
-        }
-
-        public static bool operator !=(Scene lhs, Scene rhs)
-        {
-            return lhs.handle != rhs.handle;
-        }
     }
 
     /// <summary>What the engine keeps of a scene: its roots and its state.</summary>
@@ -91,7 +55,6 @@ namespace UnityEngine.SceneManagement
     {
         public string Name;
         public int Handle;
-        public int BuildIndex;
         public bool IsLoaded;
         public bool IsAwake;
         public readonly List<GameObject> Roots = new List<GameObject>();

@@ -20,7 +20,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static SceneData DontDestroyOnLoadScene { get; private set; }
 
@@ -34,11 +33,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount
         {
             get { return Loaded.Count; }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return Builders.Count; }
         }
 
         /// <summary>Stand-in only: the host's scene, made by a method that creates its root objects.</summary>
@@ -61,20 +55,13 @@ namespace UnityEngine.SceneManagement
         {
             if (!scene.isLoaded)
                 return false;
-            Scene previous = GetActiveScene();
             active = scene.Data;
-            activeSceneChanged?.Invoke(previous, scene);
             return true;
         }
 
         public static Scene GetSceneByName(string name)
         {
             return new Scene(Loaded.FirstOrDefault(scene => scene.Name == name));
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(Loaded[index]);
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
@@ -101,24 +88,6 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return UnloadSceneAsync(GetSceneByName(sceneName));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            if (!scene.isLoaded)
-                return null;
-            AsyncOperation operation = new AsyncOperation();
-            Pending.Add(() =>
-            {
-                Unload(scene.Data);
-                operation.Complete();
-            });
-            return operation;
-        }
-
         internal static IEnumerable<SceneData> LoadedScenes()
         {
             return Loaded.Concat(new[] { DontDestroyOnLoadScene });
@@ -142,9 +111,8 @@ namespace UnityEngine.SceneManagement
             MakingAssets = false;
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
-            DontDestroyOnLoadScene = new SceneData { Name = "DontDestroyOnLoad", Handle = ++lastHandle, BuildIndex = -1, IsLoaded = true, IsAwake = true };
-            active = new SceneData { Name = "", Handle = ++lastHandle, BuildIndex = -1, IsLoaded = true, IsAwake = true };
+            DontDestroyOnLoadScene = new SceneData { Name = "DontDestroyOnLoad", Handle = ++lastHandle, IsLoaded = true, IsAwake = true };
+            active = new SceneData { Name = "", Handle = ++lastHandle, IsLoaded = true, IsAwake = true };
             Loaded.Add(active);
         }
 
@@ -156,8 +124,7 @@ namespace UnityEngine.SceneManagement
             SceneData data = new SceneData
             {
                 Name = sceneName,
-                Handle = ++lastHandle,
-                BuildIndex = Builders.Keys.ToList().IndexOf(sceneName)
+                Handle = ++lastHandle
             };
             Loaded.Add(data);
             building = data;
@@ -171,11 +138,7 @@ namespace UnityEngine.SceneManagement
             }
             data.IsLoaded = true;
             if (mode == LoadSceneMode.Single || active == null)
-            {
-                Scene previous = GetActiveScene();
                 active = data;
-                activeSceneChanged?.Invoke(previous, new Scene(data));
-            }
             data.IsAwake = true;
             foreach (GameObject root in data.Roots.ToArray())
                 if (root && root.activeSelf)
