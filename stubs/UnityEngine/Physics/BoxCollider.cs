@@ -38,9 +38,9 @@ namespace UnityEngine
             get { return WorldBox.Bounds; }
         }
 
-        internal override bool Raycast(Ray ray, float maxDistance, out float distance, out Vector3 normal)
+        internal override bool Raycast(Ray ray, float maxDistance, out float distance)
         {
-            return Shapes.RayBox(ray, WorldBox, maxDistance, out distance, out normal);
+            return Shapes.RayBox(ray, WorldBox, maxDistance, out distance);
         }
 
         internal override Vector3 ClosestPointOnShape(Vector3 position)

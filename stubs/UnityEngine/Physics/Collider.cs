@@ -62,10 +62,9 @@ namespace UnityEngine
 
         /// <summary>Where the ray enters the shape within maxDistance; a ray that starts inside the shape does not
         /// hit it, as in Unity.</summary>
-        internal virtual bool Raycast(Ray ray, float maxDistance, out float distance, out Vector3 normal)
+        internal virtual bool Raycast(Ray ray, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             return false;
         }
 

@@ -39,9 +39,8 @@ namespace UnityEngine
                 if (!filter(collider))
                     continue;
                 float distance;
-                Vector3 normal;
-                if (collider.Raycast(ray, maxDistance, out distance, out normal))
-                    hits.Add(new RaycastHit(ray.GetPoint(distance), normal, distance, collider));
+                if (collider.Raycast(ray, maxDistance, out distance))
+                    hits.Add(new RaycastHit(ray.GetPoint(distance), distance, collider));
             }
             return hits.OrderBy(hit => hit.distance).ToList();
         }

@@ -45,10 +45,9 @@ namespace UnityEngine
     {
         private const float Parallel = 1e-6f;
 
-        public static bool RaySphere(Ray ray, Vector3 center, float radius, float maxDistance, out float distance, out Vector3 normal)
+        public static bool RaySphere(Ray ray, Vector3 center, float radius, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 offset = ray.origin - center;
             float squaredOffset = offset.sqrMagnitude;
             if (squaredOffset < radius * radius)
@@ -61,14 +60,12 @@ namespace UnityEngine
             if (entry < 0f || entry > maxDistance)
                 return false;
             distance = entry;
-            normal = radius > 0f ? (ray.GetPoint(entry) - center) / radius : -ray.direction;
             return true;
         }
 
-        public static bool RayBox(Ray ray, OrientedBox box, float maxDistance, out float distance, out Vector3 normal)
+        public static bool RayBox(Ray ray, OrientedBox box, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 origin = box.ToLocal(ray.origin);
             Vector3 direction = Quaternion.Inverse(box.Rotation) * ray.direction;
             Vector3 half = box.HalfExtents;
@@ -103,10 +100,7 @@ namespace UnityEngine
             }
             if (entryAxis < 0 || entry > exit || entry < 0f || entry > maxDistance)
                 return false;
-            Vector3 localNormal = Vector3.zero;
-            localNormal[entryAxis] = direction[entryAxis] > 0f ? -1f : 1f;
             distance = entry;
-            normal = box.Rotation * localNormal;
             return true;
         }
 

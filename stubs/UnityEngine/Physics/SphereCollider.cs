@@ -42,9 +42,9 @@ namespace UnityEngine
             get { return new Bounds(WorldCenter, Vector3.one * (WorldRadius * 2f)); }
         }
 
-        internal override bool Raycast(Ray ray, float maxDistance, out float distance, out Vector3 normal)
+        internal override bool Raycast(Ray ray, float maxDistance, out float distance)
         {
-            return Shapes.RaySphere(ray, WorldCenter, WorldRadius, maxDistance, out distance, out normal);
+            return Shapes.RaySphere(ray, WorldCenter, WorldRadius, maxDistance, out distance);
         }
 
         internal override Vector3 ClosestPointOnShape(Vector3 position)
