@@ -12,9 +12,6 @@ namespace UnityEngine
         [SerializeField]
         private float m_NearClipPlane = 0.3f;
 
-        [SerializeField]
-        private float m_FarClipPlane = 1000f;
-
         /// <summary>The first enabled camera tagged "MainCamera", or null.</summary>
         public static Camera main
         {
@@ -38,12 +35,6 @@ namespace UnityEngine
         {
             get { return m_NearClipPlane; }
             set { m_NearClipPlane = value; }
-        }
-
-        public float farClipPlane
-        {
-            get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
         }
 
         public float aspect
@@ -86,11 +77,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewport(position));
         }
 
         public Vector3 ViewportToScreenPoint(Vector3 position)
