@@ -242,12 +242,12 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Component component in ComponentList.ToArray())
                 received |= component is Behaviour && ((Behaviour)component).Message(methodName, value);
-            if (!received)
+            if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
@@ -354,5 +354,10 @@ namespace UnityEngine
             IsDestroyed = true;
             All.Remove(this);
         }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0
     }
 }
