@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.UI.Slider (the Unity engine is not on these machines): a value kept between minValue and
-// maxValue (rounded when wholeNumbers), and onValueChanged raised, as in Unity, only when the kept value changes,
-// whether by setting value or by moving a bound past it.
+// Stand-in for UnityEngine.UI.Slider (the Unity engine is not on these machines): a value kept between 0 (Unity's
+// default minValue, which the game never changes) and maxValue, and onValueChanged raised, as in Unity, only when the
+// kept value changes, whether by setting value or by moving maxValue below it.
 using System;
 using UnityEngine.Events;
 
@@ -14,31 +14,13 @@ namespace UnityEngine.UI
         }
 
         [SerializeField]
-        private float m_MinValue = 0f;
-
-        [SerializeField]
         private float m_MaxValue = 1f;
-
-        [SerializeField]
-        private bool m_WholeNumbers = false;
 
         [SerializeField]
         private float m_Value;
 
         [SerializeField]
         private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                if (m_MinValue == value)
-                    return;
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float maxValue
         {
@@ -52,21 +34,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                if (m_WholeNumbers == value)
-                    return;
-                m_WholeNumbers = value;
-                Set(m_Value);
-            }
-        }
-
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value); }
         }
 
@@ -78,9 +48,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-                newValue = Mathf.Round(newValue);
+            float newValue = Mathf.Clamp(input, 0f, m_MaxValue);
             if (m_Value == newValue)
                 return;
             m_Value = newValue;
