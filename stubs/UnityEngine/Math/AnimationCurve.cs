@@ -30,12 +30,7 @@ namespace UnityEngine
             set { SetKeys(value); }
         }
 
-        public int length
-        {
-            get { return curve.Count; }
-        }
-
-        // Like Unity, reads back Loop, PingPong or ClampForever (Once, Clamp and Default all clamp).
+        // Like Unity, reads back Loop, PingPong or ClampForever (Clamp clamps too).
         public WrapMode preWrapMode
         {
             get { return preWrap; }
@@ -96,15 +91,6 @@ namespace UnityEngine
                 return lhsKey.value;
 
             return HermiteInterpolate(t, lhsKey.value, m1, m2, rhsKey.value);
-        }
-
-        // Adds a key whose tangents make the curve pass smoothly through it; -1 if a key already has that time.
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index != -1)
-                RecalculateSplineSlope(index);
-            return index;
         }
 
         // Inserts the key in time order and returns its index; -1 if a key already has that time.
@@ -204,40 +190,6 @@ namespace UnityEngine
                     hi = mid;
             }
             return lo;
-        }
-
-        // Sets both tangents of the key to the slope towards its neighbours (their average for an inner key).
-        private void RecalculateSplineSlope(int index)
-        {
-            int count = curve.Count;
-            if (count < 2)
-                return;
-
-            float slope;
-            if (index == 0)
-            {
-                slope = SafeDiv(curve[1].value - curve[0].value, curve[1].time - curve[0].time);
-            }
-            else if (index == count - 1)
-            {
-                slope = SafeDiv(curve[index].value - curve[index - 1].value, curve[index].time - curve[index - 1].time);
-            }
-            else
-            {
-                float m1 = SafeDiv(curve[index].value - curve[index - 1].value, curve[index].time - curve[index - 1].time);
-                float m2 = SafeDiv(curve[index + 1].value - curve[index].value, curve[index + 1].time - curve[index].time);
-                slope = 0.5F * m1 + 0.5F * m2;
-            }
-
-            Keyframe key = curve[index];
-            key.inTangent = slope;
-            key.outTangent = slope;
-            curve[index] = key;
-        }
-
-        private static float SafeDiv(float y, float x)
-        {
-            return x != 0F ? y / x : 0F;
         }
 
         // The cubic through p0 (t = 0) and p1 (t = 1) with slopes m0 and m1 there (slopes per unit of t).
