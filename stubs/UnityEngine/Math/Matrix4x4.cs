@@ -28,32 +28,6 @@ namespace UnityEngine
         public float m23;
         public float m33;
 
-        private static readonly Matrix4x4 identityMatrix = Scale(Vector3.one);
-
-        public static Matrix4x4 identity
-        {
-            get { return identityMatrix; }
-        }
-
-        public float this[int row, int column]
-        {
-            get { return Get(row + column * 4); }
-            set { Set(row + column * 4, value); }
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 t;
-                t.m00 = m00; t.m01 = m10; t.m02 = m20; t.m03 = m30;
-                t.m10 = m01; t.m11 = m11; t.m12 = m21; t.m13 = m31;
-                t.m20 = m02; t.m21 = m12; t.m22 = m22; t.m23 = m32;
-                t.m30 = m03; t.m31 = m13; t.m32 = m23; t.m33 = m33;
-                return t;
-            }
-        }
-
         // The general inverse by cofactors; all zeros when the matrix is singular, as in Unity.
         public Matrix4x4 inverse
         {
@@ -103,36 +77,6 @@ namespace UnityEngine
             }
         }
 
-        // The length of each basis column; x is negative when the matrix mirrors.
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 scale = new Vector3(
-                    new Vector3(m00, m10, m20).magnitude,
-                    new Vector3(m01, m11, m21).magnitude,
-                    new Vector3(m02, m12, m22).magnitude);
-                if (Determinant3x3() < 0F)
-                    scale.x = -scale.x;
-                return scale;
-            }
-        }
-
-        // The rotation part, with the scale divided out of the basis columns.
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 scale = lossyScale;
-                if (scale.x == 0F || scale.y == 0F || scale.z == 0F)
-                    return Quaternion.identity;
-                return Quaternion.FromRotationMatrix(
-                    m00 / scale.x, m01 / scale.y, m02 / scale.z,
-                    m10 / scale.x, m11 / scale.y, m12 / scale.z,
-                    m20 / scale.x, m21 / scale.y, m22 / scale.z);
-            }
-        }
-
         public Vector4 GetColumn(int index)
         {
             switch (index)
@@ -145,31 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetColumn(int index, Vector4 column)
-        {
-            if (index < 0 || index > 3)
-                throw new IndexOutOfRangeException("Invalid column index!");
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        // Transforms a position, with the perspective divide.
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            Vector3 res;
-            res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            w = 1F / w;
-            res.x *= w;
-            res.y *= w;
-            res.z *= w;
-            return res;
-        }
-
         // Transforms a position by an affine matrix (the bottom row is ignored).
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
@@ -177,16 +96,6 @@ namespace UnityEngine
             res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
             res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
             res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            return res;
-        }
-
-        // Transforms a direction: no translation.
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            Vector3 res;
-            res.x = m00 * vector.x + m01 * vector.y + m02 * vector.z;
-            res.y = m10 * vector.x + m11 * vector.y + m12 * vector.z;
-            res.z = m20 * vector.x + m21 * vector.y + m22 * vector.z;
             return res;
         }
 
@@ -228,45 +137,6 @@ namespace UnityEngine
             return m;
         }
 
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Rotate(Quaternion q)
-        {
-            return TRS(Vector3.zero, q, Vector3.one);
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = vector.x;
-            m.m11 = vector.y;
-            m.m22 = vector.z;
-            m.m33 = 1F;
-            return m;
-        }
-
-        // An OpenGL-style projection (camera looks down -z, depth mapped to -1..1), as Unity's Perspective.
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float cotangent = 1.0F / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5F);
-            float deltaZ = zNear - zFar;
-
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = cotangent / aspect;
-            m.m11 = cotangent;
-            m.m22 = (zFar + zNear) / deltaZ;
-            m.m23 = 2.0F * zNear * zFar / deltaZ;
-            m.m32 = -1.0F;
-            return m;
-        }
-
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
         {
             Matrix4x4 res;
@@ -292,20 +162,6 @@ namespace UnityEngine
             return res;
         }
 
-        // Approximate, like Unity: column by column with Vector4's ==.
-        public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-        {
-            return lhs.GetColumn(0) == rhs.GetColumn(0)
-                && lhs.GetColumn(1) == rhs.GetColumn(1)
-                && lhs.GetColumn(2) == rhs.GetColumn(2)
-                && lhs.GetColumn(3) == rhs.GetColumn(3);
-        }
-
-        public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs)
-        {
-            return !(lhs == rhs);
-        }
-
         public override bool Equals(object other)
         {
             return other is Matrix4x4 && Equals((Matrix4x4)other);
@@ -329,62 +185,6 @@ namespace UnityEngine
             return string.Format(CultureInfo.InvariantCulture,
                 "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
                 m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
-        }
-
-        private float Determinant3x3()
-        {
-            return m00 * (m11 * m22 - m12 * m21)
-                - m01 * (m10 * m22 - m12 * m20)
-                + m02 * (m10 * m21 - m11 * m20);
-        }
-
-        // Index i is row + column * 4 (the fields in declaration order).
-        private float Get(int index)
-        {
-            switch (index)
-            {
-                case 0: return m00;
-                case 1: return m10;
-                case 2: return m20;
-                case 3: return m30;
-                case 4: return m01;
-                case 5: return m11;
-                case 6: return m21;
-                case 7: return m31;
-                case 8: return m02;
-                case 9: return m12;
-                case 10: return m22;
-                case 11: return m32;
-                case 12: return m03;
-                case 13: return m13;
-                case 14: return m23;
-                case 15: return m33;
-                default: throw new IndexOutOfRangeException("Invalid matrix index!");
-            }
-        }
-
-        private void Set(int index, float value)
-        {
-            switch (index)
-            {
-                case 0: m00 = value; break;
-                case 1: m10 = value; break;
-                case 2: m20 = value; break;
-                case 3: m30 = value; break;
-                case 4: m01 = value; break;
-                case 5: m11 = value; break;
-                case 6: m21 = value; break;
-                case 7: m31 = value; break;
-                case 8: m02 = value; break;
-                case 9: m12 = value; break;
-                case 10: m22 = value; break;
-                case 11: m32 = value; break;
-                case 12: m03 = value; break;
-                case 13: m13 = value; break;
-                case 14: m23 = value; break;
-                case 15: m33 = value; break;
-                default: throw new IndexOutOfRangeException("Invalid matrix index!");
-            }
         }
     }
 }
