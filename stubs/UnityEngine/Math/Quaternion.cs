@@ -29,17 +29,11 @@ namespace UnityEngine
             get { return identityQuaternion; }
         }
 
-        public Quaternion normalized
-        {
-            get { return NormalizeSafe(this); }
-        }
-
         // Degrees, each in [0, 360), in Unity's order: a rotation by z about the z axis, then by x about the x axis,
         // then by y about the y axis.
         public Vector3 eulerAngles
         {
             get { return MakePositive(ToEulerRad(this) * Mathf.Rad2Deg); }
-            set { this = FromEulerRad(value * Mathf.Deg2Rad); }
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -73,17 +67,6 @@ namespace UnityEngine
             return res;
         }
 
-        // Like Unity: the same rotation when the dot product is within 1e-6 of 1 (q and -q are not equal here).
-        public static bool operator ==(Quaternion lhs, Quaternion rhs)
-        {
-            return IsEqualUsingDot(Dot(lhs, rhs));
-        }
-
-        public static bool operator !=(Quaternion lhs, Quaternion rhs)
-        {
-            return !(lhs == rhs);
-        }
-
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -114,18 +97,6 @@ namespace UnityEngine
             float halfAngle = angle * Mathf.Deg2Rad * 0.5F;
             float s = (float)Math.Sin(halfAngle) / mag;
             return new Quaternion(s * axis.x, s * axis.y, s * axis.z, (float)Math.Cos(halfAngle));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = NormalizeSafe(this);
-            double sinHalf = Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z);
-            double radians = 2.0 * Math.Atan2(sinHalf, q.w);
-            if (Math.Abs(radians) <= 0.000001 || sinHalf == 0.0)
-                axis = Vector3.right;
-            else
-                axis = new Vector3((float)(q.x / sinHalf), (float)(q.y / sinHalf), (float)(q.z / sinHalf));
-            angle = (float)(radians * Mathf.Rad2Deg);
         }
 
         public static Quaternion LookRotation(Vector3 forward)
@@ -186,14 +157,6 @@ namespace UnityEngine
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
             return SlerpCore(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0.0F)
-                return to;
-            return SlerpCore(from, to, Math.Min(1.0F, maxDegreesDelta / angle));
         }
 
         public override bool Equals(object other)
