@@ -27,13 +27,11 @@ namespace UnityEngine
         public int x
         {
             get { return m_X; }
-            set { m_X = value; }
         }
 
         public int y
         {
             get { return m_Y; }
-            set { m_Y = value; }
         }
 
         public static Vector2Int zero { get { return zeroVector; } }
@@ -55,16 +53,6 @@ namespace UnityEngine
         public static Vector2Int operator *(Vector2Int a, int b)
         {
             return new Vector2Int(a.x * b, a.y * b);
-        }
-
-        public static bool operator ==(Vector2Int lhs, Vector2Int rhs)
-        {
-            return lhs.x == rhs.x && lhs.y == rhs.y;
-        }
-
-        public static bool operator !=(Vector2Int lhs, Vector2Int rhs)
-        {
-            return !(lhs == rhs);
         }
 
         public override bool Equals(object other)
