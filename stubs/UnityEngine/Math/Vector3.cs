@@ -51,16 +51,6 @@ namespace UnityEngine
                     default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
                 }
             }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
         }
 
         public float magnitude
@@ -178,43 +168,9 @@ namespace UnityEngine
                 current.z + toVectorZ / dist * maxDistanceDelta);
         }
 
-        // Turns current towards target by at most maxRadiansDelta and moves its length by at most maxMagnitudeDelta.
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float lhsMag = current.magnitude;
-            float rhsMag = target.magnitude;
-            if (lhsMag <= kEpsilon || rhsMag <= kEpsilon)
-                return MoveTowards(current, target, maxMagnitudeDelta);
-
-            Vector3 lhsNorm = current / lhsMag;
-            Vector3 rhsNorm = target / rhsMag;
-            float dot = Dot(lhsNorm, rhsNorm);
-            if (dot > 1.0F - kEpsilon)
-                return MoveTowards(current, target, maxMagnitudeDelta);
-
-            Vector3 rotated;
-            if (dot < -1.0F + kEpsilon)
-            {
-                Vector3 axis = OrthoNormalVectorFast(lhsNorm);
-                rotated = RotateAroundAxis(lhsNorm, axis, maxRadiansDelta);
-            }
-            else
-            {
-                float angle = (float)Math.Acos(dot);
-                Vector3 axis = Normalize(Cross(lhsNorm, rhsNorm));
-                rotated = RotateAroundAxis(lhsNorm, axis, Math.Min(maxRadiansDelta, angle));
-            }
-            return rotated * ClampedMove(lhsMag, rhsMag, maxMagnitudeDelta);
-        }
-
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         }
 
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
@@ -289,27 +245,6 @@ namespace UnityEngine
             return vector;
         }
 
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqrMag = Dot(onNormal, onNormal);
-            if (sqrMag < Mathf.Epsilon)
-                return zero;
-            float dot = Dot(vector, onNormal);
-            return new Vector3(onNormal.x * dot / sqrMag, onNormal.y * dot / sqrMag, onNormal.z * dot / sqrMag);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            float sqrMag = Dot(planeNormal, planeNormal);
-            if (sqrMag < Mathf.Epsilon)
-                return vector;
-            float dot = Dot(vector, planeNormal);
-            return new Vector3(
-                vector.x - planeNormal.x * dot / sqrMag,
-                vector.y - planeNormal.y * dot / sqrMag,
-                vector.z - planeNormal.z * dot / sqrMag);
-        }
-
         // The unsigned angle in degrees, 0..180.
         public static float Angle(Vector3 from, Vector3 to)
         {
@@ -329,16 +264,6 @@ namespace UnityEngine
             float crossZ = from.x * to.y - from.y * to.x;
             float sign = Mathf.Sign(axis.x * crossX + axis.y * crossY + axis.z * crossZ);
             return unsignedAngle * sign;
-        }
-
-        public static Vector3 Min(Vector3 lhs, Vector3 rhs)
-        {
-            return new Vector3(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z));
-        }
-
-        public static Vector3 Max(Vector3 lhs, Vector3 rhs)
-        {
-            return new Vector3(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y), Mathf.Max(lhs.z, rhs.z));
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -404,14 +329,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
-
-        private static float ClampedMove(float lhs, float rhs, float clampedDelta)
-        {
-            float delta = rhs - lhs;
-            if (delta > 0.0F)
-                return lhs + Math.Min(delta, clampedDelta);
-            return lhs - Math.Min(-delta, clampedDelta);
         }
 
         // A unit vector perpendicular to the unit vector n.
