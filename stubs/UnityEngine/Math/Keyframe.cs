@@ -37,19 +37,16 @@ namespace UnityEngine
         public float value
         {
             get { return m_Value; }
-            set { m_Value = value; }
         }
 
         public float inTangent
         {
             get { return m_InTangent; }
-            set { m_InTangent = value; }
         }
 
         public float outTangent
         {
             get { return m_OutTangent; }
-            set { m_OutTangent = value; }
         }
     }
 }

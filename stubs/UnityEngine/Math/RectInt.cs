@@ -23,25 +23,21 @@ namespace UnityEngine
         public int x
         {
             get { return m_XMin; }
-            set { m_XMin = value; }
         }
 
         public int y
         {
             get { return m_YMin; }
-            set { m_YMin = value; }
         }
 
         public int width
         {
             get { return m_Width; }
-            set { m_Width = value; }
         }
 
         public int height
         {
             get { return m_Height; }
-            set { m_Height = value; }
         }
 
         public Vector2Int position
