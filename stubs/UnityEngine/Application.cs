@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public static string persistentDataPath { get; private set; } = Path.GetTempPath();
 
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 
         internal static bool QuitRequested { get; private set; }
 

@@ -54,7 +54,6 @@ namespace UnityEngine
         public bool loop
         {
             get { return m_Loop; }
-            set { m_Loop = value; }
         }
 
         public bool isPlaying

@@ -23,11 +23,10 @@ namespace UnityEngine
         {
         }
 
-        // A copy: change keys through the setter, AddKey or MoveKey.
+        // A copy: change keys through MoveKey.
         public Keyframe[] keys
         {
             get { return curve.ToArray(); }
-            set { SetKeys(value); }
         }
 
         // Like Unity, reads back Loop, PingPong or ClampForever (Clamp clamps too).

@@ -23,12 +23,10 @@ namespace UnityEngine.Playables
             EngineLoop.EngineUpdate += UpdateAll;
         }
 
-        /// <summary>The timeline's length in seconds (the setter is the stand-in's: Unity takes it from the
-        /// timeline asset, which is not here).</summary>
+        /// <summary>The timeline's length in seconds (Unity takes it from the timeline asset, which is not here).</summary>
         public double duration
         {
             get { return m_Duration; }
-            set { m_Duration = System.Math.Max(0.0, value); }
         }
 
         public double initialTime

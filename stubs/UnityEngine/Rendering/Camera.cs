@@ -34,7 +34,6 @@ namespace UnityEngine
         public float nearClipPlane
         {
             get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
         }
 
         public float aspect

@@ -15,7 +15,6 @@ namespace UnityEngine.UI
         public RectTransform content
         {
             get { return m_Content; }
-            set { m_Content = value; }
         }
 
         public Vector2 velocity
