@@ -83,7 +83,7 @@ namespace Brarorix.Host
             {
                 Type type = field.FieldType;
                 object value = field.GetValue(target);
-                if (value != null && type.IsClass && type.IsSerializable && type.Assembly == typeof(SceneContext).Assembly)
+                if (value != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(SceneContext).Assembly)
                 {
                     Fill(value, Child(parent, field.Name).transform);
                 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Application (the Unity engine is not on these machines): the data folder that the host
 // or a test names, the log event, whether a scene is in the build, and Quit, which the host's loop obeys.
-using System;
 using System.IO;
 
 namespace UnityEngine
