@@ -101,33 +101,25 @@ namespace UnityEngine
 
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
-            float x = q.x * 2F;
-            float y = q.y * 2F;
-            float z = q.z * 2F;
-            float xx = q.x * x;
-            float yy = q.y * y;
-            float zz = q.z * z;
-            float xy = q.x * y;
-            float xz = q.x * z;
-            float yz = q.y * z;
-            float wx = q.w * x;
-            float wy = q.w * y;
-            float wz = q.w * z;
+            // The columns are the rotated axes, scaled, and the position.
+            Vector3 right = q * Vector3.right * s.x;
+            Vector3 up = q * Vector3.up * s.y;
+            Vector3 forward = q * Vector3.forward * s.z;
 
             Matrix4x4 m;
-            m.m00 = (1F - (yy + zz)) * s.x;
-            m.m10 = (xy + wz) * s.x;
-            m.m20 = (xz - wy) * s.x;
+            m.m00 = right.x;
+            m.m10 = right.y;
+            m.m20 = right.z;
             m.m30 = 0F;
 
-            m.m01 = (xy - wz) * s.y;
-            m.m11 = (1F - (xx + zz)) * s.y;
-            m.m21 = (yz + wx) * s.y;
+            m.m01 = up.x;
+            m.m11 = up.y;
+            m.m21 = up.z;
             m.m31 = 0F;
 
-            m.m02 = (xz + wy) * s.z;
-            m.m12 = (yz - wx) * s.z;
-            m.m22 = (1F - (xx + yy)) * s.z;
+            m.m02 = forward.x;
+            m.m12 = forward.y;
+            m.m22 = forward.z;
             m.m32 = 0F;
 
             m.m03 = pos.x;
