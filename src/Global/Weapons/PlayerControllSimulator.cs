@@ -103,7 +103,7 @@ namespace Brarorix.Concept.Round.Player.PlayerControllSimulator
 			UseItems();
 			ChoiceOfWeapons();
 			
-			if (playerManager.GetMoveState() != MoveState.Idle)
+			if (IsMoving())
 			{
 				var weaponConfig = inventoryManager.GetCurrentWeaponConfig();
 				if (weaponConfig[WeaponStatType.CartrigeClipSize] > weaponConfig.CartrigeAmmo)
@@ -117,7 +117,13 @@ namespace Brarorix.Concept.Round.Player.PlayerControllSimulator
 		{
 			return targetEnemyInfo.IsExist && 
 			       targetEnemyInfo.CurrentHP > 0 &&
-			       playerManager.GetMoveState() == MoveState.Idle;
+			       !IsMoving();
+		}
+
+		private bool IsMoving()
+		{
+			var moveState = playerManager.GetMoveState();
+			return moveState == MoveState.Move || moveState == MoveState.SlowDown;
 		}
 
 		private void ChoiceOfWeapons()

@@ -7,32 +7,41 @@ using Brarorix.Concept.Menu.Missions;
 using Brarorix.Concept.Menu.Result;
 using NUnit.Framework;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Brarorix.Tests.Menu
 {
     public class RoundResultTests : RoundEndTest
     {
         [Test]
-        public void A_won_round_pays_its_reward_and_experience_marks_it_passed_and_a_video_doubles_the_money()
+        public void A_round_won_by_play_shows_and_pays_what_it_earned_marks_it_passed_and_a_video_doubles_the_money()
         {
-            StartInMenu();
+            Boot();
+            Do("click PrivacyPolicyView.AcceptButtonClicked");
+            Do("click PlayerControllSimulator.StartSimulation");
+            while (Open<WinView>() == null && Time.time < 60f)
+                EngineLoop.Frame();
 
-            EndRound(0, 11, RoundStatus.Win, Earned(5, 2, 0, 30));
-
-            Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(1200), "the round's 100 and the 100 earned in it");
+            MissionReward earned = Bean<IInfoStashManager>().GetRewardForRound();
+            Assert.That(earned.KillCount, Is.EqualTo(2));
+            int total = 100 + earned.KillPoints + earned.HeadShotsPoints + earned.MultikillPoints + earned.CollectedMoneyCount;
+            WinView win = Open<WinView>();
+            Assert.That(win.MissionRewardText.text, Is.EqualTo("100"), "the tutorial round's reward");
+            Assert.That(win.KillRewardText.text, Is.EqualTo(earned.KillPoints.ToString()));
+            Assert.That(win.HeadshotsRewardText.text, Is.EqualTo(earned.HeadShotsPoints.ToString()));
+            Assert.That(win.MultikillRewardText.text, Is.EqualTo(earned.MultikillPoints.ToString()));
+            Assert.That(win.CollectedMoneyText.text, Is.EqualTo(earned.CollectedMoneyCount.ToString()));
+            Assert.That(win.TotalRewardText.text, Is.EqualTo(total.ToString()));
+            Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(1000 + total));
             Assert.That(Bean<ILevelManager>().GetProgress(), Is.EqualTo(20f));
             Assert.That(Bean<IMissionsManager>().IsRoundPassed(11), Is.True);
-            WinView win = Open<WinView>();
-            Assert.That(win.TotalRewardText.text, Is.EqualTo("200"));
-            Assert.That(win.transform.Find("doubleRewardsButton").gameObject.activeSelf, Is.True);
 
             Do("click WinView.DoubleRewardsButtonClick");
-            Do("wait 1");
-
-            Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(1400));
-            Assert.That(win.TotalRewardText.text, Is.EqualTo("400"));
-            Assert.That(win.MissionRewardText.text, Is.EqualTo("200"));
+            Assert.That(win.TotalRewardText.text, Is.EqualTo((2 * total).ToString()));
             Assert.That(win.transform.Find("doubleRewardsButton").gameObject.activeSelf, Is.False, "a reward doubles once");
+            Do("click WinView.Continue");
+            Assert.That(Open<WinView>(), Is.Null);
+            Assert.That(Do("show"), Does.Contain("Money: " + (1000 + 2 * total)));
         }
 
         [Test]

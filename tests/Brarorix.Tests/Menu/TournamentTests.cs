@@ -19,15 +19,15 @@ namespace Brarorix.Tests.Menu
         {
             StartInMenu();
 
-            EndRound(2, 31, RoundStatus.Win, Earned(100, 50, 20, 500));
+            EndRound(2, 31, RoundStatus.Win, Earned(1, 0, 0, 4));
 
             ITournamentManager tournament = Bean<ITournamentManager>();
             PlayerTournamentContent player = tournament.GetMainPlayerTournamentContent();
-            Assert.That(player.GetTournamentScore(Tournament), Is.EqualTo(2400));
-            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(65), "2600 below the first place's score, 40 a place");
+            Assert.That(player.GetTournamentScore(Tournament), Is.EqualTo(14));
+            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(16), "16 below the first place's score, a point a place");
             List<PlayerTournamentContent> table = tournament.GetTournamentTable(Tournament);
             Assert.That(table.Select(entry => entry.GetTournamentPlace(Tournament)), Is.Ordered.Ascending);
-            Assert.That(table.Single(entry => entry.IsLocal).GetTournamentPlace(Tournament), Is.EqualTo(65));
+            Assert.That(table.Single(entry => entry.IsLocal).GetTournamentPlace(Tournament), Is.EqualTo(16));
             Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(3000), "the top hundred's first reward");
             Assert.That(Open<RewardView>(), Is.Not.Null);
             Assert.That(Bean<ILevelManager>().GetProgress(), Is.EqualTo(20f));
@@ -35,7 +35,7 @@ namespace Brarorix.Tests.Menu
             RestartInMenu();
 
             player = Bean<ITournamentManager>().GetMainPlayerTournamentContent();
-            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(65));
+            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(16));
             Assert.That(player.StageIsCompleted(Tournament), Is.True);
         }
 
@@ -61,7 +61,7 @@ namespace Brarorix.Tests.Menu
         {
             StartInMenu();
 
-            EndRound(2, 31, RoundStatus.Win, Earned(5, 0, 0, 0));
+            EndRound(2, 31, RoundStatus.Win, Earned(0, 0, 0, 0));
 
             Assert.That(Bean<ITournamentManager>().GetMainPlayerTournamentContent().GetTournamentPlace(Tournament), Is.InRange(1000, 1999));
             Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(1000));

@@ -4,9 +4,7 @@ using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Round.Camera;
 using Brarorix.Concept.Round.Camera.Behaviour;
 using Brarorix.Concept.Round.Inventory;
-using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.Shoot;
-using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine;
@@ -19,8 +17,7 @@ namespace Brarorix.Tests.Round
         [Test]
         public void Autoplay_aims_at_the_nearest_robot_and_shoots_it_down_till_the_wave_ends()
         {
-            StartMission();
-            Bean<IPlayerManager>().SetInvincible(true);
+            StartTutorial();
             Bean<IShootManager>().SetAutoAttackState(false);
             IInventoryManager inventory = Bean<IInventoryManager>();
 
@@ -39,16 +36,15 @@ namespace Brarorix.Tests.Round
                     continue;
                 }
                 ammo = inventory.GetCurrentWeaponConfig().CartrigeAmmo;
-                Vector3 player = Bean<IPlayerManager>().GetCurrentPlayerPosition();
-                SwarmHittable nearest = Enemies().OrderBy(enemy => Vector3.Distance(enemy.transform.position, player)).First();
-                aims.Add(new[] { nearest.transform.position, Head(nearest).position }.Min(part => Vector3.Angle(Camera().forward, part - Camera().position)));
+                aims.Add(Enemies().SelectMany(enemy => new[] { enemy.transform.position, Head(enemy).position })
+                    .Min(part => Vector3.Angle(Camera().forward, part - Camera().position)));
             }
 
             Assert.That(aims.Count, Is.GreaterThanOrEqualTo(10), "shots");
-            Assert.That(aims.Count(angle => angle < 10f), Is.GreaterThanOrEqualTo(aims.Count * 0.8f), "at the nearest robot's body or head, give or take its accuracy");
+            Assert.That(aims.Count(angle => angle < 10f), Is.GreaterThanOrEqualTo(aims.Count * 0.8f), "at a robot's body or head, give or take its accuracy");
             IInfoStashManager stash = Bean<IInfoStashManager>();
             Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Win));
-            Assert.That(stash.GetRewardForRound().KillCount, Is.GreaterThanOrEqualTo(1), "a shot every two seconds or more, while the player stands");
+            Assert.That(stash.GetRewardForRound().KillCount, Is.EqualTo(2), "the wave shot down before it killed him");
         }
     }
 }

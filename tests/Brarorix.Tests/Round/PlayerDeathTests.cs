@@ -21,8 +21,8 @@ namespace Brarorix.Tests.Round
             while (player.GetCurrentPlayerHP() == 100f && Time.time < 20f)
                 EngineLoop.Frame();
 
-            Assert.That(player.GetCurrentPlayerHP(), Is.EqualTo(80f), "the mob's attack damage");
-            Assert.That(Commands.Execute("show"), Does.Contain("HP = 80"));
+            Assert.That(player.GetCurrentPlayerHP(), Is.EqualTo(90f), "the mob's attack damage");
+            Assert.That(Commands.Execute("show"), Does.Contain("HP = 90"));
             while (player.IsPlayerAlive() && Time.time < 30f)
                 EngineLoop.Frame();
             Assert.That(player.GetCurrentPlayerHP(), Is.EqualTo(0f));

@@ -39,6 +39,19 @@ namespace Brarorix.Tests.Round
             stash.SetOverridedWeaponsInfo(new OverridedWeaponInfo[0]);
             loadout?.Invoke();
             Bean<ILoadSceneManager>().LoadSceneAsync(round, LoadSceneMode.Single);
+            WaitForTheRound();
+        }
+
+        /// <summary>A new player's start: the policy accepted, the tutorial round loads.</summary>
+        protected void StartTutorial()
+        {
+            Boot();
+            Do("click PrivacyPolicyView.AcceptButtonClicked");
+            WaitForTheRound();
+        }
+
+        private static void WaitForTheRound()
+        {
             // The game reads and builds the location's path map on its worker thread, which takes its own (real)
             // time: the round starts, and opens its game view, once that is done.
             Stopwatch clock = Stopwatch.StartNew();

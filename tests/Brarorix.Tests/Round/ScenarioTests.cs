@@ -1,5 +1,7 @@
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Menu.Result;
+using System.Linq;
+using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.Scenario.Tasks;
 using Brarorix.Concept.Round.Shoot;
 using Brarorix.Concept.Round.Swarm;
@@ -10,18 +12,23 @@ using UnityEngine.SceneManagement;
 
 namespace Brarorix.Tests.Round
 {
-    public class ScenarioTests : RoundTest
+    public class ScenarioTests : CombatTest
     {
         [Test]
         public void Killing_the_wave_ends_its_step_the_scenario_ends_and_the_win_is_stashed_with_its_reward_before_the_menu_loads()
         {
-            StartMission();
-            SwarmHittable[] enemies = Enemies();
-            Assert.That(enemies, Has.Length.EqualTo(2), "the wave's action task spawned them");
+            StartTutorial();
+            Assert.That(Enemies(), Has.Length.EqualTo(2), "the wave's action task spawned them");
 
-            foreach (SwarmHittable enemy in enemies)
-                Bean<ISwarmManager>().TransmitHit(enemy, 100f, enemy.transform.position);
-            Do("wait 1");
+            // the player turns to each robot as it comes; the gun fires by itself on a robot (the auto attack)
+            while (SceneManager.GetActiveScene().name != Scenes.Menu && Time.time < 60f)
+            {
+                Vector3 player = Bean<IPlayerManager>().GetCurrentPlayerPosition();
+                SwarmHittable nearest = Enemies().Where(enemy => HP(enemy) > 0f).OrderBy(enemy => Vector3.Distance(enemy.transform.position, player)).FirstOrDefault();
+                if (nearest != null)
+                    AimAt(nearest.transform.position);
+                EngineLoop.Run(0.5f);
+            }
 
             IInfoStashManager stash = Bean<IInfoStashManager>();
             Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Win));
