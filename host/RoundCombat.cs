@@ -103,7 +103,8 @@ namespace Brarorix.Host
             SceneBuilder.Set(abilities, "abilities", new BaseAbility[] { ability });
         }
 
-        /// <summary>The player's model, with the trigger around him that meets the money lying on the ground.</summary>
+        /// <summary>The player's model, with the trigger around him that meets the money lying on the ground; his body
+        /// is not kinematic, so the location's walls stop his walk.</summary>
         private static GameObject Player()
         {
             GameObject player = Humanoid("Player", typeof(Animator), typeof(IKReceiver), typeof(PlayerPickUpSensor), typeof(SphereCollider), typeof(Rigidbody));
@@ -111,7 +112,6 @@ namespace Brarorix.Host
             SphereCollider sensor = player.GetComponent<SphereCollider>();
             sensor.isTrigger = true;
             sensor.radius = PickUpRadius;
-            player.GetComponent<Rigidbody>().isKinematic = true;
             SceneBuilder.Set(player.GetComponent<PlayerPickUpSensor>(), "LayerMask", (LayerMask)(1 << PickUpLayer));
             return player;
         }

@@ -126,11 +126,14 @@ namespace Brarorix.Host
             SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "needKillCount", 2);
         }
 
-        /// <summary>The location: the ground, a wall across the way from the spawn to the player start (the path
-        /// map's unwalkable sectors), and its content.</summary>
+        /// <summary>The location: the ground, its bounds along the edge of the ground and of its path map (the player
+        /// walks inside them), a wall across the way from the spawn to the player start (the path map's unwalkable
+        /// sectors), and its content.</summary>
         private static void BuildLocation()
         {
             Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(40f, 1f, 40f));
+            for (int side = 0; side < 4; side++)
+                Box("Bound", Quaternion.Euler(0f, 90f * side, 0f) * new Vector3(0f, 0f, 19.5f), side % 2 == 0 ? new Vector3(40f, 4f, 1f) : new Vector3(1f, 4f, 40f));
             Box("Wall", new Vector3(0f, 1f, 1f), new Vector3(8f, 2f, 2f));
             BuildLocationContent();
         }

@@ -4,8 +4,9 @@
 // machine here, so a layer stays in the state it starts in and a trigger stays set, as an unused one does in Unity,
 // until Rebind). Each frame after the scripts' Update (EngineLoop.EngineUpdate) an enabled animator
 // with a controller moves its object at its speed by the controller's root motion (the velocities that its float
-// parameters give) and then sends OnAnimatorIK(0) to the enabled behaviours of its object,
-// as Unity does for a layer in its IK pass. The IK goals it is given are held: there is no skeleton.
+// parameters give; an object whose Rigidbody is not kinematic moves through the physics, as Unity moves such a body
+// by root motion, up to the first solid collider on its way) and then sends OnAnimatorIK(0) to the enabled behaviours
+// of its object, as Unity does for a layer in its IK pass. The IK goals it is given are held: there is no skeleton.
 using System.Collections.Generic;
 using System.Text;
 
@@ -239,8 +240,12 @@ namespace UnityEngine
                 Vector3 velocity = Vector3.zero;
                 foreach (KeyValuePair<string, Vector3> motion in animator.m_Controller.RootMotions)
                     velocity += motion.Value * animator.GetFloat(motion.Key);
-                if (velocity != Vector3.zero)
-                    animator.transform.position += animator.transform.rotation * velocity * (Time.deltaTime * animator.m_Speed);
+                Vector3 move = animator.transform.rotation * velocity * (Time.deltaTime * animator.m_Speed);
+                Rigidbody body = animator.GetComponent<Rigidbody>();
+                if (body != null && !body.isKinematic)
+                    body.Sweep(move);
+                else if (velocity != Vector3.zero)
+                    animator.transform.position += move;
                 foreach (Behaviour behaviour in animator.GetComponents<Behaviour>())
                     if (behaviour != animator && behaviour.isActiveAndEnabled)
                         behaviour.Message("OnAnimatorIK", 0);

@@ -69,22 +69,26 @@ namespace UnityEngine
             }
 
             velocity += Gravity * deltaTime;
-            Vector3 move = velocity * deltaTime;
+            if (Sweep(velocity * deltaTime))
+                velocity = Vector3.zero;
+        }
+
+        /// <summary>Moves the body by move, or up to the first solid collider on its way; whether it met one.</summary>
+        internal bool Sweep(Vector3 move)
+        {
             float length = move.magnitude;
             if (length <= 0f)
-                return;
+                return false;
             Vector3 start = transform.position;
             Ray path = new Ray(start, move);
             RaycastHit hit;
             if (PhysicsWorld.RaycastSolid(path, length, this, out hit))
             {
                 transform.position = start + path.direction * Mathf.Max(0f, hit.distance - Skin);
-                velocity = Vector3.zero;
+                return true;
             }
-            else
-            {
-                transform.position = start + move;
-            }
+            transform.position = start + move;
+            return false;
         }
     }
 }

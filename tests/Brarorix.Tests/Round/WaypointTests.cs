@@ -3,6 +3,7 @@ using System.Linq;
 using Brarorix.Concept.Round.AvaliableArea;
 using Brarorix.Concept.Round.Camera;
 using Brarorix.Concept.Round.MovementAssistant;
+using Brarorix.Concept.Round.Path;
 using Brarorix.Concept.Round.Player;
 using Brarorix.Concept.Round.UIMark;
 using Brarorix.Host;
@@ -46,6 +47,23 @@ namespace Brarorix.Tests.Round
 
             Assert.That(Walk(Waypoints[0], () => area.GetAreaRadius() != firstRadius), Is.InRange(2.8f, 3f));
             Assert.That(Walk(Waypoints[1], () => Bean<IPlayerManager>().GetMoveState() != MoveState.Move), Is.InRange(1.8f, 2f));
+        }
+
+        [Test]
+        public void The_walls_stop_a_walk_into_them_and_the_bounds_keep_the_player_on_the_path_map()
+        {
+            StartMission(round: RoundScene.WalkRound);
+            IPlayerManager player = Bean<IPlayerManager>();
+
+            Do("click MoveJoystick.OnPointerDown 0,100");
+            Do("wait 3");
+            Assert.That(player.GetCurrentPlayerPosition().z, Is.InRange(-0.1f, 0f), "at the wall across the way");
+            Do("click MoveJoystick.OnPointerDown 100,0");
+            Do("wait 8");
+            Do("click MoveJoystick.OnPointerUp");
+
+            Assert.That(player.GetCurrentPlayerPosition().x, Is.InRange(18.9f, 19f), "at the location's bound");
+            Assert.That(Bean<IPathManager>().GetSector(player.GetCurrentPlayerPosition()), Is.Not.EqualTo(-1), "on the map");
         }
 
         /// <summary>Turns to the point and holds the stick up until the game answers; the player's distance to the point
