@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Brarorix.Concept.Common.BaseUIClasses;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -16,8 +17,9 @@ namespace Brarorix.Host
     /// <summary>
     /// The player's input lines:
     /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class (or of the
-    ///                               object of that name), as its button would; a pointer event's argument is the
-    ///                               finger's screen position "x,y" (left out: where the finger is);
+    ///                               object of that name), as its button would: through the button (or slider) that
+    ///                               the scene wires to it, to every handler on the touched object; a pointer event's
+    ///                               argument is the finger's screen position "x,y" (left out: where the finger is);
     /// show                          prints the open views with the texts and values of their widgets;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
@@ -92,13 +94,55 @@ namespace Brarorix.Host
             }
             try
             {
-                method.Invoke(receiver, values);
+                return Touch(receiver, method, values);
             }
             catch (TargetInvocationException exception)
             {
                 Debug.LogException(exception.InnerException);
             }
             return "";
+        }
+
+        /// <summary>What the touch reaches, as in Unity: a pointer event goes to every handler of it on the touched
+        /// object; a method that a widget of the receiver calls, as its scene wires it, is reached through that widget
+        /// (a button pressed and released, a slider moved to the value); any other method is called.</summary>
+        private static string Touch(MonoBehaviour receiver, MethodInfo method, object[] values)
+        {
+            Type handler = receiver.GetType().GetInterfaces()
+                .FirstOrDefault(type => typeof(IEventSystemHandler).IsAssignableFrom(type) && type.GetMethod(method.Name) != null);
+            if (handler != null)
+            {
+                Send(receiver.gameObject, handler, method.Name, values);
+                return "";
+            }
+            Selectable widget = receiver.GetComponentsInChildren<Selectable>(true).FirstOrDefault(candidate => Calls(candidate, receiver, method.Name));
+            if (widget == null)
+                method.Invoke(receiver, values);
+            else if (!widget.gameObject.activeInHierarchy)
+                return PathOf(widget.transform, receiver.transform) + " is not active";
+            else if (widget is Slider)
+                ((Slider)widget).value = (float)values[0];
+            else
+                foreach (Type pointerEvent in new[] { typeof(IPointerDownHandler), typeof(IPointerUpHandler), typeof(IPointerClickHandler) })
+                    Send(widget.gameObject, pointerEvent, pointerEvent.GetMethods()[0].Name, new object[] { Finger });
+            return "";
+        }
+
+        /// <summary>The event to every component of the object that handles it, in their order.</summary>
+        private static void Send(GameObject target, Type handler, string methodName, object[] values)
+        {
+            foreach (Component component in target.GetComponents(handler))
+                handler.GetMethod(methodName).Invoke(component, values);
+        }
+
+        /// <summary>Whether the widget's event calls that method of the receiver, as the scene wires it.</summary>
+        private static bool Calls(Selectable widget, MonoBehaviour receiver, string methodName)
+        {
+            UnityEventBase widgetEvent = widget is Button ? ((Button)widget).onClick : widget is Slider ? (UnityEventBase)((Slider)widget).onValueChanged : null;
+            for (int i = 0; widgetEvent != null && i < widgetEvent.GetPersistentEventCount(); i++)
+                if (widgetEvent.GetPersistentTarget(i) == receiver && widgetEvent.GetPersistentMethodName(i) == methodName)
+                    return true;
+            return false;
         }
 
         /// <summary>A pointer handler's event data, which the touch itself gives.</summary>

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Global.Goods;
+using Brarorix.Concept.Global.Sound;
+using Brarorix.Concept.Global.Tutorial;
 using Brarorix.Concept.Global.Weapons;
 using Brarorix.Concept.Menu.DailyReward;
 using Brarorix.Concept.Menu.Energy;
+using Brarorix.Concept.Menu.Equip;
 using Brarorix.Concept.Menu.GunShop;
 using Brarorix.Concept.Menu.Home;
 using Brarorix.Concept.Menu.IAP;
@@ -12,9 +15,11 @@ using Brarorix.Concept.Menu.Items;
 using Brarorix.Concept.Menu.Level;
 using Brarorix.Concept.Menu.Loadout;
 using Brarorix.Concept.Menu.Options;
+using Brarorix.Concept.Menu.Result;
 using Brarorix.Concept.Menu.Reward;
 using Brarorix.Concept.Menu.Toolbar;
 using Brarorix.Concept.Menu.Upgrade;
+using Brarorix.Concept.Menu.YesOrNoDialog;
 using Brarorix.Concept.Round.GameUI.Displays;
 using Brarorix.Concept.Round.UIPanel;
 using Brarorix.Injectro.Core;
@@ -51,9 +56,11 @@ namespace Brarorix.Host
             dailyReward.Rows = Enumerable.Range(1, 3).Select(row => (RectTransform)Child(dailyReward.transform, "Row" + row).transform).ToList();
             dailyReward.TimerText.transform.SetParent(dailyReward.TimerPanel.transform, false);
             OptionsView options = View<OptionsView>(views);
-            options.MusicSlider.onValueChanged.AddListener(options.MusicSliderChange);
-            options.SoundSlider.onValueChanged.AddListener(options.SoundSliderChange);
-            options.SensitivitySlider.onValueChanged.AddListener(options.SensitivitySliderChange);
+            options.MusicSlider.onValueChanged.AddPersistentListener(options.MusicSliderChange);
+            options.SoundSlider.onValueChanged.AddPersistentListener(options.SoundSliderChange);
+            options.SensitivitySlider.onValueChanged.AddPersistentListener(options.SensitivitySliderChange);
+            foreach (Slider slider in new[] { options.MusicSlider, options.SoundSlider, options.SensitivitySlider })
+                slider.gameObject.AddComponent<OnSliderValueChangeSound>().Sound = "UI/ScrollbarUpdate";
             options.MusicToggle.onValueChanged.AddListener(options.MusicToggleClick);
             options.SoundToggle.onValueChanged.AddListener(options.SoundToggleClick);
             options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
@@ -100,6 +107,27 @@ namespace Brarorix.Host
             Brarorix.Concept.Menu.Missions.MissionsLineUIItem line = View<Brarorix.Concept.Menu.Missions.MissionsView>(views).LineItemPrefab;
             line.DownloadingText.transform.SetParent(line.DownloadingPanel.transform, false);
 
+            // The tutorial's buttons, wired as the scene wires them, each with its agent: the round's reward, the
+            // missions' shop button that shows for its step only, the gun's purchase and its confirmation, its use, the
+            // first slot, the toolbar's back, the loadout's missions and the missions' start. A key has one agent (the
+            // tutorial refuses a second): the reward is taken on the result that the tutorial round's wave gives, a loss.
+            WiredButton(View<WinView>(views), "ContinueButton", View<WinView>(views).Continue);
+            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(View<LoseView>(views), "ContinueButton", View<LoseView>(views).Continue), "Menu/TakeRoundReward");
+            Brarorix.Concept.Menu.Missions.MissionsView missions = View<Brarorix.Concept.Menu.Missions.MissionsView>(views);
+            Button tutorialShop = WiredButton(missions, "TutorialShopButton", missions.TutorialShopButtonClick);
+            tutorialShop.gameObject.SetActive(false);
+            SceneBuilder.Set(SceneBuilder.Agent<ClickTutorialAgent>(tutorialShop, "Menu/GoToShop"), "onlyTutorialButton", true);
+            SceneBuilder.Agent<ClickTutorialAgent>(SceneBuilder.Wire((Button)SceneBuilder.Get(gunShop, "goldBuyButton"), gunShop.BuyForGoldButtonClick), "Menu/BuyWeapon");
+            YesOrNoPopupView yesOrNo = View<YesOrNoPopupView>(views);
+            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(yesOrNo, "FirstButton", yesOrNo.FirstButtonClicked, "UI/YesClick"), "Menu/ConfirmRightButton");
+            SceneBuilder.Agent<ClickTutorialAgent>(SceneBuilder.Wire((Button)SceneBuilder.Get(gunShop, "useButton"), gunShop.UseButtonClick), "Menu/EquipGun");
+            EquipView equip = View<EquipView>(views);
+            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(equip, "Item1Button", equip.Item1Click), "Menu/EquipInFirstSlot");
+            ToolbarView toolbarView = View<ToolbarView>(views);
+            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(toolbarView, "BackButton", toolbarView.BackButtonClick), "Menu/BackButton");
+            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(loadout, "MissionsButton", loadout.MissionsButtonClicked), "Menu/Missions");
+            SceneBuilder.Agent<ClickTutorialAgent>(SceneBuilder.Wire(missions.StartButton, missions.StartButtonClick, "UI/LevelStart"), "Menu/Start");
+
             Transform toolbar = View<ToolbarView>(views).transform;
             foreach (GoodsType goods in new[] { GoodsType.Money, GoodsType.Crystalls })
                 Child(toolbar, goods.ToString(), typeof(Text)).AddComponent<GoodsDisplay>().Type = goods;
@@ -133,6 +161,12 @@ namespace Brarorix.Host
         private static T View<T>(List<Component> views) where T : Component
         {
             return views.OfType<T>().Single();
+        }
+
+        /// <summary>The view's button at that path, wired to its click as the scene wires it.</summary>
+        private static Button WiredButton(Component view, string path, UnityEngine.Events.UnityAction click, string sound = "UI/ButtonClick")
+        {
+            return SceneBuilder.Wire(Child(view.transform, path, typeof(Button)).GetComponent<Button>(), click, sound);
         }
 
         /// <summary>The child at that path under parent, made with its path's objects when missing.</summary>

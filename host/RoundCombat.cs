@@ -1,3 +1,5 @@
+using Brarorix.Concept.Global.Sound;
+using Brarorix.Concept.Global.Tutorial;
 using Brarorix.Concept.Round.Camera;
 using Brarorix.Concept.Round.Camera.Behaviour;
 using Brarorix.Concept.Round.GameUI;
@@ -56,7 +58,8 @@ namespace Brarorix.Host
             fire.Type = InputType.Shoot;
             fire.CanHoldDown = true;
             Control<InputButton>(view, "ReloadButton").Type = InputType.Reload;
-            Control<InputButton>(view, "ChangeWeaponButton").Type = InputType.ChangeWeapon;
+            InputButton changeWeapon = Control<InputButton>(view, "ChangeWeaponButton");
+            changeWeapon.Type = InputType.ChangeWeapon;
             for (int slot = 0; slot < 2; slot++)
             {
                 InputButton slotButton = Control<InputButton>(view, "ItemSlot" + (slot + 1));
@@ -67,7 +70,19 @@ namespace Brarorix.Host
                 SceneBuilder.Fill(display);
             }
             ((Button)SceneBuilder.Get(gameView, "turnButton")).gameObject.AddComponent<InputButton>().Type = InputType.Turn;
-            ((Button)SceneBuilder.Get(gameView, "abilityButton")).gameObject.AddComponent<InputButton>().Type = InputType.UseAblity1;
+            InputButton abilityButton = ((Button)SceneBuilder.Get(gameView, "abilityButton")).gameObject.AddComponent<InputButton>();
+            abilityButton.Type = InputType.UseAblity1;
+            // Each button of the view sounds a click when touched.
+            foreach (InputButton button in view.GetComponentsInChildren<InputButton>(true))
+                button.gameObject.AddComponent<PointerDownSound>().Sound = "UI/ButtonClick";
+            // The tutorial's agents: the aim on the touch pad (a move of the finger both ways), the shot, the weapon
+            // change and the ability on their buttons.
+            InputTutorialAgent aimAgent = SceneBuilder.Agent<InputTutorialAgent>(pad, "Game/Aim");
+            SceneBuilder.Set(aimAgent, "trackedInputs", new[] { InputType.Horizontal, InputType.Vertical });
+            SceneBuilder.Set(aimAgent, "trackTime", 0f);
+            SceneBuilder.Agent<ClickTutorialAgent>(fire, "Game/Shoot");
+            SceneBuilder.Agent<ClickTutorialAgent>(changeWeapon, "Game/ChangeWeapon");
+            SceneBuilder.Agent<ClickTutorialAgent>(abilityButton, "Game/UseAbility");
             Control<BulletsDisplay>(view, "Bullets", typeof(Text));
             Control<WeaponDisplay>(view, "Weapon", typeof(Image));
             Control<HPSliderDisplay>(view, "HP", typeof(Slider));

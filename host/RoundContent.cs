@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Brarorix.Concept.Global.Tutorial;
 using Brarorix.Concept.Round.Boss;
 using Brarorix.Concept.Round.Environment;
 using Brarorix.Concept.Round.GameUI;
@@ -50,6 +51,8 @@ namespace Brarorix.Host
             stick.Horizontal = InputType.VerticalMove;
             stick.Verticle = InputType.HorizontalMove;
             SceneBuilder.Fill(stick);
+            // The tutorial's agent of the move: the stick held a second each way.
+            SceneBuilder.Set(SceneBuilder.Agent<InputTutorialAgent>(stick, "Game/Move"), "trackedInputs", new[] { InputType.VerticalMove, InputType.HorizontalMove });
 
             PedestrianManager pedestrians = managers.OfType<PedestrianManager>().Single();
             SceneBuilder.Set(pedestrians, "damagedEffectType", "Damaged/Robot/Sparks");

@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Concept.Global.Sound;
+using Brarorix.Concept.Global.Tutorial;
 using Brarorix.Injectro.Core;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Brarorix.Host
 {
@@ -77,7 +81,8 @@ namespace Brarorix.Host
             return component;
         }
 
-        private static void Fill(object target, Transform parent)
+        /// <summary>A plain serialized object filled likewise, its widgets under parent.</summary>
+        public static void Fill(object target, Transform parent)
         {
             foreach (FieldInfo field in SerializedFields(target.GetType()))
             {
@@ -114,6 +119,23 @@ namespace Brarorix.Host
             GameObject child = new GameObject(name, typeof(RectTransform));
             child.transform.SetParent(parent, false);
             return child;
+        }
+
+        /// <summary>The button's click as the scene wires it (a persistent call), with the click sound that the scene
+        /// puts on it.</summary>
+        public static Button Wire(Button button, UnityAction click, string sound = "UI/ButtonClick")
+        {
+            button.onClick.AddPersistentListener(click);
+            Set(button.gameObject.AddComponent<ButtonClickSound>(), "sound", sound);
+            return button;
+        }
+
+        /// <summary>The tutorial's agent of that key on the control.</summary>
+        public static T Agent<T>(Component control, string key) where T : BaseTutorialAgent
+        {
+            T agent = control.gameObject.AddComponent<T>();
+            Set(agent, "agentKey", key);
+            return agent;
         }
 
         /// <summary>A serialized field that the scene file sets, by its name.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Loading;
@@ -15,6 +16,7 @@ using Brarorix.Injectro.Core;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Brarorix.Host
 {
@@ -51,6 +53,11 @@ namespace Brarorix.Host
             SceneBuilder.Set(tutorial, "initScene", GameHost.FirstScene);
             SceneBuilder.Set(tutorial, "firstTutorialScene", TutorialRound);
             SceneBuilder.Set(tutorial, "defaultScene", Menu);
+            // The steps at the controls of the tutorial round, then at the Menu's buttons, in the order of their keys.
+            SceneBuilder.Set(tutorial, "scenarios", new[] { Scenario(TutorialRound, "Game/"), Scenario(Menu, "Menu/") });
+            TutorialView tutorialView = Find<TutorialView>(views);
+            SceneBuilder.Set(tutorialView, "pointers", Pointers(tutorialView));
+            SceneBuilder.Wire((Button)SceneBuilder.Get(tutorialView, "skipTutorialButton"), tutorialView.SkipTutorialClick);
             SceneBuilder.Set(Find<IAPManager>(globals), "menuSceneName", Menu);
 
             AnalyticsManager analytics = Find<AnalyticsManager>(globals);
@@ -91,6 +98,49 @@ namespace Brarorix.Host
             preview.HorizontalSpeedCurve = preview.VerticalSpeedCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
             preview.ResetSpeedCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
             preview.IdleSpeedCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.5f, 1f), new Keyframe(3f, 0f));
+        }
+
+        /// <summary>A skippable scenario of the tutorial's keys of that prefix (the pointer For and the key's name, if
+        /// any), each described by Tutorial_ and its name and _Key, and sent to analytics by its key.</summary>
+        private static TutorialScenario Scenario(string scene, string keyPrefix)
+        {
+            return new TutorialScenario
+            {
+                ScenarioScene = scene,
+                CanSkipped = true,
+                ScenarioElements = SelectiveStringTagsContainer.TutorialUIElements.Where(key => key.StartsWith(keyPrefix)).Select(key =>
+                {
+                    string name = key.Substring(keyPrefix.Length);
+                    TutorialPointerType pointer;
+                    return new TutorialScenarioElement
+                    {
+                        UIElementKey = key,
+                        PointerType = Enum.TryParse("For" + name, out pointer) ? pointer : TutorialPointerType.Default,
+                        DescriptionKey = "Tutorial_" + name + "_Key",
+                        AnalyticsKey = key
+                    };
+                }).ToArray()
+            };
+        }
+
+        /// <summary>The tutorial view's pointers, a hidden panel each, by pointer type.</summary>
+        private static Array Pointers(TutorialView view)
+        {
+            Type pointerClass = typeof(TutorialView).GetNestedType("Pointer", BindingFlags.NonPublic);
+            TutorialPointerType[] types = (TutorialPointerType[])Enum.GetValues(typeof(TutorialPointerType));
+            Array pointers = Array.CreateInstance(pointerClass, types.Length);
+            for (int i = 0; i < types.Length; i++)
+            {
+                GameObject panel = new GameObject(types[i].ToString(), typeof(RectTransform));
+                panel.transform.SetParent(view.transform, false);
+                panel.SetActive(false);
+                object pointer = Activator.CreateInstance(pointerClass);
+                pointerClass.GetField("PointerType").SetValue(pointer, types[i]);
+                pointerClass.GetField("PointerPanel").SetValue(pointer, panel.transform);
+                SceneBuilder.Fill(pointer, panel.transform);
+                pointers.SetValue(pointer, i);
+            }
+            return pointers;
         }
 
         private static T Find<T>(List<Component> components) where T : Component

@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.Events (the Unity engine is not on these machines): the UnityAction delegates and
-// UnityEvent, whose runtime listeners are called in the order they were added.
+// UnityEvent, whose persistent calls (those a scene file wires) and then runtime listeners are called in the order they
+// were added.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -16,7 +18,25 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized]
+        private readonly List<Delegate> persistentCalls = new List<Delegate>();
+
+        [NonSerialized]
         private readonly List<Delegate> listeners = new List<Delegate>();
+
+        public int GetPersistentEventCount()
+        {
+            return persistentCalls.Count;
+        }
+
+        public Object GetPersistentTarget(int index)
+        {
+            return persistentCalls[index].Target as Object;
+        }
+
+        public string GetPersistentMethodName(int index)
+        {
+            return persistentCalls[index].Method.Name;
+        }
 
         public void RemoveAllListeners()
         {
@@ -28,6 +48,13 @@ namespace UnityEngine.Events
             listeners.Add(listener);
         }
 
+        /// <summary>Stand-in only: a call that the scene file wires, as the editor's UnityEventTools.AddPersistentListener
+        /// adds it; RemoveAllListeners keeps it.</summary>
+        protected void AddPersistent(Delegate call)
+        {
+            persistentCalls.Add(call);
+        }
+
         protected void Remove(Delegate listener)
         {
             listeners.Remove(listener);
@@ -35,7 +62,7 @@ namespace UnityEngine.Events
 
         protected void InvokeAll(params object[] arguments)
         {
-            foreach (Delegate listener in listeners.ToArray())
+            foreach (Delegate listener in persistentCalls.Concat(listeners).ToArray())
             {
                 try
                 {
@@ -57,6 +84,12 @@ namespace UnityEngine.Events
             Add(call);
         }
 
+        /// <summary>Stand-in only: see UnityEventBase.AddPersistent.</summary>
+        public void AddPersistentListener(UnityAction call)
+        {
+            AddPersistent(call);
+        }
+
         public void Invoke()
         {
             InvokeAll();
@@ -69,6 +102,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Add(call);
+        }
+
+        /// <summary>Stand-in only: see UnityEventBase.AddPersistent.</summary>
+        public void AddPersistentListener(UnityAction<T0> call)
+        {
+            AddPersistent(call);
         }
 
         public void RemoveListener(UnityAction<T0> call)

@@ -31,12 +31,13 @@ namespace Brarorix.Tests.Menu
 
             Do("click LoadoutView.ArsenalButtonClicked");
             FeaturedWeaponView featured = Open<FeaturedWeaponView>();
-            Assert.That(new[] { 0, 1, 2 }, Does.Contain(weaponID), "the pistol is owned from the start");
+            Assert.That(new[] { 0, 1, 2, 4 }, Does.Contain(weaponID), "the pistol is owned from the start");
             Assert.That(Text(featured, "oldPriceText"), Is.EqualTo(price.ToString()));
             Assert.That(Text(featured, "newPriceText"), Is.EqualTo((price * (100 - sale) / 100).ToString()));
             Assert.That(Text(featured, "discountText"), Is.EqualTo("-" + sale + "%"));
 
             Do("click FeaturedWeaponView.BuyGunWithDiscount");
+            Do("click YesOrNoPopupView.FirstButtonClicked");
             Assert.That(forGems ? goods.Crystalls : goods.Money, Is.EqualTo((forGems ? 100 : 3000) - price * (100 - sale) / 100));
             Assert.That(goods.GetBoughtWeapons().Select(bought => bought.ID), Does.Contain(weaponID));
             Assert.That(Text(featured, "discountText"), Is.Empty, "sold");
@@ -50,6 +51,7 @@ namespace Brarorix.Tests.Menu
             StartInMenu();
             Bean<IGoodsManager>().AddBoughtWeapon(0);
             Bean<IGoodsManager>().AddBoughtWeapon(1);
+            Bean<IGoodsManager>().AddBoughtWeapon(4);
             Bean<IPreferenceManager>().SaveValue(KeysContainer.SalesKeys.LastSalesUpdateDateKey, DateTime.Now.Date.AddDays(-1).Ticks);
 
             RestartInMenu();

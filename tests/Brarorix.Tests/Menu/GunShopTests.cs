@@ -12,7 +12,7 @@ namespace Brarorix.Tests.Menu
     public class GunShopTests : MenuTest
     {
         [Test]
-        public void The_gun_shop_sells_the_guns_of_a_type_for_gold_or_gems_and_without_enough_offers_the_IAP_shop()
+        public void The_gun_shop_sells_the_guns_of_a_type_for_gold_or_gems_once_confirmed_and_without_enough_offers_the_IAP_shop()
         {
             StartInMenu();
             IGoodsManager goods = Bean<IGoodsManager>();
@@ -34,6 +34,9 @@ namespace Brarorix.Tests.Menu
             Do("click ViewGunContainer#1.OnPointerDown");
             Assert.That(Text(shop, "gunNameText"), Is.EqualTo("冲锋枪"));
             Do("click GunShopView.BuyForGemButtonClick");
+            Assert.That(Text(Open<YesOrNoPopupView>(), "headerText"), Is.EqualTo("购买"), "asked first");
+            Assert.That(goods.Crystalls, Is.EqualTo(60));
+            Do("click YesOrNoPopupView.FirstButtonClicked");
             Assert.That(goods.Crystalls, Is.EqualTo(10));
             Assert.That(goods.GetBoughtWeapons().Select(weapon => weapon.ID), Does.Contain(2));
             Assert.That(((Button)SceneBuilder.Get(shop, "useButton")).gameObject.activeSelf, Is.True, "an owned gun is used, not sold");
@@ -41,6 +44,7 @@ namespace Brarorix.Tests.Menu
             goods.Money = 2500;
             Do("click GunShopView.GunTypeButtonClick ShotGun");
             Do("click GunShopView.BuyForGoldButtonClick");
+            Do("click YesOrNoPopupView.FirstButtonClicked");
             Assert.That(goods.Money, Is.EqualTo(0));
             Assert.That(goods.GetBoughtWeapons().Select(weapon => weapon.ID), Is.EqualTo(new[] { 3, 2, 1 }));
             Assert.That(Open<YesOrNoPopupView>(), Is.Null);

@@ -31,6 +31,7 @@ namespace Brarorix.Tests.Menu
             Assert.That(Text(offer, "powerText"), Is.EqualTo("35/39"));
 
             Do("click OneTimeOfferView.AcceptButtonClick");
+            Do("click YesOrNoPopupView.FirstButtonClicked");
             Assert.That(Bean<IGoodsManager>().Crystalls, Is.EqualTo(50 * discount / 100));
             Assert.That(Bean<IGoodsManager>().GetBoughtWeapons().Select(weapon => weapon.ID), Does.Contain(Vector));
             Assert.That(Open<OneTimeOfferView>(), Is.Null);

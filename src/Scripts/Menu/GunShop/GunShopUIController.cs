@@ -97,8 +97,7 @@ namespace Brarorix.Concept.Menu.GunShop
             }
 
             WeaponConfig weapon = weaponManager.GetWeapon(weaponID, goodsManager.GetWeaponUpgradesLevels(weaponID));
-            BuyGun(weapon.GemPrice > 0 ? GoodsType.Crystalls : GoodsType.Money, DiscountPrice(weapon), weaponID);
-            InitFeaturedWeaponPanel();
+            BuyGun(weapon.GemPrice > 0 ? GoodsType.Crystalls : GoodsType.Money, DiscountPrice(weapon), weaponID, InitFeaturedWeaponPanel);
         }
 
         #endregion
@@ -149,17 +148,35 @@ namespace Brarorix.Concept.Menu.GunShop
 
         public void BuyGun(GoodsType currencyType, int currentPrice, int gunID = -1)
         {
-            if (!Pay(currencyType, currentPrice))
+            BuyGun(currencyType, currentPrice, gunID, null);
+        }
+
+        // The purchase that can be paid is confirmed first (the popup's YES), as its test's popup confirms it.
+        private void BuyGun(GoodsType currencyType, int currentPrice, int gunID, Action bought)
+        {
+            if (goodsManager.GetGoodsValue<int>(currencyType) < currentPrice)
             {
+                yesOrNoView.OpenNotEnoghCurrencyPopup(currencyType == GoodsType.Crystalls);
                 return;
             }
 
-            goodsManager.AddBoughtWeapon(gunID == -1 ? selectedGun.ID : gunID);
-
-            if (selectedGun != null)
+            int weaponID = gunID == -1 ? selectedGun.ID : gunID;
+            yesOrNoView.OpenWithMessage(localizationManager.Translate("BUY"), localizationManager.Translate("ARE YOU SURE?"), () =>
             {
-                SelectGun(selectedGun.ID);
-            }
+                if (!Pay(currencyType, currentPrice))
+                {
+                    return;
+                }
+
+                goodsManager.AddBoughtWeapon(weaponID);
+
+                if (selectedGun != null)
+                {
+                    SelectGun(selectedGun.ID);
+                }
+
+                bought?.Invoke();
+            }, null);
         }
 
         private void InitGunShopPanel(WeaponType type, int weaponID)

@@ -52,7 +52,7 @@ namespace Brarorix.Concept.Global.Tutorial
 
         public void PostResolved()
         {
-            loadSceneManager.AddListener(new UnloadSceneEvent(), OnSceneUnload);
+            loadSceneManager.AddListener(new UnloadSceneEvent(), OnSceneUnload, EventContextType.Global);
             if (SceneManager.GetActiveScene().name != initScene || SceneManager.sceneCount > 1) return;
 
             analyticsManager.SendEvent(AnalyticsEventType.SessionStart);
@@ -110,7 +110,7 @@ namespace Brarorix.Concept.Global.Tutorial
             agentShow = false;
             currentExpectedAgent.DisableAgent();
             currentExpectedAgent = null;
-            loadSceneManager.RemoveListener(new LoadSceneEvent(), OnSceneLoad);
+            loadSceneManager.RemoveListener(new LoadSceneEvent(), OnSceneLoad, EventContextType.Global);
         }
 
         public bool IsTutorialShowing()
@@ -123,7 +123,7 @@ namespace Brarorix.Concept.Global.Tutorial
             isTutorialActive = !preferenceManager.LoadValue<bool>("TutorialPassed");
             if (isTutorialActive)
             {
-                loadSceneManager.AddListener(new LoadSceneEvent(), OnSceneLoad);
+                loadSceneManager.AddListener(new LoadSceneEvent(), OnSceneLoad, EventContextType.Global);
                 preferenceManager.SaveValue("TutorialPassed", true);
             }
 

@@ -11,8 +11,8 @@ namespace Brarorix.Concept.Round.UIPanel
     public class PanelManager : MonoBehaviour, IPanelManager
     {
         private readonly List<IView> openedViews = new List<IView>();
+        private readonly List<IView> focusedViews = new List<IView>();
         private IView contentView;
-        private IView focusedView;
 
         public void OpenPanel(IView view)
         {
@@ -60,9 +60,8 @@ namespace Brarorix.Concept.Round.UIPanel
                 contentView = null;
             }
 
-            if (view == focusedView)
+            if (focusedViews.Remove(view))
             {
-                focusedView = null;
                 view.OnFocusLost();
             }
 
@@ -86,24 +85,24 @@ namespace Brarorix.Concept.Round.UIPanel
             return openedViews.Exists(view => view.GetViewType() == ViewType.PopUp);
         }
 
+        // The toolbars stand beside the content view and share its focus.
         private void UpdateFocus()
         {
             IView view = openedViews.LastOrDefault(opened => opened.GetViewType() == ViewType.PopUp && opened.IsOverlapFocus())
                          ?? contentView;
-            if (view == focusedView)
+            List<IView> focused = openedViews
+                .Where(opened => opened == view || (view == contentView && opened.GetViewType() == ViewType.Toolbar)).ToList();
+
+            foreach (IView lost in focusedViews.Except(focused).ToList())
             {
-                return;
+                focusedViews.Remove(lost);
+                lost.OnFocusLost();
             }
 
-            if (focusedView != null)
+            foreach (IView gained in focused.Except(focusedViews).ToList())
             {
-                focusedView.OnFocusLost();
-            }
-
-            focusedView = view;
-            if (view != null)
-            {
-                view.OnFocus();
+                focusedViews.Add(gained);
+                gained.OnFocus();
             }
         }
     }
