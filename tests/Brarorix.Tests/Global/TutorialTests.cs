@@ -1,10 +1,13 @@
+using System.Diagnostics;
 using System.Linq;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Tutorial;
+using Brarorix.Concept.Round.GameUI;
 using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -74,8 +77,14 @@ namespace Brarorix.Tests.Global
             Do("click MissionsView.StartButtonClick");
 
             Assert.That(Description(), Is.Null);
-            Assert.That(SceneManager.GetActiveScene().name, Is.Not.EqualTo(Scenes.Menu), "the round started");
             Assert.That(DummyAnalyticsAdapter.LogList, Has.Member("DummyAnalyticsAdapter: TutMenu, Step, Menu/Start"));
+            Assert.That(SceneManager.GetSceneByName(Scenes.TutorialRound).isLoaded, Is.True, "the lost round again");
+            Stopwatch clock = Stopwatch.StartNew();
+            while (Object.FindObjectOfType<GameView>() == null && clock.Elapsed.TotalSeconds < 10)
+                EngineLoop.Frame();
+            Do("click TouchPad.OnDrag 640,360");
+            Do("click TouchPad.OnDrag 800,450");
+            Assert.That(Description(), Is.Null, "the tutorial is over, its round's steps left or not");
         }
 
         [Test]

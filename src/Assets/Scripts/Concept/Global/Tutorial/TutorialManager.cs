@@ -163,7 +163,7 @@ namespace Brarorix.Concept.Global.Tutorial
         private void OnSceneLoad(SceneEvent sceneEvent)
         {
             var loadSceneEvent = sceneEvent as LoadSceneEvent;
-            if (loadSceneEvent.Mode == LoadSceneMode.Additive)
+            if (loadSceneEvent.Mode == LoadSceneMode.Additive || !isTutorialActive)
                 return;
             for (var i = 0; i < scenarios.Length; i++)
             {
