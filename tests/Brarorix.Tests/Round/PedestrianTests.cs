@@ -21,7 +21,9 @@ namespace Brarorix.Tests.Round
             PedestrianHittable pedestrian = Pedestrians().First();
             Assert.That(Route.Min(point => Flat(pedestrian.transform.position - point).magnitude), Is.LessThan(1f), "out at a route point");
             Vector3 start = pedestrian.transform.position;
-            Do("wait 10");
+            // he stands or walks for 3 to 8 s at a time, at his own choice
+            for (int second = 0; second < 60 && Flat(pedestrian.transform.position - start).magnitude <= 2f; second++)
+                EngineLoop.Run(1f);
             Assert.That(Flat(pedestrian.transform.position - start).magnitude, Is.GreaterThan(2f));
 
             IGameStatusManager status = Bean<IGameStatusManager>();
