@@ -72,6 +72,8 @@ namespace Brarorix.Host
             analytics.AnalyticsReliableSendCount = 3;
             analytics.gameObject.AddComponent<DummyAnalyticsAdapter>();
             SceneBuilder.Set(analytics, "timeTrackingHelper", analytics.gameObject.AddComponent<AnalyticsTimeTrackingHelper>());
+            analytics.gameObject.AddComponent<GoogleAnalyticsAdapter>();
+            analytics.gameObject.AddComponent<UnityAnalyticsAdapter>();
 
             SoundManager sound = Find<SoundManager>(globals);
             sound.Mixer = Resources.Load<AudioMixer>("Audio/MainMixer");

@@ -26,6 +26,9 @@ namespace Brarorix.Tests.Menu
             Assert.That(missions.MissionsCountInLineText.text, Is.EqualTo("1/3"));
             Assert.That(missions.MissionDescriptionText.text, Is.EqualTo("训练场：学会移动、瞄准和射击。"));
 
+            List<string> log = new List<string>();
+            UnityEngine.Application.logMessageReceived += (message, stackTrace, type) => log.Add(message);
+
             // the touch alone, without the second of frames after it, in which the round loads and closes the loading view
             Commands.Execute("click MissionsView.StartButtonClick");
 
@@ -35,6 +38,8 @@ namespace Brarorix.Tests.Menu
             Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.None));
             Assert.That(stash.GetRoundTask(), Is.EqualTo("消灭所有机器人"));
             Assert.That(Open<LoadingView>().MissionUpText.text, Is.EqualTo("训练场：学会移动、瞄准和射击。"));
+            Assert.That(log, Has.Member("Google Analytics event hit: category=d-category, action=LevelStarted, label=Level.Main_Tutorial")
+                .And.Member("Analytics event: LevelStarted_Level_Main_Tutorial"), "the round's key, to both services");
             Do("wait 1");
             Assert.That(SceneManager.GetSceneByName(TutorialRound).isLoaded, Is.True);
         }
