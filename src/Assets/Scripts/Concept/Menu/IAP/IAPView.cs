@@ -137,16 +137,6 @@ namespace Brarorix.Concept.Menu.IAP
         public void SetIAPs(IList<IAPInfo> inappList)
         {
             Clear();
-
-            foreach (var info in inappList)
-            {
-                var iapItem = poolManager.GetFromPool(iapItemPrefab);
-                iapItem.transform.SetParent(InAppItemsPlace);
-                iapItem.transform.localScale = Vector3.one;
-                iapItem.SetInAppItem(info.Id, info.Price, info.ContentSprite, info.IsRecommend, GetSpecialOfferColor(info.SpecialOfferType),
-                    localizationManager.Translate(info.SpecialOfferText), iapUIController.IAPWithIdClicked);
-                curIAPDictionary.Add(info.Id, iapItem);
-            }
         }
 
         public void SetTimer(string id, TimeSpan time)
@@ -218,21 +208,6 @@ namespace Brarorix.Concept.Menu.IAP
         {
             Debug.Log("====> IAPView.PackagesButtonClicked==  原本是 PackagesButtonClicked    " + name);
             iapUIController.GemsButtonClicked();
-        }
-
-        private Color GetSpecialOfferColor(SpecialOfferType specialOfferType)
-        {
-            switch (specialOfferType)
-            {
-                case SpecialOfferType.GreenBg:
-                    return GreenSpecialOfferBgColor;
-                case SpecialOfferType.YellowBg:
-                    return YellowSpecialOfferBgColor;
-                case SpecialOfferType.BlueBg:
-                    return BlueSpecialOfferBgColor;
-                default:
-                    return Color.clear;
-            }
         }
 
         private void Clear()
