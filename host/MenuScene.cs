@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Weapons;
 using Brarorix.Concept.Menu.DailyReward;
@@ -69,6 +70,20 @@ namespace Brarorix.Host
             foreach (string useText in new[] { "useButtonEquipText", "useButtonUpgradeText" })
                 ((Component)SceneBuilder.Get(gunShop, useText)).transform.SetParent(((Component)SceneBuilder.Get(gunShop, "useButton")).transform, false);
             Stats((WeaponStatsBlockUIHelper)SceneBuilder.Get(gunShop, "StatsHelper"), "/", true);
+            // a button per weapon type, with the count of its guns owned
+            Type typeButton = typeof(GunShopView).GetNestedType("TypeButtonVewContainer", BindingFlags.NonPublic);
+            WeaponType[] weaponTypes = (WeaponType[])Enum.GetValues(typeof(WeaponType));
+            Array typeButtons = Array.CreateInstance(typeButton, weaponTypes.Length);
+            for (int i = 0; i < weaponTypes.Length; i++)
+            {
+                object container = Activator.CreateInstance(typeButton);
+                GameObject button = Child(gunShop.transform, "TypeButtons/" + weaponTypes[i], typeof(Button));
+                typeButton.GetField("MainButton").SetValue(container, button.GetComponent<Button>());
+                typeButton.GetField("CurrentWeaponType").SetValue(container, weaponTypes[i]);
+                SceneBuilder.Fill(container, button.transform);
+                typeButtons.SetValue(container, i);
+            }
+            SceneBuilder.Set(gunShop, "typeButtonVewContainers", typeButtons);
             UpgradeView upgrade = View<UpgradeView>(views);
             Stats((WeaponStatsBlockUIHelper)SceneBuilder.Get(upgrade, "statsBlockHelper"), "+", false);
             SceneBuilder.Set(upgrade, "weaponUpgradeUiHelpers", Enum.GetNames(typeof(WeaponUpgradeType)).Select(name =>

@@ -77,7 +77,7 @@ namespace Brarorix.Host
             return component;
         }
 
-        private static void Fill(object target, Transform parent)
+        public static void Fill(object target, Transform parent)
         {
             foreach (FieldInfo field in SerializedFields(target.GetType()))
             {

@@ -1,7 +1,10 @@
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Menu.Equip;
+using Brarorix.Concept.Menu.GunShop;
 using Brarorix.Concept.Menu.Loadout;
+using Brarorix.Host;
 using NUnit.Framework;
+using UnityEngine.UI;
 
 namespace Brarorix.Tests.Menu
 {
@@ -27,6 +30,7 @@ namespace Brarorix.Tests.Menu
             Do("click EquipView.Item1Click");
             Assert.That(Open<EquipView>(), Is.Null);
             Assert.That(goods.GetGoodsValue<int[]>(GoodsType.EquipedWeapons), Is.EqualTo(new[] { 0, 3 }));
+            Assert.That(((Text)SceneBuilder.Get(Open<GunShopView>(), "equippedText")).gameObject.activeSelf, Is.True, "the gun shop shows it equipped");
 
             Do("click ToolbarView.BackButtonClick");
             Do("click LoadoutView.ItemsButtonClicked");

@@ -37,9 +37,10 @@ namespace Brarorix.Tests.Menu
             Assert.That(goods.Crystalls, Is.EqualTo(10));
             Assert.That(goods.GetBoughtWeapons().Select(weapon => weapon.ID), Does.Contain(2));
             Assert.That(((Button)SceneBuilder.Get(shop, "useButton")).gameObject.activeSelf, Is.True, "an owned gun is used, not sold");
+            Assert.That(shop.transform.Find("TypeButtons/Rifle/CounText").GetComponent<Text>().text, Is.EqualTo("1/2"), "rifles owned");
 
             goods.Money = 2500;
-            Do("click GunShopView.GunTypeButtonClick ShotGun");
+            Do("click ShotGun.OnPointerClick");
             Do("click GunShopView.BuyForGoldButtonClick");
             Assert.That(goods.Money, Is.EqualTo(0));
             Assert.That(goods.GetBoughtWeapons().Select(weapon => weapon.ID), Is.EqualTo(new[] { 3, 2, 1 }));

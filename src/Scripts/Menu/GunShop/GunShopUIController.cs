@@ -65,6 +65,15 @@ namespace Brarorix.Concept.Menu.GunShop
             upgradeRemainingTime = -1;
         }
 
+        public override void OnFocus()
+        {
+            base.OnFocus();
+            if (selectedGun != null)
+            {
+                SelectGun(selectedGun.ID);
+            }
+        }
+
         #region Featured weapon
 
         public void InitFeaturedWeaponPanel()
@@ -158,7 +167,7 @@ namespace Brarorix.Concept.Menu.GunShop
 
             if (selectedGun != null)
             {
-                SelectGun(selectedGun.ID);
+                InitGunShopPanel(selectedGun.Type, selectedGun.ID);
             }
         }
 
