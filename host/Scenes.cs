@@ -80,8 +80,11 @@ namespace Brarorix.Host
             SceneBuilder.Set(sound, "normalSnapshot", sound.Mixer.FindSnapshot("Normal"));
             SceneBuilder.Set(sound, "pausedSnapshot", sound.Mixer.FindSnapshot("Paused"));
             AudioSource source = GameObject.CreatePrefab("SoundSource", typeof(AudioSource)).GetComponent<AudioSource>();
+            // the background music's source loops
+            AudioSource music = GameObject.CreatePrefab("MusicSource", typeof(AudioSource)).GetComponent<AudioSource>();
+            SceneBuilder.Set(music, "m_Loop", true);
             foreach (SoundGroup group in sound.SoundBase.Groups)
-                group.SourcePrefab = source;
+                group.SourcePrefab = group.Name == "Music" ? music : source;
 
             Find<LocalizationManager>(globals).SpecificParametrs = new[]
             {

@@ -1,3 +1,5 @@
+using System.Linq;
+using Brarorix.Concept.Global.Preference;
 using Brarorix.Concept.Global.Sound;
 using NUnit.Framework;
 using UnityEngine;
@@ -45,6 +47,19 @@ namespace Brarorix.Tests.Global
             Do("wait 1");
 
             Assert.That(Object.FindObjectOfType<AudioSource>(), Is.Null, "back in the pool's inactive storage");
+        }
+
+        [Test]
+        public void The_menu_music_plays_on_past_the_end_of_its_clip()
+        {
+            Boot();
+            Bean<IPreferenceManager>().SaveValue("TutorialPassed", true);
+            Do("click PrivacyPolicyView.AcceptButtonClicked");
+
+            Do("wait 3");
+
+            AudioSource music = Object.FindObjectsOfType<AudioSource>().Single(source => source.clip.name == "MenuMusic");
+            Assert.That(music.isPlaying, Is.True, "its clip lasts a second");
         }
     }
 }
