@@ -46,6 +46,8 @@ namespace Brarorix.Host
                 new HomeNews { Header = "NEWS_WEAPONS_HEADER", Description = "NEWS_WEAPONS_DESCRIPTION", Image = Resources.Load<Sprite>("News/Weapons") },
                 new HomeNews { Header = "NEWS_DAILY_HEADER", Description = "NEWS_DAILY_DESCRIPTION", Image = Resources.Load<Sprite>("News/Daily") }
             };
+            ScrollRect news = View<HomeView>(views).NewsScrollRect;
+            SceneBuilder.Set(news, "m_Content", Child(news.transform, "Content").transform);
 
             DailyRewardView dailyReward = View<DailyRewardView>(views);
             Child(dailyReward.DayRewardUIItemPrefab.transform, "Content/Title/Text");

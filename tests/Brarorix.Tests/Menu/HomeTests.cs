@@ -25,9 +25,9 @@ namespace Brarorix.Tests.Menu
             Assert.That(Open<DailyRewardView>(), Is.Not.Null, "the first day's reward is due");
             Do("click DailyRewardView.Close");
 
-            Do("click HomeUIController.NewsSwitched false");
+            SwipeNewsLeft();
             Assert.That(home.NewsHeader.text, Is.EqualTo("每日奖励"));
-            Do("click HomeUIController.NewsSwitched false");
+            SwipeNewsLeft();
             Assert.That(home.NewsHeader.text, Is.EqualTo("新武器"), "the news go round");
 
             Do("click HomeView.OptionsClick");
@@ -55,6 +55,15 @@ namespace Brarorix.Tests.Menu
 
             Assert.That(Open<MissionsView>(), Is.Not.Null);
             Assert.That(Open<HomeView>(), Is.Null);
+        }
+
+        /// <summary>The finger drags the news to the left and lifts: the news' pointer up comes before the drag's end.</summary>
+        private static void SwipeNewsLeft()
+        {
+            Do("click NewsScrollRect.OnBeginDrag 640,360");
+            Do("click NewsScrollRect.OnDrag 400,360");
+            Do("click HomeView.NewsScrollPointerUp");
+            Do("click NewsScrollRect.OnEndDrag");
         }
     }
 }
