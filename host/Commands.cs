@@ -18,7 +18,8 @@ namespace Brarorix.Host
     /// click Type[#n].Method [args]  calls that public method of the n-th active component of that class (or of the
     ///                               object of that name), as its button would; a pointer event's argument is the
     ///                               finger's screen position "x,y" (left out: where the finger is);
-    /// show                          prints the open views with the texts and values of their widgets;
+    /// show                          prints the open views with the texts and values of their widgets and their
+    ///                               active images;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
     public static class Commands
@@ -158,6 +159,8 @@ namespace Brarorix.Host
                 return " = " + (((Toggle)widget).isOn ? "on" : "off");
             if (widget is Button)
                 return ((Button)widget).interactable ? " [button]" : " [button, disabled]";
+            if (widget is Image && ((Image)widget).enabled)
+                return " [image]";
             return null;
         }
 

@@ -24,6 +24,8 @@ namespace Brarorix.Tests.Menu
             Bean<IGoodsManager>().ChangeGoodsValue(GoodsType.Crystalls, 7);
             Assert.That(toolbar.Find("Money").GetComponent<Text>().text, Is.EqualTo("1000"));
             Assert.That(toolbar.Find("Crystalls").GetComponent<Text>().text, Is.EqualTo("7"));
+            Bean<IEnergyManager>().ChangeEnergy(-3);
+            Assert.That(Do("show"), Does.Contain("Energy/7 [image]").And.Not.Contain("Energy/8"), "a unit of energy an image");
 
             Do("click ToolbarView.AddEnergyClick");
             Assert.That(Open<EnergyView>(), Is.Not.Null);
