@@ -91,6 +91,16 @@ namespace Brarorix.Host
             SceneBuilder.Set(gameView, "headshotMessagePrefab", UIPrefab<Animator>("HeadshotMessage"));
             SceneBuilder.Set(gameView, "multikillMessagePrefab", UIPrefab<MultikillItem>("MultikillMessage", typeof(Animator), typeof(Image)));
             SceneBuilder.Set(gameView, "messageItemPrefab", UIPrefab<MessageItem>("Message", typeof(Animator), typeof(Text)));
+            // The blood that a blow on the player splashes on the screen: blank images, hidden until one is emitted.
+            BloodEmitter blood = (BloodEmitter)SceneBuilder.Get(gameView, "bloodEmitter");
+            SceneBuilder.Set(blood, "fadeTime", 1f);
+            SceneBuilder.Set(blood, "bloodImagesList", Enumerable.Range(1, 3).Select(index =>
+            {
+                UIPseudoparticle drop = Control<UIPseudoparticle>(blood.transform, "Blood" + index, typeof(Image));
+                SceneBuilder.Set(drop, "image", drop.GetComponent<Image>());
+                drop.GetComponent<Image>().enabled = false;
+                return drop;
+            }).ToList());
             BuildCombat(managers, gameView);
         }
 

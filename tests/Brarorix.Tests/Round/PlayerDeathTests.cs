@@ -22,7 +22,7 @@ namespace Brarorix.Tests.Round
                 EngineLoop.Frame();
 
             Assert.That(player.GetCurrentPlayerHP(), Is.EqualTo(80f), "the mob's attack damage");
-            Assert.That(Commands.Execute("show"), Does.Contain("HP = 80"));
+            Assert.That(Commands.Execute("show"), Does.Contain("HP = 80").And.Match(@"bloodEmitter/Blood\d \[image\]"), "and blood on the screen");
             while (player.IsPlayerAlive() && Time.time < 30f)
                 EngineLoop.Frame();
             Assert.That(player.GetCurrentPlayerHP(), Is.EqualTo(0f));
