@@ -61,6 +61,13 @@ namespace Brarorix.Host
             options.SoundToggle.onValueChanged.AddListener(options.SoundToggleClick);
             options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
             options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
+            foreach (Slider slider in new[] { options.MusicSlider, options.SoundSlider, options.SensitivitySlider })
+            {
+                SliderPercentDisplay percent = slider.gameObject.AddComponent<SliderPercentDisplay>();
+                percent.Slider = slider;
+                SceneBuilder.Fill(percent);
+                percent.PercentText.transform.SetParent(percent.PercentHandler, false);
+            }
             Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
             GunShopView gunShop = View<GunShopView>(views);
             foreach (string currency in new[] { "gem", "gold" })

@@ -1,6 +1,7 @@
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Menu.Options;
+using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine;
 
@@ -16,7 +17,11 @@ namespace Brarorix.Tests.Menu
             Do("click HomeView.OptionsClick");
 
             Do("click OptionsView.MusicSliderChange 0.3");
-            Do("click OptionsView.SoundToggleClick false");
+            Commands.Execute("click OptionsView.SoundToggleClick false");
+            EngineLoop.Frame();
+            Assert.That(Commands.Execute("show"), Does.Contain("SoundSlider/PercentHandler/PercentText: 0%"), "shown as the slider moves");
+            Do("wait 1");
+            Assert.That(Commands.Execute("show"), Does.Not.Contain("PercentText"), "and hidden a second later");
             Do("click OptionsView.SensitivitySliderChange 0.6");
             Do("click OptionsView.AutoAttackToggleClick true");
             Do("click OptionsView.PlayerNameInputFieldEndEdit Bob");
