@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Brarorix.Concept.Common.VisualEffects;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Loading;
@@ -71,9 +72,9 @@ namespace Brarorix.Host
             analytics.RelibleAnalyticsSendDeltaTime = 10f;
             analytics.AnalyticsReliableSendCount = 3;
             analytics.gameObject.AddComponent<DummyAnalyticsAdapter>();
-            SceneBuilder.Set(analytics, "timeTrackingHelper", analytics.gameObject.AddComponent<AnalyticsTimeTrackingHelper>());
             analytics.gameObject.AddComponent<GoogleAnalyticsAdapter>();
             analytics.gameObject.AddComponent<UnityAnalyticsAdapter>();
+            SceneBuilder.Set(analytics, "timeTrackingHelper", analytics.gameObject.AddComponent<AnalyticsTimeTrackingHelper>());
 
             SoundManager sound = Find<SoundManager>(globals);
             sound.Mixer = Resources.Load<AudioMixer>("Audio/MainMixer");
@@ -85,6 +86,18 @@ namespace Brarorix.Host
             SceneBuilder.Set(music, "m_Loop", true);
             foreach (SoundGroup group in sound.SoundBase.Groups)
                 group.SourcePrefab = group.Name == "Music" ? music : source;
+
+            // The effects that follow the part they are played on (ParentedVFXParameters): a blank particle system each.
+            SceneBuilder.Set(Find<VFXManager>(globals), "effects", new[]
+            {
+                "Muzzle fire/Bullet/Medium", "Muzzle fire/Bullet/Heavy", "Buff/Player/QuadDamage", "Buff/Player/Adrenaline",
+                "PickUp/Money/Spawn", "Damaged/Robot/Sparks", "Death/Robot/Explosion"
+            }.Select(type =>
+            {
+                SimplePSController particles = GameObject.CreatePrefab(type, typeof(ParticleSystem), typeof(SimplePSController)).GetComponent<SimplePSController>();
+                SceneBuilder.Set(particles, "ParticleSystem", particles.GetComponent<ParticleSystem>());
+                return (BaseVFX)new SimpleParentedEffect { Type = type, RendererPrefab = particles };
+            }).ToArray());
 
             Find<LocalizationManager>(globals).SpecificParametrs = new[]
             {

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Brarorix.Concept.Common.VisualEffects;
 using Brarorix.Concept.Global.DailyTasks;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Menu.Result;
@@ -31,23 +33,27 @@ namespace Brarorix.Tests.Round
             AimAt(enemies[0].transform.position);
             Fire();
             Assert.That(100f - HP(enemies[0]), Is.InRange(BodyDamage * 0.9f, BodyDamage * 1.1f));
+            Assert.That(Bean<IPlayerManager>().GetMuzzleTransform().GetComponentInChildren<ParticleSystem>().isPlaying, Is.True, "the muzzle fire");
             EngineLoop.Run(1f);
             float hp = HP(enemies[0]);
             ShootHead(enemies[0]);
             Assert.That(hp - HP(enemies[0]), Is.InRange(BodyDamage * 1.8f, BodyDamage * 2.2f));
 
-            bool headshotShown = false;
+            bool headshotShown = false, sparksShown = false;
             foreach (SwarmHittable enemy in enemies)
                 for (int shot = 0; shot < 10 && enemy.HittableCollider.enabled; shot++)
                 {
                     AimAt(Head(enemy).position + Vector3.up * 0.1f);
                     Fire();
                     headshotShown |= Object.FindObjectsOfType<Animator>().Any(animator => animator.name.StartsWith("HeadshotMessage"));
+                    sparksShown |= Sparks().Any();
                     EngineLoop.Run(1f);
                 }
             Do("wait 1");
 
             Assert.That(headshotShown, Is.True);
+            Assert.That(sparksShown, Is.True, "on a badly hurt mob");
+            Assert.That(Sparks(), Is.Empty, "back in the pool once it died");
             IInfoStashManager stash = Bean<IInfoStashManager>();
             Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Win), "the wave's kill task ended the scenario");
             MissionReward reward = stash.GetRewardForRound();
@@ -99,6 +105,12 @@ namespace Brarorix.Tests.Round
                 MultiKillLevel.None, MultiKillLevel.None, MultiKillLevel.Combo3, MultiKillLevel.None, MultiKillLevel.Combo5
             }));
             Assert.That(counter.FinalizeAndGetCount(), Is.EqualTo(8));
+        }
+
+        /// <summary>The effects that play on a mob's body: its sparks when it is badly hurt.</summary>
+        private static IEnumerable<SimplePSController> Sparks()
+        {
+            return Object.FindObjectsOfType<SimplePSController>().Where(effect => effect.GetComponentInParent<SwarmHittable>() != null);
         }
     }
 }
