@@ -20,7 +20,8 @@ namespace Brarorix.Host
     ///                               object of that name), as its button would: through the button (or slider) that
     ///                               the scene wires to it, to every handler on the touched object; a pointer event's
     ///                               argument is the finger's screen position "x,y" (left out: where the finger is);
-    /// show                          prints the open views with the texts and values of their widgets;
+    /// show                          prints the open views with the texts and values of their widgets and their
+    ///                               active images;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
     public static class Commands
@@ -202,6 +203,8 @@ namespace Brarorix.Host
                 return " = " + (((Toggle)widget).isOn ? "on" : "off");
             if (widget is Button)
                 return ((Button)widget).interactable ? " [button]" : " [button, disabled]";
+            if (widget is Image && ((Image)widget).enabled)
+                return " [image]";
             return null;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Global.Tutorial;
@@ -50,6 +51,8 @@ namespace Brarorix.Host
                 new HomeNews { Header = "NEWS_WEAPONS_HEADER", Description = "NEWS_WEAPONS_DESCRIPTION", Image = Resources.Load<Sprite>("News/Weapons") },
                 new HomeNews { Header = "NEWS_DAILY_HEADER", Description = "NEWS_DAILY_DESCRIPTION", Image = Resources.Load<Sprite>("News/Daily") }
             };
+            ScrollRect news = View<HomeView>(views).NewsScrollRect;
+            SceneBuilder.Set(news, "m_Content", Child(news.transform, "Content").transform);
 
             DailyRewardView dailyReward = View<DailyRewardView>(views);
             Child(dailyReward.DayRewardUIItemPrefab.transform, "Content/Title/Text");
@@ -65,6 +68,13 @@ namespace Brarorix.Host
             options.SoundToggle.onValueChanged.AddListener(options.SoundToggleClick);
             options.AutoAttackToggle.onValueChanged.AddListener(options.AutoAttackToggleClick);
             options.PlayerNameField.onEndEdit.AddListener(options.PlayerNameInputFieldEndEdit);
+            foreach (Slider slider in new[] { options.MusicSlider, options.SoundSlider, options.SensitivitySlider })
+            {
+                SliderPercentDisplay percent = slider.gameObject.AddComponent<SliderPercentDisplay>();
+                percent.Slider = slider;
+                SceneBuilder.Fill(percent);
+                percent.PercentText.transform.SetParent(percent.PercentHandler, false);
+            }
             Child(View<IAPView>(views).transform, "Panel/Footer/PackagesButton");
             GunShopView gunShop = View<GunShopView>(views);
             foreach (string currency in new[] { "gem", "gold" })
@@ -76,6 +86,20 @@ namespace Brarorix.Host
             foreach (string useText in new[] { "useButtonEquipText", "useButtonUpgradeText" })
                 ((Component)SceneBuilder.Get(gunShop, useText)).transform.SetParent(((Component)SceneBuilder.Get(gunShop, "useButton")).transform, false);
             Stats((WeaponStatsBlockUIHelper)SceneBuilder.Get(gunShop, "StatsHelper"), "/", true);
+            // a button per weapon type, with the count of its guns owned
+            Type typeButton = typeof(GunShopView).GetNestedType("TypeButtonVewContainer", BindingFlags.NonPublic);
+            WeaponType[] weaponTypes = (WeaponType[])Enum.GetValues(typeof(WeaponType));
+            Array typeButtons = Array.CreateInstance(typeButton, weaponTypes.Length);
+            for (int i = 0; i < weaponTypes.Length; i++)
+            {
+                object container = Activator.CreateInstance(typeButton);
+                GameObject button = Child(gunShop.transform, "TypeButtons/" + weaponTypes[i], typeof(Button));
+                typeButton.GetField("MainButton").SetValue(container, button.GetComponent<Button>());
+                typeButton.GetField("CurrentWeaponType").SetValue(container, weaponTypes[i]);
+                SceneBuilder.Fill(container, button.transform);
+                typeButtons.SetValue(container, i);
+            }
+            SceneBuilder.Set(gunShop, "typeButtonVewContainers", typeButtons);
             UpgradeView upgrade = View<UpgradeView>(views);
             Stats((WeaponStatsBlockUIHelper)SceneBuilder.Get(upgrade, "statsBlockHelper"), "+", false);
             SceneBuilder.Set(upgrade, "weaponUpgradeUiHelpers", Enum.GetNames(typeof(WeaponUpgradeType)).Select(name =>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Brarorix.Concept.Common.VisualEffects;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Loading;
@@ -78,6 +79,8 @@ namespace Brarorix.Host
             analytics.RelibleAnalyticsSendDeltaTime = 10f;
             analytics.AnalyticsReliableSendCount = 3;
             analytics.gameObject.AddComponent<DummyAnalyticsAdapter>();
+            analytics.gameObject.AddComponent<GoogleAnalyticsAdapter>();
+            analytics.gameObject.AddComponent<UnityAnalyticsAdapter>();
             SceneBuilder.Set(analytics, "timeTrackingHelper", analytics.gameObject.AddComponent<AnalyticsTimeTrackingHelper>());
 
             SoundManager sound = Find<SoundManager>(globals);
@@ -85,8 +88,23 @@ namespace Brarorix.Host
             SceneBuilder.Set(sound, "normalSnapshot", sound.Mixer.FindSnapshot("Normal"));
             SceneBuilder.Set(sound, "pausedSnapshot", sound.Mixer.FindSnapshot("Paused"));
             AudioSource source = GameObject.CreatePrefab("SoundSource", typeof(AudioSource)).GetComponent<AudioSource>();
+            // the background music's source loops
+            AudioSource music = GameObject.CreatePrefab("MusicSource", typeof(AudioSource)).GetComponent<AudioSource>();
+            SceneBuilder.Set(music, "m_Loop", true);
             foreach (SoundGroup group in sound.SoundBase.Groups)
-                group.SourcePrefab = source;
+                group.SourcePrefab = group.Name == "Music" ? music : source;
+
+            // The effects that follow the part they are played on (ParentedVFXParameters): a blank particle system each.
+            SceneBuilder.Set(Find<VFXManager>(globals), "effects", new[]
+            {
+                "Muzzle fire/Bullet/Medium", "Muzzle fire/Bullet/Heavy", "Buff/Player/QuadDamage", "Buff/Player/Adrenaline",
+                "PickUp/Money/Spawn", "Damaged/Robot/Sparks", "Death/Robot/Explosion"
+            }.Select(type =>
+            {
+                SimplePSController particles = GameObject.CreatePrefab(type, typeof(ParticleSystem), typeof(SimplePSController)).GetComponent<SimplePSController>();
+                SceneBuilder.Set(particles, "ParticleSystem", particles.GetComponent<ParticleSystem>());
+                return (BaseVFX)new SimpleParentedEffect { Type = type, RendererPrefab = particles };
+            }).ToArray());
 
             Find<LocalizationManager>(globals).SpecificParametrs = new[]
             {
