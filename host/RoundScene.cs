@@ -133,7 +133,10 @@ namespace Brarorix.Host
             spawn.MobName = "BaseEnemy";
             spawn.Count = 2;
             spawn.SpawnAreaSize = 2f;
+            // the wave's own robots, not the street's pedestrians, end it
             SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "needKillCount", 2);
+            SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "useTargetEnemyType", true);
+            SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "targetEnemyType", spawn.MobName);
         }
 
         /// <summary>The location: the ground, its bounds along the edge of the ground and of its path map (the player

@@ -53,6 +53,28 @@ namespace Brarorix.Tests.Round
             Assert.That(HP(far), Is.EqualTo(100f));
         }
 
+        [Test]
+        public void In_the_street_the_ability_shoots_the_wave_and_the_pedestrians_around_and_the_result_counts_the_multikill()
+        {
+            StartMission(round: RoundScene.WalkRound);
+            Do("wait 20");
+            Do("click MoveJoystick.OnPointerDown -78,62");
+            Do("wait 0.5");
+            Do("click MoveJoystick.OnPointerUp");
+            Do("click MoveJoystick.OnPointerDown 0,100");
+            Do("wait 0.5");
+            Do("click MoveJoystick.OnPointerUp");
+            Assert.That(Enemies(), Has.Length.EqualTo(2), "the wave came after the walk");
+
+            UseTheAbility();
+            Do("wait 1");
+
+            IInfoStashManager stash = Bean<IInfoStashManager>();
+            Assert.That(stash.GetRoundStatus(), Is.EqualTo(RoundStatus.Win), "the wave's robots dead, not only the pedestrians");
+            Assert.That(stash.GetRewardForRound().KillCount, Is.GreaterThanOrEqualTo(4), "the two robots and the pedestrians about");
+            Assert.That(stash.GetRewardForRound().MultikillCount, Is.GreaterThanOrEqualTo(3), "three kills or more in a row");
+        }
+
         /// <summary>A tap on the ability button, and the frames until the game view is back (its shots are shown in
         /// slow motion).</summary>
         private static void UseTheAbility()
