@@ -181,6 +181,10 @@ namespace Brarorix.Concept.Round.Scenario
 
         public void Win()
         {
+            if (isLosing)
+            {
+                return;
+            }
             soundManager.Stop(backgoundSoundId);
             soundManager.Play("Event/LevelEnd");
             MissionReward roundReward = new MissionReward(
