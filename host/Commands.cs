@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Brarorix.Concept.Common.BaseUIClasses;
+using Brarorix.Concept.Round.Camera;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -20,7 +21,8 @@ namespace Brarorix.Host
     ///                               object of that name), as its button would: through the button (or slider) that
     ///                               the scene wires to it, to every handler on the touched object; a pointer event's
     ///                               argument is the finger's screen position "x,y" (left out: where the finger is);
-    /// show                          prints the open views with the texts and values of their widgets;
+    /// show                          prints the open views with the texts and values of their widgets, and the round's
+    ///                               camera mode and fog;
     /// wait seconds                  runs the frames of that game time.
     /// </summary>
     public static class Commands
@@ -187,6 +189,12 @@ namespace Brarorix.Host
                         screen.Append("  ").Append(PathOf(widget.transform, view.transform)).Append(value).AppendLine();
                 }
             }
+            // The round's camera: the mode it films in, and the fog it sees through.
+            foreach (CameraManager camera in Object.FindObjectsOfType<CameraManager>().Where(camera => camera.GetCurrentMode() != null))
+                screen.Append("[Camera] ").Append(camera.GetCurrentMode().GetName())
+                    .Append(RenderSettings.fog ? string.Format(CultureInfo.InvariantCulture, ", fog {0:0.#}-{1:0.#} m",
+                        RenderSettings.fogStartDistance, RenderSettings.fogEndDistance) : "")
+                    .AppendLine();
             return screen.ToString().TrimEnd();
         }
 

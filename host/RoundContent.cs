@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Brarorix.Concept.Global.Tutorial;
+using Brarorix.Concept.Round.AvaliableArea;
 using Brarorix.Concept.Round.Boss;
 using Brarorix.Concept.Round.Environment;
 using Brarorix.Concept.Round.GameUI;
@@ -13,14 +14,16 @@ using Brarorix.Concept.Round.Scenario.Tasks;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Concept.Round.UIMark;
 using UnityEngine;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 
 namespace Brarorix.Host
 {
     /// <summary>
     /// What the rounds hold beside the plain wave: the walk to the waypoints before the wave (RoundMainT1_2) with the
-    /// pedestrians of its street, the boss (RoundMainT1_Boss), the location's crate and explosive barrel, the move
-    /// stick and waypoint marks of the game view, and the autoplay component (PlayerControllSimulator).
+    /// pedestrians of its street and the gate that opens for the wave, the boss (RoundMainT1_Boss) with his entrance's
+    /// camera modes and timelines, the location's crate and explosive barrel, the move stick and waypoint marks of the
+    /// game view, and the autoplay component (PlayerControllSimulator).
     /// </summary>
     public static partial class RoundScene
     {
@@ -32,6 +35,7 @@ namespace Brarorix.Host
         public static readonly Vector3[] BossRoute = { new Vector3(8f, 0f, -4f), new Vector3(1f, 0f, -6f) };
         public static readonly Vector3 Crate = new Vector3(-3f, 0.5f, -7.5f);
         public static readonly Vector3 Barrel = new Vector3(3f, 0.5f, -7.5f);
+        public static readonly Vector3 Gate = new Vector3(-5f, 1f, 6f);
         public static readonly Vector3[] PedestrianRoute =
             { new Vector3(-12f, 0f, -10f), new Vector3(-11f, 0f, 6f), new Vector3(-7f, 0f, 5f), new Vector3(-8f, 0f, -9f) };
 
@@ -73,32 +77,86 @@ namespace Brarorix.Host
             area.SetActive(true);
         }
 
-        /// <summary>The walk: the player goes by the waypoints, the last one ends the step.</summary>
-        private static void WalkStep(GameObject scenario)
+        /// <summary>The walk: the area's walls are the dark ones; the player goes by the waypoints, the last one ends
+        /// the step; there the gate ahead opens for the wave, the area closes round him and the fog thickens.</summary>
+        private static void WalkSteps(GameObject scenario)
         {
+            GameObject street = Step(scenario, "Street", typeof(WriteMessageActionTask), typeof(SwapSphereAreaTypeActionTask));
+            Message(street, "Walk_FollowMessage_Key");
+            SceneBuilder.Set(street.GetComponent<SwapSphereAreaTypeActionTask>(), "invisibleWallType", InvisibleWallType.Dark);
             Step(scenario, "Walk", typeof(MovePlayerActionTask), typeof(PlayerMovingWaitTask))
                 .GetComponent<MovePlayerActionTask>().Route = Waypoints.Select(point => Point("Waypoint", point)).ToArray();
+
+            GameObject opens = Step(scenario, "GateOpens", typeof(SetGameObjectActiveActionTask), typeof(SetSphereAreaActionTask), typeof(WriteMessageActionTask),
+                typeof(SetFogSettingsTask));
+            opens.transform.position = Waypoints[Waypoints.Length - 1];
+            SceneBuilder.Set(opens.GetComponent<SetGameObjectActiveActionTask>(), "gameObject", Box("Gate", Gate, new Vector3(4f, 2f, 0.5f)).gameObject);
+            SceneBuilder.Set(opens.GetComponent<SetSphereAreaActionTask>(), "radius", 10f);
+            Message(opens, "Walk_GateMessage_Key");
+            SetFogSettingsTask fog = opens.GetComponent<SetFogSettingsTask>();
+            SceneBuilder.Set(fog, "minDistance", 5f);
+            SceneBuilder.Set(fog, "maxDistance", 40f);
+            SceneBuilder.Set(fog, "isNeedLerp", true);
+            SceneBuilder.Set(fog, "lerpTime", 3f);
         }
 
-        /// <summary>The boss comes round the wall to the player, strikes twice, then fights on; his death, whenever it
-        /// comes, wins.</summary>
+        /// <summary>The boss comes round the wall to the player, a camera following him from behind the place where he
+        /// stops, while the location's timelines and his entrance's play; he roars in a cut-scene (the game view
+        /// closed, the player invincible, the camera orbiting him), strikes twice, then fights on. His death, whenever
+        /// it comes, wins; once the player's HP is down to half, a timer gives him ten seconds, and its end loses.</summary>
         private static void BossSteps(GameObject scenario)
         {
             scenario.AddComponent<BossDieWaitTask>();
-            GameObject comes = Step(scenario, "BossComes", typeof(SpawnBossActionTask), typeof(MoveBossActionTask), typeof(BossMovingWaitTask));
+            Transform[] route = BossRoute.Select(point => Point("BossRoutePoint", point)).ToArray();
+            GameObject comes = Step(scenario, "BossComes", typeof(SpawnBossActionTask), typeof(SwapCameraActionTask), typeof(EnvironmentTimelinesStartActionTask),
+                typeof(TimelineStartActionTask), typeof(MoveBossActionTask), typeof(BossMovingWaitTask));
             SpawnBossActionTask spawn = comes.GetComponent<SpawnBossActionTask>();
             spawn.Boss = Boss();
             Transform spawnPoint = Point("BossSpawn", BossSpawn);
             spawnPoint.rotation = Quaternion.LookRotation(Vector3.back);
             SceneBuilder.Set(spawn, "spawnPoint", spawnPoint);
-            SceneBuilder.Set(comes.GetComponent<MoveBossActionTask>(), "route", BossRoute.Select(point => Point("BossRoutePoint", point)).ToArray());
+            SwapCamera(comes, CameraBehaviourNames.BasicCameraName, route[route.Length - 1]);
+            SceneBuilder.Set(comes.GetComponent<EnvironmentTimelinesStartActionTask>(), "playableDirectors", new[] { Timeline("LocationTimeline", 10f, true) });
+            SceneBuilder.Set(comes.GetComponent<TimelineStartActionTask>(), "playableDirector", Timeline("BossEntranceTimeline", 2f, false));
+            SceneBuilder.Set(comes.GetComponent<TimelineStartActionTask>(), "detachedObjects", new GameObject[0]);
+            SceneBuilder.Set(comes.GetComponent<MoveBossActionTask>(), "route", route);
 
-            BossDoActionByIDActionTask strikes = Step(scenario, "BossStrikes", typeof(BossDoActionByIDActionTask), typeof(BossActionFinishWaitTask))
-                .GetComponent<BossDoActionByIDActionTask>();
-            strikes.BossAcctionID = (int)SimpleBossActionTypes.MeleeAttak;
-            strikes.Count = 2;
-            Step(scenario, "BossFights", typeof(BossDoActionByIDActionTask), typeof(BossDieWaitTask))
-                .GetComponent<BossDoActionByIDActionTask>().BossAcctionID = (int)SimpleBossActionTypes.MeleeAttak;
+            GameObject roars = Step(scenario, "BossRoars", typeof(SetPlayerInvincibleActionTask), typeof(SwapCameraActionTask), typeof(TimelineWaitTask));
+            SceneBuilder.Set(roars.GetComponent<SetPlayerInvincibleActionTask>(), "isInvincible", true);
+            SwapCamera(roars, CameraBehaviourNames.OrbitCameraName, route[route.Length - 1]);
+            SceneBuilder.Set(roars.GetComponent<TimelineWaitTask>(), "playableDirector", Timeline("BossRoarTimeline", 3f, false));
+            SceneBuilder.Set(roars.GetComponent<TimelineWaitTask>(), "detachedObjects", new GameObject[0]);
+
+            GameObject strikes = Step(scenario, "BossStrikes", typeof(SwapCameraActionTask), typeof(SetPlayerInvincibleActionTask), typeof(BossDoActionByIDActionTask),
+                typeof(BossActionFinishWaitTask));
+            SwapCamera(strikes, CameraBehaviourNames.ThirdPersonCameraName, null);
+            strikes.GetComponent<BossDoActionByIDActionTask>().BossAcctionID = (int)SimpleBossActionTypes.MeleeAttak;
+            strikes.GetComponent<BossDoActionByIDActionTask>().Count = 2;
+            GameObject fights = Step(scenario, "BossFights", typeof(BossDoActionByIDActionTask), typeof(HPWaitTask));
+            fights.GetComponent<BossDoActionByIDActionTask>().BossAcctionID = (int)SimpleBossActionTypes.MeleeAttak;
+            fights.GetComponent<HPWaitTask>().IsGreater = true;
+            fights.GetComponent<HPWaitTask>().WaitedHP = 50f;
+            GameObject lastStand = Step(scenario, "LastStand", typeof(WriteMessageActionTask), typeof(TimerWaitTask));
+            Message(lastStand, "Boss_HurryMessage_Key");
+            lastStand.GetComponent<TimerWaitTask>().WaitTime = 10f;
+            SceneBuilder.Set(lastStand.GetComponent<TimerWaitTask>(), "isNeedDisplayTimer", true);
+            Step(scenario, "TimeOut", typeof(LoseActionTask));
+        }
+
+        /// <summary>The camera's mode from the step on, looking at the point (none: at the player).</summary>
+        private static void SwapCamera(GameObject step, string mode, Transform lookAt)
+        {
+            SceneBuilder.Set(step.GetComponent<SwapCameraActionTask>(), "modeName", mode);
+            SceneBuilder.Set(step.GetComponent<SwapCameraActionTask>(), "lookAtObject", lookAt);
+        }
+
+        /// <summary>A timeline of that length; a cut-scene's object waits inactive until its task plays it.</summary>
+        private static PlayableDirector Timeline(string name, double duration, bool active)
+        {
+            PlayableDirector director = new GameObject(name, typeof(PlayableDirector)).GetComponent<PlayableDirector>();
+            SceneBuilder.Set(director, "m_Duration", duration);
+            director.gameObject.SetActive(active);
+            return director;
         }
 
         private static GameObject Step(GameObject scenario, string name, params System.Type[] tasks)

@@ -44,6 +44,7 @@ namespace Brarorix.Host
             Resources.RegisterPrefab("Round/PlayerRagdoll", () => Humanoid("PlayerRagdoll"));
             Resources.RegisterPrefab("Round/Mobs/BaseEnemy", Mob);
             Resources.RegisterPrefab("Round/InvisibleWall", () => GameObject.CreatePrefab("InvisibleWall", typeof(Animator)));
+            Resources.RegisterPrefab("Round/InvisibleWallDark", () => GameObject.CreatePrefab("InvisibleWallDark", typeof(Animator)));
             Resources.RegisterPrefab("Round/NextPointEffect", () => GameObject.CreatePrefab("NextPointEffect"));
             Resources.RegisterPrefab("Weapons/GameModel", WeaponModel);
             Resources.RegisterPrefab("Weapons/IKPoints", WeaponIKPoints);
@@ -75,6 +76,18 @@ namespace Brarorix.Host
             behaviour.XSpeed = behaviour.YSpeed = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
             behaviour.YLimitMax = 60f;
             behaviour.YLimitMin = -30f;
+            // The scenario's camera modes: an orbit round a point, and a camera that follows one from behind.
+            OrbitCameraBehaviour orbit = new GameObject("Orbit", typeof(OrbitCameraBehaviour)).GetComponent<OrbitCameraBehaviour>();
+            orbit.transform.SetParent(camera.transform, false);
+            orbit.OrbitRadius = 6f;
+            orbit.UpRotationSpeed = 120f;
+            orbit.VerticalAngle = 20f;
+            orbit.PositionLerpSpeed = orbit.RotationLerpSpeed = 20f;
+            orbit.TargetOffset = Vector3.up * 1.5f;
+            BasicCameraBehaviour basic = new GameObject("Basic", typeof(BasicCameraBehaviour)).GetComponent<BasicCameraBehaviour>();
+            basic.transform.SetParent(camera.transform, false);
+            basic.TargetOffset = Vector3.up * 1.5f;
+            basic.CameraOffset = new Vector3(2f, 1.5f, -6f);
 
             managers.OfType<PauseUIController>().Single().QuitSceneName = Scenes.Menu;
             SwarmManager swarm = managers.OfType<SwarmManager>().Single();
@@ -95,7 +108,8 @@ namespace Brarorix.Host
         }
 
         /// <summary>The plain scenario: one wave of mobs and the wait for their kills; the scenario's end wins and the
-        /// player's death loses.</summary>
+        /// player's death loses. The tutorial's wave comes with its lessons: the gun fires by itself at the first
+        /// robot; then the auto attack is off, and a headshot (or the last robot's fall) ends the round.</summary>
         private static void BuildScenario(SceneContext context, Transform playerStart, string round)
         {
             GameObject scenario = new GameObject("Scenario", typeof(ScenarioManager), typeof(ScenarioEndWaitTask), typeof(PlayerDieWaitTask));
@@ -112,7 +126,10 @@ namespace Brarorix.Host
                 return;
             }
             if (round == WalkRound)
-                WalkStep(scenario);
+                WalkSteps(scenario);
+            bool tutorial = round == Scenes.TutorialRound;
+            if (tutorial)
+                Message(Step(scenario, "Lesson", typeof(WriteMessageActionTask)), "Tutorial_AutoAttackMessage_Key");
 
             GameObject wave = new GameObject("Wave", typeof(SpawnEnemiesActionTask), typeof(KillWaitTask));
             wave.transform.SetParent(scenario.transform, false);
@@ -123,7 +140,22 @@ namespace Brarorix.Host
             spawn.MobName = "BaseEnemy";
             spawn.Count = 2;
             spawn.SpawnAreaSize = 2f;
-            SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "needKillCount", 2);
+            SceneBuilder.Set(wave.GetComponent<KillWaitTask>(), "needKillCount", tutorial ? 1 : 2);
+            if (!tutorial)
+                return;
+
+            GameObject headshot = Step(scenario, "Headshot", typeof(EnableDisableAutoAttackActionTask), typeof(WriteMessageActionTask), typeof(HeadshotWaitTask),
+                typeof(KillWaitTask));
+            Message(headshot, "Tutorial_HeadshotMessage_Key");
+            SceneBuilder.Set(headshot.GetComponent<HeadshotWaitTask>(), "targetHeadshotCount", 1);
+            SceneBuilder.Set(headshot.GetComponent<KillWaitTask>(), "needKillCount", 1);
+        }
+
+        /// <summary>The step's message on the game view, by its localization key, for five seconds.</summary>
+        private static void Message(GameObject step, string key)
+        {
+            SceneBuilder.Set(step.GetComponent<WriteMessageActionTask>(), "message", key);
+            SceneBuilder.Set(step.GetComponent<WriteMessageActionTask>(), "displayTime", 5f);
         }
 
         /// <summary>The location: the ground, its bounds along the edge of the ground and of its path map (the player

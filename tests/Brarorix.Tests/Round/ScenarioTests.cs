@@ -20,13 +20,16 @@ namespace Brarorix.Tests.Round
             StartTutorial();
             Assert.That(Enemies(), Has.Length.EqualTo(2), "the wave's action task spawned them");
 
-            // the player turns to each robot as it comes; the gun fires by itself on a robot (the auto attack)
+            // the player turns to each robot as it comes and fires (the tutorial turns the auto attack off after the first)
             while (SceneManager.GetActiveScene().name != Scenes.Menu && Time.time < 60f)
             {
                 Vector3 player = Bean<IPlayerManager>().GetCurrentPlayerPosition();
                 SwarmHittable nearest = Enemies().Where(enemy => HP(enemy) > 0f).OrderBy(enemy => Vector3.Distance(enemy.transform.position, player)).FirstOrDefault();
                 if (nearest != null)
+                {
                     AimAt(nearest.transform.position);
+                    Fire();
+                }
                 EngineLoop.Run(0.5f);
             }
 
