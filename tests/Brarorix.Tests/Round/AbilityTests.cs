@@ -58,12 +58,7 @@ namespace Brarorix.Tests.Round
         {
             StartMission(round: RoundScene.WalkRound);
             Do("wait 20");
-            Do("click MoveJoystick.OnPointerDown -78,62");
-            Do("wait 0.5");
-            Do("click MoveJoystick.OnPointerUp");
-            Do("click MoveJoystick.OnPointerDown 0,100");
-            Do("wait 0.5");
-            Do("click MoveJoystick.OnPointerUp");
+            WalkTheStreet();
             Assert.That(Enemies(), Has.Length.EqualTo(2), "the wave came after the walk");
 
             UseTheAbility();

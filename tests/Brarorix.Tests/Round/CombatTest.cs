@@ -39,6 +39,17 @@ namespace Brarorix.Tests.Round
             }
         }
 
+        /// <summary>The walk round's walk by the move stick: to the first waypoint, then to the second.</summary>
+        protected static void WalkTheStreet()
+        {
+            Do("click MoveJoystick.OnPointerDown -78,62");
+            Do("wait 0.5");
+            Do("click MoveJoystick.OnPointerUp");
+            Do("click MoveJoystick.OnPointerDown 0,100");
+            Do("wait 0.5");
+            Do("click MoveJoystick.OnPointerUp");
+        }
+
         /// <summary>One tap on the fire button: one shot.</summary>
         protected static void Fire()
         {

@@ -39,12 +39,7 @@ namespace Brarorix.Tests.Round
             Assert.That(Do("show"), Does.Contain("Message(Clone): 跟着标记穿过街道").And.Not.Contain("fog"));
             Assert.That(Object.FindObjectsOfType<Animator>().Count(animator => animator.name.StartsWith("InvisibleWallDark")), Is.EqualTo(1));
             GameObject gate = Object.FindObjectsOfType<BoxCollider>().Single(box => box.name == "Gate").gameObject;
-            Do("click MoveJoystick.OnPointerDown -78,62");
-            Do("wait 0.5");
-            Do("click MoveJoystick.OnPointerUp");
-            Do("click MoveJoystick.OnPointerDown 0,100");
-            Do("wait 0.5");
-            Do("click MoveJoystick.OnPointerUp");
+            WalkTheStreet();
             Assert.That(gate.activeSelf, Is.False);
             IAvaliableAreaManager area = Bean<IAvaliableAreaManager>();
             Assert.That(area.GetAreaRadius(), Is.EqualTo(10f));
