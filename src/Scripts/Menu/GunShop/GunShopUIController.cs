@@ -163,9 +163,8 @@ namespace Brarorix.Concept.Menu.GunShop
         // The purchase that can be paid is confirmed first (the popup's YES), as its test's popup confirms it.
         private void BuyGun(GoodsType currencyType, int currentPrice, int gunID, Action bought)
         {
-            if (goodsManager.GetGoodsValue<int>(currencyType) < currentPrice)
+            if (!CanPay(currencyType, currentPrice))
             {
-                yesOrNoView.OpenNotEnoghCurrencyPopup(currencyType == GoodsType.Crystalls);
                 return;
             }
 
@@ -374,13 +373,23 @@ namespace Brarorix.Concept.Menu.GunShop
 
         private bool Pay(GoodsType currencyType, int price)
         {
+            if (!CanPay(currencyType, price))
+            {
+                return false;
+            }
+
+            goodsManager.ChangeGoodsValue(currencyType, -price);
+            return true;
+        }
+
+        private bool CanPay(GoodsType currencyType, int price)
+        {
             if (goodsManager.GetGoodsValue<int>(currencyType) < price)
             {
                 yesOrNoView.OpenNotEnoghCurrencyPopup(currencyType == GoodsType.Crystalls);
                 return false;
             }
 
-            goodsManager.ChangeGoodsValue(currencyType, -price);
             return true;
         }
 
