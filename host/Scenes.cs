@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Brarorix.Concept.Common.VisualEffects;
 using Brarorix.Concept.Global.Analytics;
+using Brarorix.Concept.Global.ExternalThreadExecuter;
 using Brarorix.Concept.Global.IAPManager;
 using Brarorix.Concept.Global.Loading;
 using Brarorix.Concept.Global.Localization;
@@ -60,6 +61,12 @@ namespace Brarorix.Host
             SceneBuilder.Set(tutorialView, "pointers", Pointers(tutorialView));
             SceneBuilder.Wire((Button)SceneBuilder.Get(tutorialView, "skipTutorialButton"), tutorialView.SkipTutorialClick);
             SceneBuilder.Set(Find<IAPManager>(globals), "menuSceneName", Menu);
+            // The worker thread takes its jobs between frames, and takes no game time: its thread is on while it has one.
+            ExternalThreadExecuter worker = Find<ExternalThreadExecuter>(globals);
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            EngineLoop.WorkerLock = typeof(ExternalThreadExecuter).GetField("lockObject", Private).GetValue(worker);
+            FieldInfo workerThread = typeof(ExternalThreadExecuter).GetField("externalThread", Private);
+            EngineLoop.WorkerBusy = () => workerThread.GetValue(worker) != null;
 
             AnalyticsManager analytics = Find<AnalyticsManager>(globals);
             // Each event is sent under its type's name; those that the callers send with a value name it.

@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -32,6 +33,13 @@ namespace UnityEngine
         /// <summary>The physics step, after the scripts' FixedUpdate.</summary>
         internal static event Action PhysicsStep;
 
+        /// <summary>
+        /// A worker thread that the host names: the lock that it takes its jobs under, and whether it has one in hand. It
+        /// takes them between frames only, and no frame runs until they are done, so a job takes no game time.
+        /// </summary>
+        public static object WorkerLock;
+        public static Func<bool> WorkerBusy;
+
         /// <summary>Forgets every object, scene, time and preference: a fresh player whose data lives in dataPath.</summary>
         public static void Reset(string dataPath)
         {
@@ -51,6 +59,7 @@ namespace UnityEngine
             Application.Reset(dataPath);
             PlayerPrefs.Load();
             Random.InitState(0);
+            WorkerLock = null;
         }
 
         /// <summary>Runs the frames of that much unscaled game time.</summary>
@@ -62,6 +71,18 @@ namespace UnityEngine
         }
 
         public static void Frame()
+        {
+            if (WorkerLock == null)
+            {
+                RunFrame();
+                return;
+            }
+            SpinWait.SpinUntil(() => !WorkerBusy());
+            lock (WorkerLock)
+                RunFrame();
+        }
+
+        private static void RunFrame()
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Linq;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.Goods;
@@ -73,8 +72,7 @@ namespace Brarorix.Tests.Global
             Assert.That(Description(), Is.Null);
             Assert.That(DummyAnalyticsAdapter.LogList, Has.Member("DummyAnalyticsAdapter: TutMenu, Step, Menu/Start"));
             Assert.That(SceneManager.GetSceneByName("RoundMainT1_1").isLoaded, Is.True, "the main line's next round");
-            Stopwatch clock = Stopwatch.StartNew();
-            while (Object.FindObjectOfType<GameView>() == null && clock.Elapsed.TotalSeconds < 10)
+            for (int frame = 0; frame < 500 && Object.FindObjectOfType<GameView>() == null; frame++)
                 EngineLoop.Frame();
             Do("click TouchPad.OnDrag 640,360");
             Do("click TouchPad.OnDrag 800,450");

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Global.LoadScene;
@@ -52,10 +51,9 @@ namespace Brarorix.Tests.Round
 
         private static void WaitForTheRound()
         {
-            // The game reads and builds the location's path map on its worker thread, which takes its own (real)
-            // time: the round starts, and opens its game view, once that is done.
-            Stopwatch clock = Stopwatch.StartNew();
-            while (Object.FindObjectOfType<GameView>() == null && clock.Elapsed.TotalSeconds < 10)
+            // The game reads and builds the location's path map on its worker thread: the round starts, and opens its
+            // game view, in the frames after that.
+            for (int frame = 0; frame < 500 && Object.FindObjectOfType<GameView>() == null; frame++)
                 EngineLoop.Frame();
             Do("wait 1");
         }
