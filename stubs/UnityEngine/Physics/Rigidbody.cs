@@ -73,7 +73,10 @@ namespace UnityEngine
                 velocity = Vector3.zero;
         }
 
-        /// <summary>Moves the body by move, or up to the first solid collider on its way; whether it met one.</summary>
+        /// <summary>
+        /// Moves the body by move, or up to the first solid collider on its way; whether it met one. The body keeps a
+        /// skin's width from the collider, however it is pushed again.
+        /// </summary>
         internal bool Sweep(Vector3 move)
         {
             float length = move.magnitude;

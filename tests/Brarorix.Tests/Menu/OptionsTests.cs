@@ -16,10 +16,11 @@ namespace Brarorix.Tests.Menu
             Do("click DailyRewardView.Close");
             Do("click HomeView.OptionsClick");
 
-            Do("click OptionsView.MusicSliderChange 0.3");
+            Commands.Execute("click OptionsView.MusicSliderChange 0.3");
             Commands.Execute("click OptionsView.SoundToggleClick false");
             EngineLoop.Frame();
-            Assert.That(Commands.Execute("show"), Does.Contain("SoundSlider/PercentHandler/PercentText: 0%"), "shown as the slider moves");
+            Assert.That(Commands.Execute("show"), Does.Contain("SoundSlider/PercentHandler/PercentText: 0%")
+                .And.Contain("MusicSlider/PercentHandler/PercentText: 30%"), "shown as the sliders move, in whole percents");
             Do("wait 1");
             Assert.That(Commands.Execute("show"), Does.Not.Contain("PercentText"), "and hidden a second later");
             Do("click OptionsView.SensitivitySliderChange 0.6");

@@ -27,7 +27,7 @@ namespace Brarorix.Concept.Menu.Options
             float percent = (float)System.Math.Round(value / Slider.maxValue, 2) * 100;
             if (System.Math.Abs(lastPercent - percent) > 0.1f)
             {
-                PercentText.text = percent + "%";
+                PercentText.text = Mathf.RoundToInt(percent) + "%";
                 lastPercent = percent;
             }
             lastValueChangeTime = Time.unscaledTime;
