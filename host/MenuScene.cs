@@ -7,6 +7,7 @@ using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Global.Tutorial;
 using Brarorix.Concept.Global.Weapons;
 using Brarorix.Concept.Menu.DailyReward;
+using Brarorix.Concept.Menu.DailyTasks;
 using Brarorix.Concept.Menu.Energy;
 using Brarorix.Concept.Menu.Equip;
 using Brarorix.Concept.Menu.GunShop;
@@ -151,6 +152,14 @@ namespace Brarorix.Host
             SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(toolbarView, "BackButton", toolbarView.BackButtonClick), "Menu/BackButton");
             SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(loadout, "MissionsButton", loadout.MissionsButtonClicked), "Menu/Missions");
             SceneBuilder.Agent<ClickTutorialAgent>(SceneBuilder.Wire(missions.StartButton, missions.StartButtonClick, "UI/LevelStart"), "Menu/Start");
+
+            // The win's video double, the missions' next and previous round, a daily task's action (on the item's prefab).
+            WinView win = View<WinView>(views);
+            SceneBuilder.Wire((Button)SceneBuilder.Get(win, "doubleRewardsButton"), win.DoubleRewardsButtonClick);
+            SceneBuilder.Wire(missions.NextMissionButton, missions.NextMissionClick);
+            SceneBuilder.Wire(missions.PrevMissionButton, missions.PreviousMissionClick);
+            DailyTaskItem task = (DailyTaskItem)SceneBuilder.Get(View<DailyTasksView>(views), "dailyTaskItemPrefab");
+            SceneBuilder.Wire((Button)SceneBuilder.Get(task, "actionButton"), task.ItemActionClick);
 
             Transform toolbar = View<ToolbarView>(views).transform;
             foreach (GoodsType goods in new[] { GoodsType.Money, GoodsType.Crystalls })

@@ -197,6 +197,7 @@ namespace UnityEngine
             object plain = Activator.CreateInstance(type, true);
             foreach (FieldInfo field in SerializedFields.Of(type))
                 field.SetValue(plain, CloneValue(field.GetValue(value), map, depth + 1));
+            (plain as Events.UnityEventBase)?.CopyPersistentCalls((Events.UnityEventBase)value, target => CloneValue(target, map, depth + 1));
             return plain;
         }
     }

@@ -55,6 +55,13 @@ namespace UnityEngine.Events
             persistentCalls.Add(call);
         }
 
+        /// <summary>Stand-in only: an instantiated copy's persistent calls, each on the copy of its target.</summary>
+        internal void CopyPersistentCalls(UnityEventBase source, Func<object, object> copyOf)
+        {
+            foreach (Delegate call in source.persistentCalls)
+                persistentCalls.Add(call.Target is Object ? Delegate.CreateDelegate(call.GetType(), copyOf(call.Target), call.Method) : call);
+        }
+
         protected void Remove(Delegate listener)
         {
             listeners.Remove(listener);

@@ -51,6 +51,7 @@ namespace Brarorix.Tests.Menu
 
             Assert.That(Items().Select(item => ((Component)SceneBuilder.Get(item, "actionButton")).gameObject.activeSelf),
                 Is.EqualTo(new[] { false, true, true, false }));
+            Assert.That(Do("click DailyTaskItem#0.ItemActionClick"), Is.EqualTo("actionButton is not active"));
         }
 
         private static DailyTaskItem[] Items()

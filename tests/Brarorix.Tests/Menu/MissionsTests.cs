@@ -49,7 +49,7 @@ namespace Brarorix.Tests.Menu
         {
             StartInMissions();
             Assert.That(Lines(), Is.EqualTo(new[] { "LINE 1", "TOURNAMENT" }));
-            Assert.That(Open<MissionsView>().NextMissionButton.gameObject.activeSelf, Is.False);
+            Assert.That(Do("click MissionsView.NextMissionClick"), Is.EqualTo("NextMissionButton is not active"));
 
             Pass(11, 1);
 

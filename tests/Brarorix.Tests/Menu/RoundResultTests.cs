@@ -38,7 +38,7 @@ namespace Brarorix.Tests.Menu
 
             Do("click WinView.DoubleRewardsButtonClick");
             Assert.That(win.TotalRewardText.text, Is.EqualTo((2 * total).ToString()));
-            Assert.That(win.transform.Find("doubleRewardsButton").gameObject.activeSelf, Is.False, "a reward doubles once");
+            Assert.That(Do("click WinView.DoubleRewardsButtonClick"), Is.EqualTo("doubleRewardsButton is not active"), "a reward doubles once");
             Do("click WinView.Continue");
             Assert.That(Open<WinView>(), Is.Null);
             Assert.That(Do("show"), Does.Contain("Money: " + (1000 + 2 * total)));

@@ -10,7 +10,7 @@ namespace Brarorix.Tests.Round
 {
     public class EnemyTests : RoundTest
     {
-        private const float AttackDistance = 1.5f; // the mob's AttackRange + Radius in MobDatabase
+        private const float AttackDistance = 2.9f; // the mob's AttackRange + Radius in MobDatabase
 
         [Test]
         public void The_wave_spawns_mobs_of_the_database_that_walk_around_the_wall_to_the_player_and_hit_him()

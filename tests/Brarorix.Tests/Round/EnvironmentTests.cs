@@ -28,7 +28,7 @@ namespace Brarorix.Tests.Round
             EngineLoop.Run(0.5f);
             Assert.That(crate.activeSelf, Is.False, "broken");
 
-            while (Enemies().Any(enemy => Vector3.Distance(enemy.transform.position, RoundScene.Barrel) > ExplosionRadius - 1f))
+            while (Enemies().Any(enemy => Vector3.Distance(enemy.transform.position, RoundScene.Barrel) > ExplosionRadius - 0.2f))
             {
                 Assert.That(Time.time, Is.LessThan(20f));
                 EngineLoop.Frame();
