@@ -85,7 +85,7 @@ namespace UnityEngine
             Vector3 start = transform.position;
             Ray path = new Ray(start, move);
             RaycastHit hit;
-            if (PhysicsWorld.RaycastSolid(path, length, this, out hit))
+            if (PhysicsWorld.RaycastSolid(path, length + Skin, this, out hit))
             {
                 transform.position = start + path.direction * Mathf.Max(0f, hit.distance - Skin);
                 return true;
