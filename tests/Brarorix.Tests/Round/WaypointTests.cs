@@ -58,6 +58,11 @@ namespace Brarorix.Tests.Round
             Do("click MoveJoystick.OnPointerDown 0,100");
             Do("wait 3");
             Assert.That(player.GetCurrentPlayerPosition().z, Is.InRange(-0.1f, 0f), "at the wall across the way");
+            Do("click MoveJoystick.OnPointerUp");
+            Do("wait 1");
+            Do("click MoveJoystick.OnPointerDown 0,100");
+            Do("wait 3");
+            Assert.That(player.GetCurrentPlayerPosition().z, Is.InRange(-0.1f, 0f), "stopped by it, pushed again");
             Do("click MoveJoystick.OnPointerDown 100,0");
             Do("wait 8");
             Do("click MoveJoystick.OnPointerUp");
