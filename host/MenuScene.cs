@@ -136,7 +136,8 @@ namespace Brarorix.Host
             // missions' shop button that shows for its step only, the gun's purchase and its confirmation, its use, the
             // first slot, the toolbar's back, the loadout's missions and the missions' start. A key has one agent (the
             // tutorial refuses a second): the reward is taken on the result that the tutorial round is played for, a win.
-            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(View<WinView>(views), "ContinueButton", View<WinView>(views).Continue), "Menu/TakeRoundReward");
+            WinView win = View<WinView>(views);
+            SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(win, "ContinueButton", win.Continue), "Menu/TakeRoundReward");
             WiredButton(View<LoseView>(views), "ContinueButton", View<LoseView>(views).Continue);
             Brarorix.Concept.Menu.Missions.MissionsView missions = View<Brarorix.Concept.Menu.Missions.MissionsView>(views);
             Button tutorialShop = WiredButton(missions, "TutorialShopButton", missions.TutorialShopButtonClick);
@@ -154,7 +155,6 @@ namespace Brarorix.Host
             SceneBuilder.Agent<ClickTutorialAgent>(SceneBuilder.Wire(missions.StartButton, missions.StartButtonClick, "UI/LevelStart"), "Menu/Start");
 
             // The win's video double, the missions' next and previous round, a daily task's action (on the item's prefab).
-            WinView win = View<WinView>(views);
             SceneBuilder.Wire((Button)SceneBuilder.Get(win, "doubleRewardsButton"), win.DoubleRewardsButtonClick);
             SceneBuilder.Wire(missions.NextMissionButton, missions.NextMissionClick);
             SceneBuilder.Wire(missions.PrevMissionButton, missions.PreviousMissionClick);
