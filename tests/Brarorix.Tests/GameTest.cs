@@ -1,5 +1,7 @@
+using Brarorix.Concept.Round.GameUI;
 using Brarorix.Host;
 using Brarorix.Injectro.Core;
+using UnityEngine;
 
 namespace Brarorix.Tests
 {
@@ -22,6 +24,16 @@ namespace Brarorix.Tests
         protected static string Do(string line)
         {
             return GameHost.Execute(line);
+        }
+
+        /// <summary>
+        /// The frames until a round opens its game view: the game reads and builds the location's path map on its
+        /// worker thread, and the round starts in the frames after that.
+        /// </summary>
+        protected static void WaitForTheGameView()
+        {
+            for (int frame = 0; frame < 500 && Object.FindObjectOfType<GameView>() == null; frame++)
+                EngineLoop.Frame();
         }
 
         protected static T Bean<T>() where T : IBean

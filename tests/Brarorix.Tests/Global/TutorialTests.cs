@@ -2,7 +2,6 @@ using System.Linq;
 using Brarorix.Concept.Global.Analytics;
 using Brarorix.Concept.Global.Goods;
 using Brarorix.Concept.Global.Tutorial;
-using Brarorix.Concept.Round.GameUI;
 using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine;
@@ -72,8 +71,7 @@ namespace Brarorix.Tests.Global
             Assert.That(Description(), Is.Null);
             Assert.That(DummyAnalyticsAdapter.LogList, Has.Member("DummyAnalyticsAdapter: TutMenu, Step, Menu/Start"));
             Assert.That(SceneManager.GetSceneByName("RoundMainT1_1").isLoaded, Is.True, "the main line's next round");
-            for (int frame = 0; frame < 500 && Object.FindObjectOfType<GameView>() == null; frame++)
-                EngineLoop.Frame();
+            WaitForTheGameView();
             Do("click TouchPad.OnDrag 640,360");
             Do("click TouchPad.OnDrag 800,450");
             Assert.That(Description(), Is.Null, "the tutorial is over, its round's steps left or not");

@@ -3,7 +3,6 @@ using System.Linq;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Global.LoadScene;
 using Brarorix.Concept.Menu.Missions;
-using Brarorix.Concept.Round.GameUI;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using UnityEngine;
@@ -51,10 +50,7 @@ namespace Brarorix.Tests.Round
 
         private static void WaitForTheRound()
         {
-            // The game reads and builds the location's path map on its worker thread: the round starts, and opens its
-            // game view, in the frames after that.
-            for (int frame = 0; frame < 500 && Object.FindObjectOfType<GameView>() == null; frame++)
-                EngineLoop.Frame();
+            WaitForTheGameView();
             Do("wait 1");
         }
 
