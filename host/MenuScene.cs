@@ -138,7 +138,8 @@ namespace Brarorix.Host
             // tutorial refuses a second): the reward is taken on the result that the tutorial round is played for, a win.
             WinView win = View<WinView>(views);
             SceneBuilder.Agent<ClickTutorialAgent>(WiredButton(win, "ContinueButton", win.Continue), "Menu/TakeRoundReward");
-            WiredButton(View<LoseView>(views), "ContinueButton", View<LoseView>(views).Continue);
+            LoseView lose = View<LoseView>(views);
+            WiredButton(lose, "ContinueButton", lose.Continue);
             Brarorix.Concept.Menu.Missions.MissionsView missions = View<Brarorix.Concept.Menu.Missions.MissionsView>(views);
             Button tutorialShop = WiredButton(missions, "TutorialShopButton", missions.TutorialShopButtonClick);
             tutorialShop.gameObject.SetActive(false);
@@ -161,7 +162,7 @@ namespace Brarorix.Host
             DailyTaskItem task = (DailyTaskItem)SceneBuilder.Get(View<DailyTasksView>(views), "dailyTaskItemPrefab");
             SceneBuilder.Wire((Button)SceneBuilder.Get(task, "actionButton"), task.ItemActionClick);
 
-            Transform toolbar = View<ToolbarView>(views).transform;
+            Transform toolbar = toolbarView.transform;
             foreach (GoodsType goods in new[] { GoodsType.Money, GoodsType.Crystalls })
                 Child(toolbar, goods.ToString(), typeof(Text)).AddComponent<GoodsDisplay>().Type = goods;
             SceneBuilder.Fill(Child(toolbar, "Level").AddComponent<LevelDisplay>());
