@@ -122,8 +122,10 @@ namespace Brarorix.Host
                 method.Invoke(receiver, values);
             else if (!widget.gameObject.activeInHierarchy)
                 return PathOf(widget.transform, receiver.transform) + " is not active";
+            else if (widget is Slider && values.Length == 0)
+                method.Invoke(receiver, values);
             else if (widget is Slider)
-                ((Slider)widget).value = (float)values[0];
+                ((Slider)widget).value = Convert.ToSingle(values[0], CultureInfo.InvariantCulture);
             else
                 foreach (Type pointerEvent in new[] { typeof(IPointerDownHandler), typeof(IPointerUpHandler), typeof(IPointerClickHandler) })
                     Send(widget.gameObject, pointerEvent, pointerEvent.GetMethods()[0].Name, new object[] { Finger });
