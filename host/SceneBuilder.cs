@@ -22,6 +22,8 @@ namespace Brarorix.Host
     {
         private static readonly Type[] GameTypes = typeof(SceneContext).Assembly.GetTypes();
 
+        private static readonly HashSet<Type> Filling = new HashSet<Type>();
+
         public static T Context<T>() where T : SceneContext
         {
             return new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();
@@ -77,7 +79,17 @@ namespace Brarorix.Host
         /// never leaves null) are filled likewise, their widgets under a child of their name.</summary>
         public static Component Fill(Component component)
         {
-            Fill(component, component.transform);
+            Type componentType = component.GetType();
+            if (!Filling.Add(componentType))
+                return component;
+            try
+            {
+                Fill(component, component.transform);
+            }
+            finally
+            {
+                Filling.Remove(componentType);
+            }
             return component;
         }
 
