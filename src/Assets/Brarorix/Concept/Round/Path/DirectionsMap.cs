@@ -66,8 +66,8 @@ namespace Brarorix.Concept.Round.Path
 
         public bool IsPositionInMapRange(Vector3 position)
         {
-            var sectorMaxDimension = GetSectorCenter(ColumnCount(), RowCount());
-            return position.x >= StartPosition.x && position.x <= sectorMaxDimension.x && position.z >= StartPosition.z && position.z <= sectorMaxDimension.z;
+            var sectorMaxDimension = StartPosition + new Vector3(ColumnCount() * SectorSize, 0, RowCount() * SectorSize);
+            return position.x >= StartPosition.x && position.x < sectorMaxDimension.x && position.z >= StartPosition.z && position.z < sectorMaxDimension.z;
         }
 
         public bool IsCoordinatesInMapRange(Vector2Int vector)
@@ -321,7 +321,7 @@ namespace Brarorix.Concept.Round.Path
 
         private float GetWeightForCellInHeatmap(WeightCell[,] map, int column, int row, Vector2Int offset, int defaultWeight)
         {
-            bool isInMap = map.GetLength(0) > column && map.GetLength(1) > row && column > 0 && row > 0;
+            bool isInMap = map.GetLength(0) > column && map.GetLength(1) > row && column >= 0 && row >= 0;
             return !isInMap || !IsSectorWalkable(column + offset.x, row + offset.y) ? defaultWeight : map[column, row].Weight;
         }
 
