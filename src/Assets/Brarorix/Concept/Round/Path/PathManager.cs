@@ -181,7 +181,11 @@ namespace Brarorix.Concept.Round.Path
 
         private void SetSerializer()
         {
-            serializer = GetComponent<JSONSerializer>() ?? gameObject.AddComponent<JSONSerializer>();
+            serializer = GetComponent<JSONSerializer>();
+            if (!serializer)
+            {
+                serializer = gameObject.AddComponent<JSONSerializer>();
+            }
         }
 
         private void SwapDirectionMaps()
