@@ -98,6 +98,19 @@ namespace Brarorix.Tests.Menu
             Assert.That(Bean<IPreferenceManager>().LoadValue(KeysContainer.EnergyKeys.EnergyCountKey, 0), Is.EqualTo(8), "the round costs two");
         }
 
+        [Test]
+        public void A_challenge_round_asks_its_power_of_the_weapons_that_it_hands_out()
+        {
+            StartInMissions();
+            Pass(11, 1);
+
+            Do("click MissionsLineUIItem#1.ItemClick");
+            Do("click MissionsView.StartButtonClick");
+
+            Assert.That(Open<LowPowerView>(), Is.Null, "its VECTOR's 35, not the pistol's 15, meets the round's 30");
+            Assert.That(Bean<IInfoStashManager>().GetRoundID(), Is.EqualTo(21));
+        }
+
         private void StartInMissions()
         {
             StartInMenu();

@@ -224,7 +224,9 @@ namespace Brarorix.Concept.Menu.Missions
         
 		private bool IsEnoughPowerForRound(Round round)
 		{
-			WeaponConfig[] equippedWeapons = goodsManager.GetEquippedWeapons();
+			WeaponConfig[] equippedWeapons = currentLine.LineType == MissionsLineType.Challenge
+				? round.OverridedWeapons.Select(w => weaponManager.GetWeapon(w.WeaponID, w.WeaponUpgrades)).ToArray()
+				: goodsManager.GetEquippedWeapons();
 			bool result = false;
 			foreach (WeaponConfig weaponConfig in equippedWeapons)
 			{
