@@ -197,6 +197,24 @@ namespace UnityEngine
             return new AnimatorStateInfo(clip != null ? clip.length : 1f);
         }
 
+        /// <summary>Unity steps the state machine here, so that a trigger just set starts its transition; there is
+        /// no state machine, so nothing changes.</summary>
+        public void Update(float deltaTime)
+        {
+        }
+
+        /// <summary>Never: with no state machine a layer stays in its state.</summary>
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
+        /// <summary>The state a transition goes to; as in Unity, empty when the layer is in none.</summary>
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
+        {
+            return default(AnimatorStateInfo);
+        }
+
         /// <summary>The clip that the layer's state plays (none for an empty state).</summary>
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {

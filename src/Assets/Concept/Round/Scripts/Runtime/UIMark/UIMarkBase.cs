@@ -27,7 +27,8 @@ namespace Brarorix.Concept.Round.UIMark
         public virtual float Hide()
         {
             animator.SetTrigger(hideTriggerString);
-            return animator.GetCurrentAnimatorStateInfo(0).length;
+            animator.Update(0f);
+            return animator.IsInTransition(0) ? animator.GetNextAnimatorStateInfo(0).length : animator.GetCurrentAnimatorStateInfo(0).length;
         }
 
         public void OnPointerClick(PointerEventData eventData)
