@@ -101,7 +101,7 @@ namespace Brarorix.Concept.Menu.GunShop.Test
             gunShopUIController.GunButtonClicked(2);
             gunShopUIController.UseButtonClicked();
 
-            equipView.OpenWeaponEquipOffer(2);
+            equipView.Received().OpenWeaponEquipOffer(2);
 
             Assert.That(Crystals == 1000);
             gunShopUIController.GunButtonClicked(3);
