@@ -300,6 +300,7 @@ namespace Brarorix.Concept.Round.SuperAbilities
                     CameraFolow,
                     StartShoot,
                     StartFly,
+                    KillTarget,
                     SetSlowTimeScale,
                     StartShowExplosion,
                     ShowExplosion,
