@@ -39,7 +39,7 @@ namespace Brarorix.Concept.Global.Analytics
             this.preferenceManager = preferenceManager;
             this.analyticsManager = analyticsManager;
 
-            totalPlayTime = preferenceManager.LoadValue<int>("TotalPlayTime", 0);
+            totalPlayTime = preferenceManager.LoadValue<float>("TotalPlayTime", 0f);
 
             slowUpdateProc = new SlowUpdateProc(TrackPlayTime, SlowUpdateDeltaTime);
             for (int i = 0; i < timeCutoffs.Length; i++)
