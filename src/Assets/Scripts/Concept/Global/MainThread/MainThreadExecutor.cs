@@ -18,17 +18,21 @@ namespace Brarorix.Concept.Global.MainThread
 
         private Queue<Action> globalRunnables = null;
         private Queue<Action> sceneRunnables = null;
+        private readonly object runnablesLock = new object();
 
         public void Run(Action runnable, EventContextType contextType = EventContextType.Scene)
         {
-            switch (contextType)
+            lock (runnablesLock)
             {
-                case EventContextType.Scene:
-                    sceneRunnables.Enqueue(runnable);
-                    break;
-                case EventContextType.Global:
-                    globalRunnables.Enqueue(runnable);
-                    break;
+                switch (contextType)
+                {
+                    case EventContextType.Scene:
+                        sceneRunnables.Enqueue(runnable);
+                        break;
+                    case EventContextType.Global:
+                        globalRunnables.Enqueue(runnable);
+                        break;
+                }
             }
         }
 
@@ -43,23 +47,32 @@ namespace Brarorix.Concept.Global.MainThread
         {
             for (int i = 0; i < RunsPerFrame; i++)
             {
-                if (sceneRunnables.Count > 0)
+                Action runnable = null;
+                lock (runnablesLock)
                 {
-                    sceneRunnables.Dequeue()();
-                    continue;
+                    if (sceneRunnables.Count > 0)
+                    {
+                        runnable = sceneRunnables.Dequeue();
+                    }
+                    else if (globalRunnables.Count > 0)
+                    {
+                        runnable = globalRunnables.Dequeue();
+                    }
                 }
-                if (globalRunnables.Count > 0)
+                if (runnable == null)
                 {
-                    globalRunnables.Dequeue()();
-                    continue;
+                    break;
                 }
-                break;
+                runnable();
             }
         }
 
         private void OnSceneUnload(SceneEvent sceneEvent)
         {
-            sceneRunnables.Clear();
+            lock (runnablesLock)
+            {
+                sceneRunnables.Clear();
+            }
         }
     }
 }
