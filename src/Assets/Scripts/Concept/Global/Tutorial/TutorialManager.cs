@@ -165,6 +165,7 @@ namespace Brarorix.Concept.Global.Tutorial
             var loadSceneEvent = sceneEvent as LoadSceneEvent;
             if (loadSceneEvent.Mode == LoadSceneMode.Additive || !isTutorialActive)
                 return;
+            currentScenario = null;
             for (var i = 0; i < scenarios.Length; i++)
             {
                 var scenario = scenarios[i];
