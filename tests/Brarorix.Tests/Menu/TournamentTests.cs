@@ -24,10 +24,10 @@ namespace Brarorix.Tests.Menu
             ITournamentManager tournament = Bean<ITournamentManager>();
             PlayerTournamentContent player = tournament.GetMainPlayerTournamentContent();
             Assert.That(player.GetTournamentScore(Tournament), Is.EqualTo(14));
-            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(16), "16 below the first place's score, a point a place");
+            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(17), "16 below the first place's score, a point a place: 16 places after it");
             List<PlayerTournamentContent> table = tournament.GetTournamentTable(Tournament);
             Assert.That(table.Select(entry => entry.GetTournamentPlace(Tournament)), Is.Ordered.Ascending);
-            Assert.That(table.Single(entry => entry.IsLocal).GetTournamentPlace(Tournament), Is.EqualTo(16));
+            Assert.That(table.Single(entry => entry.IsLocal).GetTournamentPlace(Tournament), Is.EqualTo(17));
             Assert.That(Bean<IGoodsManager>().Money, Is.EqualTo(3000), "the top hundred's first reward");
             Assert.That(Open<RewardView>(), Is.Not.Null);
             Assert.That(Bean<ILevelManager>().GetProgress(), Is.EqualTo(20f));
@@ -35,7 +35,7 @@ namespace Brarorix.Tests.Menu
             RestartInMenu();
 
             player = Bean<ITournamentManager>().GetMainPlayerTournamentContent();
-            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(16));
+            Assert.That(player.GetTournamentPlace(Tournament), Is.EqualTo(17));
             Assert.That(player.StageIsCompleted(Tournament), Is.True);
         }
 

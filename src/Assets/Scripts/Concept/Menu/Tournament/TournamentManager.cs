@@ -155,7 +155,8 @@ namespace Brarorix.Concept.Menu.Tournament
                                   tournamentContent.PlacePerScore[indexOfNearestUpperBound - 1].Place;
                 scorePerPlace = Mathf.Max(1, scorePerStage / stagesCount);
 
-                scorePerPlace = (tournamentContent.PlacePerScore[indexOfNearestUpperBound - 1].RequiredScore -
+                scorePerPlace = tournamentContent.PlacePerScore[indexOfNearestUpperBound - 1].Place +
+                                (tournamentContent.PlacePerScore[indexOfNearestUpperBound - 1].RequiredScore -
                                  mainPlayerScore) /
                                 scorePerPlace;
             }
@@ -283,7 +284,7 @@ namespace Brarorix.Concept.Menu.Tournament
                 preferenceManager.LoadValue("FakeTenTopKey",
                     defaultPlayerTournamentContentsValue);
             int scorePerPlace = GetScorePerPlace(1, tournamentID);
-            TournamentContent.PlacePerScoreContent placePerScore = dataBase.Tournaments[tournamentID].PlacePerScore
+            TournamentContent.PlacePerScoreContent placePerScore = dataBase.GetTournamentStageContentByID(tournamentID).PlacePerScore
                 .OrderBy(item => item.Place).FirstOrDefault();
             int currentScore = placePerScore == null ? DefaultScoreForFirstPlace : placePerScore.RequiredScore;
 
