@@ -68,6 +68,7 @@ namespace Brarorix.Concept.Round.GameUI.Displays
                 return;
             }
 
+            gameObject.SetActive(true);
             CooldownSlider.maxValue = (long)(config.UsingCooldown*TimeSpan.TicksPerSecond);
 
             if (currentType != config.ItemType)
