@@ -1,6 +1,7 @@
 using Brarorix.Concept.Global.Localization;
 using Brarorix.Concept.Global.Sound;
 using Brarorix.Concept.Menu.Options;
+using Brarorix.Concept.Round.Input;
 using Brarorix.Host;
 using NUnit.Framework;
 using UnityEngine;
@@ -40,6 +41,19 @@ namespace Brarorix.Tests.Menu
             Assert.That(options.AutoAttackToggle.isOn, Is.True);
             Assert.That(options.PlayerNameField.text, Is.EqualTo("Bob"));
             Assert.That(options.LanguageText.text, Is.EqualTo("中文"));
+        }
+
+        [Test]
+        public void A_sensitivity_moved_to_zero_comes_back_at_its_least_after_a_restart()
+        {
+            StartInMenu();
+            Do("click DailyRewardView.Close");
+            Do("click HomeView.OptionsClick");
+            Do("click OptionsView.SensitivitySliderChange 0");
+
+            RestartInMenu();
+
+            Assert.That(Bean<IInputManager>().GetSensivity(), Is.EqualTo(0.05f), "aiming still moves");
         }
 
         [Test]

@@ -23,7 +23,7 @@ namespace Brarorix.Concept.Round.Input
 
         public void PostResolved()
         {
-            this.sensivityMultiplier = this.preferenceManager.LoadValue(OptionsKeys.SensitivityKey, DefaultSensitivityValue);
+            this.sensivityMultiplier = Mathf.Max(MinSensivityValue, this.preferenceManager.LoadValue(OptionsKeys.SensitivityKey, DefaultSensitivityValue));
 
             if (inputs == null || inputs.Length == 0)
             {
