@@ -223,7 +223,8 @@ namespace Brarorix.Concept.Round.Inventory
         private void SetNextWeaponIndex()
         {
             var weaponRackLength = weaponPack.Length;
-            for (int i = currentWeaponIndex; i < weaponRackLength + currentWeaponIndex; i++)
+            var startIndex = currentWeaponIndex;
+            for (int i = startIndex; i < weaponRackLength + startIndex; i++)
             {
                 currentWeaponIndex = i % weaponRackLength;
                 if (CurrentWeapon != null)
