@@ -65,9 +65,10 @@ namespace Brarorix.Concept.Round.Boss
 
 		public virtual void BossHit(Hittable hittable, float damage, Vector3 hitPoint)
 		{
+			float previousHP = currentHP;
 			currentHP -= damage;
 			
-			if (currentHP <= 0)
+			if (previousHP > 0 && currentHP <= 0)
 			{
 				StartBossDie();
 			}
