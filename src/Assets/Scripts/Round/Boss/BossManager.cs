@@ -137,6 +137,7 @@ namespace Brarorix.Concept.Round.Boss
 			if(currentBoss == null)
 				return;
 			poolManager.ReturnToPool(currentBoss);
+			currentBoss = null;
 		}
 	}
 }
