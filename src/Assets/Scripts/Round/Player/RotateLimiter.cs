@@ -26,7 +26,7 @@ namespace Brarorix.Concept.Round.Player
 			if (angle > YLimit)
 			{
 				rotation = Quaternion.Lerp(rootRotation, rotation, YLimit / angle);
-				isClampedY = Mathf.Abs(rootRotation.eulerAngles.y - rotation.eulerAngles.y) > YLimit/2f;
+				isClampedY = Mathf.Abs(Mathf.DeltaAngle(rootRotation.eulerAngles.y, rotation.eulerAngles.y)) > YLimit/2f;
 			}
 		}
 	}
