@@ -286,9 +286,10 @@ namespace Brarorix.Concept.Menu.Missions
                     case MissionsLineType.Main:
                     case MissionsLineType.Challenge:
                     case MissionsLineType.Boss:
-                        if (DateTime.Now.Day >= currentLine.UnlockDay)
+                        var now = timeManager.GetCurrentDateTime();
+                        if (now.Month > currentLine.UnlockMonth || (now.Month == currentLine.UnlockMonth && now.Day >= currentLine.UnlockDay))
                         {
-                            if (DateTime.Now.Month >= currentLine.UnlockMonth && IsRoundPassed(currentLine.UnlockRoundID))
+                            if (IsRoundPassed(currentLine.UnlockRoundID))
                             {
                                 avaibleLines.Add(currentLine);
                             }
