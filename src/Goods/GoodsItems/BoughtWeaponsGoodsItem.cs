@@ -64,7 +64,7 @@ namespace Brarorix.Concept.Global.Goods.GoodsItems
 
         public List<int> GetItemValue() { return weaponIds; }
 
-        public void SetItemValue(List<int> value) { weaponIds = value; }
+        public void SetItemValue(List<int> value) { weaponIds = value; InitWeaponConfigs(); }
 
         public void ChangeItemValue(List<int> amount)
         {
@@ -73,6 +73,7 @@ namespace Brarorix.Concept.Global.Goods.GoodsItems
                 if (amount[i] != -1)
                     weaponIds[i] = amount[i];
             }
+            InitWeaponConfigs();
         }
 
         public void SaveGoodsItem()
