@@ -92,7 +92,10 @@ namespace Brarorix.Concept.Global.LoadScene.Test
 
             yield return new WaitForSecondsRealtime(SceneLoadTimeOut);
 
-            resourcesManager.Received(1);
+            resourcesManager.Received().GetSceneFromBundle(Arg.Any<string>());
+            Assert.IsTrue(sceneIsLoaded);
+            Assert.IsTrue(sceneIsUnloaded);
+            Assert.IsTrue(eventDeletedOnSceneChange);
             yield return null;
         }
     }
