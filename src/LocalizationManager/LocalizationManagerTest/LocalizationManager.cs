@@ -110,6 +110,7 @@ namespace Brarorix.Concept.Global.Localization
                 if (!key.StringIsWhiteSpaces() && !translations.TryGetValue(key, out translation))
                 {
                     Debug.Log("Not found treanslation for: '" + key + "'.");
+                    translation = key;
 
                     if (!unusedKeys.Contains(key))
                         unusedKeys.Add(key);

@@ -20,6 +20,7 @@ namespace Brarorix.Tests.Global
             });
             Assert.That(text.text, Is.EqualTo("等级 是"));
             Assert.That(text.font.name, Is.EqualTo("Arial.ttf"));
+            Assert.That(Bean<ILocalizationManager>().Translate("~LEVEL~ ~ARENA~"), Is.EqualTo("等级 ARENA"), "a key without a translation shows itself");
 
             Do("click LocalizationManager.ChangeLanguage Ko");
 
