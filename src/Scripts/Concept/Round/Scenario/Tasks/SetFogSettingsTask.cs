@@ -32,6 +32,7 @@ namespace Brarorix.Concept.Round.Scenario.Tasks
             RenderSettings.fog = enableFog;
             if (!enableFog)
             {
+                FinishWaiting();
                 return;
             }
             
