@@ -16,6 +16,7 @@ namespace Brarorix.Concept.Common.Pool
     {
         private readonly Dictionary<GameObject, Transform> storages = new Dictionary<GameObject, Transform>();
         private readonly Dictionary<GameObject, GameObject> itemsInUse = new Dictionary<GameObject, GameObject>();
+        private readonly Dictionary<GameObject, int> useCounts = new Dictionary<GameObject, int>();
         private readonly PoolEventProcessor beforeReturnEventProcessor = new PoolEventProcessor();
 
         public void InitPoolingPrefab(GameObject prefab, int initialCount = 2)
@@ -55,6 +56,9 @@ namespace Brarorix.Concept.Common.Pool
             pooledObject.transform.position = position;
             pooledObject.transform.rotation = rotation;
             itemsInUse.Add(pooledObject, prefab);
+            int useCount;
+            useCounts.TryGetValue(pooledObject, out useCount);
+            useCounts[pooledObject] = useCount + 1;
             pooledObject.SetActive(true);
             return pooledObject;
         }
@@ -127,8 +131,14 @@ namespace Brarorix.Concept.Common.Pool
 
         private IEnumerator ReturnWithDelay(GameObject obj, float timeDelay)
         {
+            int useCount;
+            useCounts.TryGetValue(obj, out useCount);
             yield return new WaitForSeconds(timeDelay);
-            ReturnToPool(obj);
+            int currentUseCount;
+            if (useCounts.TryGetValue(obj, out currentUseCount) && currentUseCount == useCount)
+            {
+                ReturnToPool(obj);
+            }
         }
     }
 }
