@@ -304,6 +304,14 @@ namespace Brarorix.Injectro.Core {
 
 				gameObjectToLocalContexts.Remove (beanObject);
 				itemsInUse.Remove (beanObject);
+				GameObject ownMasterObject;
+				if (childToMaster.TryGetValue (beanObject, out ownMasterObject)) {
+					childToMaster.Remove (beanObject);
+					LinkedList<GameObject> siblings;
+					if (masterToChild.TryGetValue (ownMasterObject, out siblings)) {
+						siblings.Remove (beanObject);
+					}
+				}
 				storage [beanPoolName].Add (beanObject);
 
 				RectTransform rectTransform = beanObject.transform as RectTransform;
@@ -437,7 +445,7 @@ namespace Brarorix.Injectro.Core {
 				if(beanPoolConfig.ItemsInUse < beanPoolConfig.MaximumCount) {
 					int resultingCount = Mathf.Min (
 						beanPoolConfig.MaximumCount, 
-						beanPoolConfig.ItemsInUse * 2);
+						Mathf.Max (1, beanPoolConfig.ItemsInUse * 2));
 
 					for (int i = 0; i < resultingCount - beanPoolConfig.ItemsInUse; i++) {
 						GameObject go = InitObject (beanPoolConfig);
@@ -856,26 +864,21 @@ namespace Brarorix.Injectro.Core {
 				throw new NoSuchBeanException ("Cannot find related pool config to bean type: " + typeof (T));
 			}
 			
+			GameObject masterObject = GetOwnGameObject (closestMasterBean);
 			foreach (var kvp in itemsInUse) {
 				GameObject indexObject = kvp.Key;
-				while (true) {
-					MultiMap<Type, IBean> localContext = GetBeanLocalContext(indexObject);
-					ICollection<T> beans = localContext.ValuesByKey<T>(typeof(T));
-					foreach(T bean in beans) {
-						action.Invoke (bean);
-						if (singleResult)
-							return;
-					}
-
-					IBean master;
-
-					if (indexObject == null || (closestMasterBean != null 
-						&& localContext.TryGetValue(closestMasterBean.GetType(), out master) 
-						&& closestMasterBean.Equals(master))) {
-						break;
-					}
-					
+				while (closestMasterBean != null && indexObject != null && indexObject != masterObject) {
 					childToMaster.TryGetValue (indexObject, out indexObject);
+				}
+				if (closestMasterBean != null && indexObject != masterObject) {
+					continue;
+				}
+				MultiMap<Type, IBean> localContext = GetBeanLocalContext(kvp.Key);
+				ICollection<T> beans = localContext.ValuesByKey<T>(typeof(T));
+				foreach(T bean in beans) {
+					action.Invoke (bean);
+					if (singleResult)
+						return;
 				}
 			}
 		}
@@ -978,7 +981,7 @@ namespace Brarorix.Injectro.Core {
 		private void ReturnSlaveBeans(GameObject o) {
 			LinkedList<GameObject> indexObjectList;
 			if (masterToChild.TryGetValue (o, out indexObjectList)) {
-				foreach (var item in indexObjectList) {
+				foreach (var item in indexObjectList.ToList ()) {
 					ReturnBean (item);
 					childToMaster.Remove (item);
 				}
@@ -987,8 +990,13 @@ namespace Brarorix.Injectro.Core {
 		}
 
 		private IEnumerator ReturnBeanEnumerator(GameObject o, float timeDelay) {
+			MultiMap<Type, IBean> requestedContext;
+			gameObjectToLocalContexts.TryGetValue (o, out requestedContext);
 			yield return new WaitForSeconds (timeDelay);
-			ReturnBean (o);
+			MultiMap<Type, IBean> currentContext;
+			if (gameObjectToLocalContexts.TryGetValue (o, out currentContext) && currentContext == requestedContext) {
+				ReturnBean (o);
+			}
 		}
 
 		private void LogAdditionalInfo() {

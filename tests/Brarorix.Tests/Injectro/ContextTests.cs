@@ -95,6 +95,13 @@ namespace Brarorix.Tests.Injectro
             context.ReturnBean(again);
             Assert.That(again, Is.SameAs(proto));
             processor.Received(1).KnowALoss(Arg.Any<GameObject>(), Arg.Any<IBean>());
+
+            proto = context.CreatePrototype<PrototypeBean>(master);
+            context.ReturnBean(context.CreatePrototype<SlaveBean>(proto));
+            SlaveBean handedOutAgain = context.CreatePrototype<SlaveBean>(proto);
+            Assert.That(context.GetOwnGameObject(handedOutAgain), Is.SameAs(slaveObject), "a slave returned alone is handed out again under a master");
+            context.ReturnBean(proto);
+            Assert.That(slaveObject.activeSelf, Is.False);
         }
 
         [Test]
