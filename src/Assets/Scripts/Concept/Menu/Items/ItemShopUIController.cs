@@ -187,9 +187,8 @@ namespace Brarorix.Concept.Menu.Items
 
             bool isItemEquipped = !isItemIsUsedInGameMenu && IsItemEquipped(currentSelectedItem.ItemType);
             bool isEquipActive = !isItemEquipped && itemsCount > 0;
-            bool isConsumeActive = isItemIsUsedInGameMenu;
 
-            view.ChangeInteractionButton(isEquipActive, isItemEquipped, isConsumeActive);
+            view.ChangeInteractionButton(isEquipActive, isItemEquipped, isItemIsUsedInGameMenu);
         }
 
         private bool IsItemEquipped(GoodsType currentType)
