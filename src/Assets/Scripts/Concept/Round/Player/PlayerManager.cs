@@ -218,7 +218,7 @@ namespace Brarorix.Concept.Round.Player
 
         public void SetCustomTarget(Vector3 target)
         {
-            movementAssistant.RebuildPathWithCustomTarget(target);
+            movementAssistant.SetCustomTarget(target);
         }
 
         public void SetPlayerLookAtDirection(Vector3 direction)

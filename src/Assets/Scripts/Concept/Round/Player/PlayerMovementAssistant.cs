@@ -66,7 +66,7 @@ namespace Brarorix.Concept.Round.Player {
             avaliableAreaManager.RoutePointUpdated(Target.position, newRoute[0].position);
         }
 
-        public void RebuildPathWithCustomTarget(Vector3 target) {
+        public void SetCustomTarget(Vector3 target) {
             customTarget = target;
             hasCustomTarget = true;
         }
