@@ -224,9 +224,7 @@ namespace Brarorix.Concept.Menu.Missions
         
 		private bool IsEnoughPowerForRound(Round round)
 		{
-			WeaponConfig[] equippedWeapons = currentLine.LineType == MissionsLineType.Challenge
-				? round.OverridedWeapons.Select(w => weaponManager.GetWeapon(w.WeaponID, w.WeaponUpgrades)).ToArray()
-				: goodsManager.GetEquippedWeapons();
+			WeaponConfig[] equippedWeapons = GetRoundWeapons(currentLine, currentMissionIndex);
 			bool result = false;
 			foreach (WeaponConfig weaponConfig in equippedWeapons)
 			{
@@ -354,7 +352,8 @@ namespace Brarorix.Concept.Menu.Missions
 			}
 		}
 
-		private void RepaintEquippedWeaponsInfo(MissionsLine line, int missionIndex)
+		/// <summary>The weapons that the round is played with: a challenge line's own, else the player's equipped ones.</summary>
+		private WeaponConfig[] GetRoundWeapons(MissionsLine line, int missionIndex)
 		{
 			WeaponConfig[] equippedWeapons;
 
@@ -372,6 +371,13 @@ namespace Brarorix.Concept.Menu.Missions
 			{
 				equippedWeapons = goodsManager.GetEquippedWeapons();
 			}
+
+			return equippedWeapons;
+		}
+
+		private void RepaintEquippedWeaponsInfo(MissionsLine line, int missionIndex)
+		{
+			WeaponConfig[] equippedWeapons = GetRoundWeapons(line, missionIndex);
             
 			for (int i = 0; i < equippedWeapons.Length; i++)
 			{
