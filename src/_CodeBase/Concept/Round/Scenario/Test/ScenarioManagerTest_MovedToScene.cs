@@ -354,6 +354,12 @@ namespace Brarorix.Concept.Round.Scenario.Test
         public IEnumerator Scenario_MissionRewards()
         {
             yield return PrepareForScenario(14);
+            infoStashManager.When(manager => manager.SetRewardForRound(Arg.Any<MissionReward>())).Do(info =>
+            {
+                Assert.AreEqual(((MissionReward) info[0]).HeadShotsPoints, 1);
+                Assert.AreEqual(((MissionReward) info[0]).KillPoints, 5);
+                Assert.AreEqual(((MissionReward) info[0]).MultikillCount, 5);
+            });
 
             scenarioManager.GetEventsProcessor().EnemyKilled(string.Empty);
             scenarioManager.GetEventsProcessor().EnemyKilled(string.Empty);
@@ -363,18 +369,18 @@ namespace Brarorix.Concept.Round.Scenario.Test
             scenarioManager.GetEventsProcessor().HeadshotPerformed(string.Empty);
 
             infoStashManager.Received().SetRoundStatus(RoundStatus.Win);
-            infoStashManager.When(manager => manager.SetRewardForRound(Arg.Any<MissionReward>())).Do(info =>
-            {
-                Assert.AreEqual(((MissionReward) info[0]).HeadShotsPoints, 1);
-                Assert.AreEqual(((MissionReward) info[0]).KillPoints, 5);
-                Assert.AreEqual(((MissionReward) info[0]).MultikillCount, 5);
-            });
         }
 
         [UnityTest]
         public IEnumerator Scenario_MissionRewards_Fail_Multikill()
         {
             yield return PrepareForScenario(14);
+            infoStashManager.When(manager => manager.SetRewardForRound(Arg.Any<MissionReward>())).Do(info =>
+            {
+                Assert.AreEqual(((MissionReward) info[0]).HeadShotsPoints, 1);
+                Assert.AreEqual(((MissionReward) info[0]).KillPoints, 5);
+                Assert.AreEqual(((MissionReward) info[0]).MultikillCount, 3);
+            });
 
             scenarioManager.GetEventsProcessor().EnemyKilled(string.Empty);
             scenarioManager.GetEventsProcessor().EnemyKilled(string.Empty);
@@ -385,12 +391,6 @@ namespace Brarorix.Concept.Round.Scenario.Test
             scenarioManager.GetEventsProcessor().HeadshotPerformed(string.Empty);
 
             infoStashManager.Received().SetRoundStatus(RoundStatus.Win);
-            infoStashManager.When(manager => manager.SetRewardForRound(Arg.Any<MissionReward>())).Do(info =>
-            {
-                Assert.AreEqual(((MissionReward) info[0]).HeadShotsPoints, 1);
-                Assert.AreEqual(((MissionReward) info[0]).KillPoints, 5);
-                Assert.AreEqual(((MissionReward) info[0]).MultikillCount, 3);
-            });
         }
 
         [UnityTest]
