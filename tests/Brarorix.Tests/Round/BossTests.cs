@@ -2,6 +2,7 @@ using System.Linq;
 using Brarorix.Concept.Global.InfoStash;
 using Brarorix.Concept.Round.Boss;
 using Brarorix.Concept.Round.Player;
+using Brarorix.Concept.Round.Scenario.Tasks;
 using Brarorix.Concept.Round.Swarm;
 using Brarorix.Host;
 using NUnit.Framework;
@@ -95,6 +96,28 @@ namespace Brarorix.Tests.Round
             Assert.That(animator.GetInteger("AnimationState"), Is.EqualTo((int)BossAnimationState.Celebrate));
             Do("wait 1");
             Assert.That(Bean<IInfoStashManager>().GetRoundStatus(), Is.EqualTo(RoundStatus.Lose));
+        }
+
+        [Test]
+        public void A_boss_that_gives_way_to_a_new_one_leaves_no_obstacle_for_the_mobs_where_he_stood()
+        {
+            StartMission(round: RoundScene.BossRound);
+            Do("wait 1");
+            IBossManager boss = Bean<IBossManager>();
+            Vector3 stood = boss.GetBossPosition();
+            boss.SpawnBoss(Object.FindObjectOfType<SpawnBossActionTask>().Boss, RoundScene.BossSpawn, Quaternion.identity);
+            Vector3 behind = stood + (stood - Bean<IPlayerManager>().GetCurrentPlayerPosition()).normalized * 3f;
+            Bean<ISwarmManager>().SpawnEnemy("BaseEnemy", behind, Quaternion.identity, 1);
+            EngineLoop.Frame();
+            Transform mob = Enemies().Single().transform;
+
+            float closest = float.MaxValue;
+            for (int frame = 0; frame < 60; frame++)
+            {
+                EngineLoop.Frame();
+                closest = Mathf.Min(closest, Vector3.Distance(Vector3.Scale(mob.position, new Vector3(1f, 0f, 1f)), stood));
+            }
+            Assert.That(closest, Is.LessThan(1.5f), "the mob walks straight through the place");
         }
 
         private static string HitClip(Animator animator)

@@ -136,6 +136,7 @@ namespace Brarorix.Concept.Round.Boss
 		{
 			if(currentBoss == null)
 				return;
+			swarmManager.RemoveDynamicObstacle(bossObstacleID);
 			poolManager.ReturnToPool(currentBoss);
 			currentBoss = null;
 		}
